@@ -1,0 +1,9 @@
+namespace OutlookAddInCalsafen.Classes
+{
+    /// <summary>
+    /// Declares no members and is visible only within this assembly.
+    /// </summary>
+    class CalsafenAktivitaTelefonat
+    {
+    }
+}
