@@ -5,7 +5,6 @@ using System.Net.Http.Headers;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Threading.Tasks;
-using CRMtoOutlook_2.Classes;
 
 namespace OutlookAddInCalsafen.Classes
 {

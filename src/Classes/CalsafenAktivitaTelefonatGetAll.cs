@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using CRMtoOutlook_2.Classes;
 
 namespace OutlookAddInCalsafen.Classes
 {

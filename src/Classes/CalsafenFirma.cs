@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using CRMtoOutlook_2.Classes;
 using System.Net;
 using System.Globalization;
 

@@ -474,7 +474,7 @@ namespace OutlookAddInCalsafen.Classes
         /// </summary>
         /// <param name="isInit">True = pokud je voláno jako první metoda, pak nezobrazujeme hlášku o chybějícím licenčním klíči</param>
         /// <returns></returns>
-        internal async Task<bool> CalsafenConnect(bool isInit)
+        internal async Task<bool> CalsafenConnect(bool isInit = false)
         {
             Log.GetLog().Info($"Start");
 

@@ -338,7 +338,7 @@ namespace OutlookAddInCalsafen.Forms
             // Adding with the third argument true also places the property in the folder's fields,
             // and the type is written again on every update.
             uProp = ti.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true);
-            uProp.Value = (int)CalsafenTyp.ToDo;
+            uProp.Value = (int)CalsafenAktivitaTypes.TASK;
 
             ti.Save();
 
@@ -414,7 +414,7 @@ namespace OutlookAddInCalsafen.Forms
                 ti.UserProperties.Add("CalsafenId", OlUserPropertyType.olInteger, true).Value = rau.id;
                 ti.UserProperties.Add("CalsafenBusinessCase", OlUserPropertyType.olInteger, true).Value = rau.businessCase;
                 ti.UserProperties.Add("CalsafenCompany", OlUserPropertyType.olInteger, true).Value = rau.company;
-                ti.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true).Value = (int)CalsafenTyp.ToDo;
+                ti.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true).Value = (int)CalsafenAktivitaTypes.TASK;
                 // The owner id stored here is compared with the configured owner when the form
                 // loads, and OK is enabled only when they match.
                 ti.UserProperties.Add("CalsafenOwnerId", OlUserPropertyType.olInteger, true).Value = rau.owner;

@@ -25,7 +25,7 @@ namespace OutlookAddInCalsafen.Helpers
                 Log.GetLog().Error(e);
                 // Any exception is reported as PaymentRequired with no body, so callers see a
                 // non-OK status instead of an exception.
-                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now);
+                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now, -1);
             }
         }
 
@@ -43,7 +43,7 @@ namespace OutlookAddInCalsafen.Helpers
             catch (Exception e)
             {
                 Log.GetLog().Error(e);
-                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now);
+                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now, -1);
             }
         }
 
@@ -99,7 +99,7 @@ namespace OutlookAddInCalsafen.Helpers
             catch (Exception e)
             {
                 Log.GetLog().Error(e);
-                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now);
+                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now, -1);
             }
         }
 
@@ -118,7 +118,7 @@ namespace OutlookAddInCalsafen.Helpers
             catch (Exception e)
             {
                 Log.GetLog().Error(e);
-                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now);
+                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now, -1);
             }
         }
 
@@ -157,7 +157,7 @@ namespace OutlookAddInCalsafen.Helpers
             catch (Exception e)
             {
                 Log.GetLog().Error(e);
-                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now);
+                return new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now, -1);
             }
         }
 

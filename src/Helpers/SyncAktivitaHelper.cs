@@ -5,10 +5,10 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using static OutlookAddInCalsafen.Classes.OutlookAddInCalsafenConfig;
-using static OutlookAddInCalsafen.Classes.CalsafenAktivitaUdalostHelper;
-using static OutlookAddInCalsafen.Classes.CalsafenAktivitaTelefonatHelper;
-using static OutlookAddInCalsafen.Classes.CalsafenAktivitaUkolHelper;
-using static OutlookAddInCalsafen.Classes.CalsafenAktivitaMeetingHelper;
+using static OutlookAddInCalsafen.Helpers.CalsafenAktivitaUdalostHelper;
+using static OutlookAddInCalsafen.Helpers.CalsafenAktivitaTelefonatHelper;
+using static OutlookAddInCalsafen.Helpers.CalsafenAktivitaUkolHelper;
+using static OutlookAddInCalsafen.Helpers.CalsafenAktivitaMeetingHelper;
 using System.Text.RegularExpressions;
 
 namespace OutlookAddInCalsafen.Helpers
