@@ -278,11 +278,11 @@ namespace OutlookAddInCalsafen.Classes
                             string row = "";
                             while ((row = dr.ReadLine()) != null)
                             {
-                                string[] items = row.Split(';');
+                                // LogDeleted writes "a; b; c": the parts are trimmed.
+                                string[] items = Array.ConvertAll(row.Split(';'), part => part.Trim());
                                 SyncAktivita ri = new SyncAktivita();
                                 // Only DELETED_OUTLOOK is mapped; any other text leaves SyncStatus
-                                // at its default. A leading space after ';' stays in the id and
-                                // status fields.
+                                // at its default.
                                 if (items[0].Equals("DELETED_OUTLOOK"))
                                     ri.SyncStatus = SyncStatusTypes.DELETED_OUTLOOK;
                                 long calsafen_id;

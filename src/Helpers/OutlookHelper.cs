@@ -183,7 +183,7 @@ namespace OutlookAddInCalsafen.Helpers
                     }
                     if (!(String.IsNullOrEmpty(ai.CompanyName) ? "" : ai.CompanyName).Equals(cName))
                     {
-                        ai.Email1Address = cName;
+                        ai.CompanyName = cName;
                     }
                     if (!(String.IsNullOrEmpty(ai.Email2Address) ? "" : ai.Email2Address).Equals(osoba.contactInfo.email2))
                     {
