@@ -182,7 +182,23 @@ namespace Microsoft.Office.Interop.Outlook
 
         public string Name { get; }
         public OlUserPropertyType Type { get; }
-        public dynamic Value { get; set; }
+        private object _value;
+
+        /// <summary>Holds the value in the property's type, as Outlook does (an olInteger is an Int32).</summary>
+        public dynamic Value
+        {
+            get => _value;
+            set
+            {
+                switch (Type)
+                {
+                    case OlUserPropertyType.olInteger: _value = Convert.ToInt32(value); break;
+                    case OlUserPropertyType.olYesNo: _value = Convert.ToBoolean(value); break;
+                    case OlUserPropertyType.olDateTime: _value = Convert.ToDateTime(value); break;
+                    default: _value = value == null ? "" : Convert.ToString(value); break;
+                }
+            }
+        }
         internal bool Deleted { get; private set; }
 
         public void Delete()
