@@ -91,9 +91,9 @@ namespace OutlookAddInCalsafen.Classes
                 foreach (string s in files)
                 {
                     FileInfo f = new FileInfo(s);
-                    // Compares against now plus DaysToHold days, using last access time, not last
-                    // write time.
-                    if (f.LastAccessTime < DateTime.Now.AddDays(DaysToHold))
+                    // Deletes files last accessed more than DaysToHold days ago, using last access
+                    // time, not last write time.
+                    if (f.LastAccessTime < DateTime.Now.AddDays(-DaysToHold))
                         f.Delete();
                 }
                 return true;
