@@ -26,6 +26,11 @@ namespace OutlookAddInCalsafen.Classes
         /// </summary>
         public bool ShouldSerializebusinessCase() { return businessCase != 0; }
 
+        /// <summary>
+        /// Null is left out, so the service keeps the event's person.
+        /// </summary>
+        [DataMember(EmitDefaultValue = false)]
+        public long? person { get; set; }
 
         [DataMember(EmitDefaultValue = false)]
         public CalsafenAktivitaUdalostUpdate_Participant[] participants { get; set; }

@@ -299,6 +299,9 @@ namespace OutlookAddInCalsafen.Forms
             {
                 up.company = 0L;
             }
+            // A chosen person is sent; with none chosen the key is left out and the CRM keeps its
+            // person.
+            up.person = this.osobaId > 0 ? this.osobaId : (long?)null;
             // The CRM id is taken from the snapshot built from the saved appointment.
             up.id = add.calsafen_id;
 
@@ -314,6 +317,7 @@ namespace OutlookAddInCalsafen.Forms
 
             rau.businessCase = this.businessCaseId;
             rau.company = this.companyId;
+            rau.person = this.osobaId;
 
             CalsafenResponseResult rr = await CalsafenAktivitaUdalostHelper.AddToCalsafen(rau);
 
@@ -473,8 +477,19 @@ namespace OutlookAddInCalsafen.Forms
             }
         }
 
-        private void btnOsoby_Click(object sender, EventArgs e)
+        private async void btnOsoby_Click(object sender, EventArgs e)
         {
+            // Persons are loaded only when their cached list is empty, as the ribbon does for
+            // business cases and companies. If the load fails, no picker is opened.
+            if (CalsafenOsobaHelper.CalsafenOsobaSeznam.Count <= 0)
+            {
+                if (!(await CalsafenOsobaHelper.GetCalsafenOsobaCollection()))
+                {
+                    MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgUnableToReadListOfContacts, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+            }
+
             using (CalsafenOsobyForm rayform = new CalsafenOsobyForm(this.osobaId))
             {
                 if (rayform.ShowDialog(this) == DialogResult.OK)
