@@ -1,7 +1,6 @@
 // The stand-in's one window (not Outlook): ribbon tab, item lists with their context menus, and the
 // few things a user does in Outlook here: add an appointment or a task, send a mail.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;

@@ -2,8 +2,6 @@
 // Outlook (stubs/Outlook), loads the add-in as the VSTO runtime would, and shows the calendar, tasks
 // and contacts with the add-in's ribbon tab and item context menus, read from its ribbon XML.
 using System;
-using System.Drawing;
-using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
