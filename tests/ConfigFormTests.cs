@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Windows.Forms;
+using OutlookAddInCalsafen.Classes;
+using OutlookAddInCalsafen.Forms;
+using OutlookAddInCalsafen.Helpers;
+using OutlookAddInCalsafen.Properties;
+using Xunit;
+
+namespace OutlookAddInCalsafen.Tests
+{
+    public class ConfigFormTests
+    {
+        private static OutlookAddInCalsafenConfig Config => OutlookAddInCalsafenConfig.ConfigInstance;
+
+        private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
+
+        /// <summary>Runs action; every modal window it opens (MessageBox, file dialog) goes to handle from a timer on this thread.</summary>
+        private static void WhileModal(Action action, Action<Form> handle)
+        {
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) handle(f); };
+                timer.Start();
+                action();
+            }
+        }
+
+        [Fact]
+        public void LogButtonsZipAndDeleteTheLogs()
+        {
+            string logDir = Log.GetLog().GetLogDir();
+            File.WriteAllText(Path.Combine(logDir, "old.del"), "DELETED_OUTLOOK; 1; CANCELLED");
+            string[] logs = Directory.GetFiles(logDir).Select(Path.GetFileName).OrderBy(n => n).ToArray();
+            string archive = Path.Combine(TestEnvironment.AppData, "logs.zip");
+            using (var form = CalsafenConfigForm.GetInstance())
+            {
+                form.Show();
+                var tabs = Find<TabControl>(form, "tabControl1");
+                tabs.SelectedTab = tabs.TabPages["tabLogs"];
+                // Mono's file dialog: the editable combo box holds the file name, AcceptButton saves.
+                WhileModal(() => Find<Button>(form, "btnZipLogs").PerformClick(), f =>
+                {
+                    f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = archive;
+                    ((Button)f.AcceptButton).PerformClick();
+                });
+                using (var zip = ZipFile.OpenRead(archive))
+                    Assert.Equal(logs, zip.Entries.Select(e => e.Name).OrderBy(n => n));
+
+                Find<Button>(form, "btnDeleteLogs").PerformClick();
+            }
+            // Only the fresh log that ClearLogs starts is left.
+            Assert.DoesNotContain(Path.GetFileName(Assert.Single(Directory.GetFiles(logDir))), logs);
+        }
+
+        [Fact]
+        public void FormShowsTheLoadedSettings()
+        {
+            TestEnvironment.WriteConfig("<OutlookAddInCalsafen><System><Language>en</Language>"
+                + "<DefaultActivityItemType>PHONECALL</DefaultActivityItemType><LogLevel>4</LogLevel></System></OutlookAddInCalsafen>");
+            Config.LoadConfig();
+            using (var form = CalsafenConfigForm.GetInstance())
+            {
+                Assert.Equal("Calsafen CRM settings", form.Text);
+                Assert.Equal("en", ((LanguageItem)Find<ComboBox>(form, "cbLanguage").SelectedItem).Name);
+                Assert.Equal(CalsafenAktivitaTypes.PHONECALL, ((ActivityTypeItem)Find<ComboBox>(form, "cbDefaultActivityType").SelectedItem).Name);
+                Assert.Equal(LogLevels.DEBUG, Find<ComboBox>(form, "cbLogLevel").SelectedItem);
+            }
+        }
+    }
+}
