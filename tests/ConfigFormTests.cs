@@ -30,6 +30,30 @@ namespace OutlookAddInCalsafen.Tests
         }
 
         [Fact]
+        public void WrongLicenceKeySavesNothing()
+        {
+            TestEnvironment.WriteConfig("<OutlookAddInCalsafen><Calsafen><CalsafenLogin>user@example.com</CalsafenLogin>"
+                + "<CalsafenPassword>pwd</CalsafenPassword></Calsafen><System><LicenceKey>old-key</LicenceKey><Language>cs-CZ</Language></System></OutlookAddInCalsafen>");
+            string before = File.ReadAllText(TestEnvironment.ConfigFile);
+            Config.LoadConfig();
+            var messages = new List<string>();
+            using (var form = CalsafenConfigForm.GetInstance())
+            {
+                form.Show();
+                Find<TextBox>(form, "tbLicenceKey").Text = "abcd-efgh-ijkl-mnopq";
+                // Mono's MessageBox form keeps its text in msgbox_text.
+                WhileModal(() => Find<Button>(form, "btnOk").PerformClick(),
+                    f => { messages.Add((string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)); f.Close(); });
+                Assert.True(form.Visible);
+            }
+            Assert.Equal(new[] { Strings.msgErrorValidateLicenceKey, Strings.msqConnectionError }.Select(m => "Calsafen CRM AddIn:\r\n" + m), messages);
+            Assert.Equal(before, File.ReadAllText(TestEnvironment.ConfigFile));
+            // The key that failed is not kept in memory either, where a later SaveConfig(false) would write it.
+            Assert.Equal("old-key", Config.LicenceKey);
+            Assert.False(Config.ValidCalsafenConnect);
+        }
+
+        [Fact]
         public void LogButtonsZipAndDeleteTheLogs()
         {
             string logDir = Log.GetLog().GetLogDir();
