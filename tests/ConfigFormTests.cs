@@ -81,6 +81,21 @@ namespace OutlookAddInCalsafen.Tests
         }
 
         [Fact]
+        public void SyncListButtonOpensTheSyncForm()
+        {
+            Config.ValidCalsafenConnect = true;
+            var opened = new List<string>();
+            using (var form = CalsafenConfigForm.GetInstance())
+            {
+                form.Show();
+                var tabs = Find<TabControl>(form, "tabControl1");
+                tabs.SelectedTab = tabs.TabPages["tabSync"];
+                WhileModal(() => Find<Button>(form, "btnSyncForm").PerformClick(), f => { opened.Add(f.GetType().Name); f.Close(); });
+            }
+            Assert.Equal(new[] { "CalsafenSyncForm" }, opened);
+        }
+
+        [Fact]
         public void FormShowsTheLoadedSettings()
         {
             TestEnvironment.WriteConfig("<OutlookAddInCalsafen><System><Language>en</Language>"
