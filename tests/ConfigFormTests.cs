@@ -9,25 +9,13 @@ using OutlookAddInCalsafen.Forms;
 using OutlookAddInCalsafen.Helpers;
 using OutlookAddInCalsafen.Properties;
 using Xunit;
+using static OutlookAddInCalsafen.Tests.FormDriver;
 
 namespace OutlookAddInCalsafen.Tests
 {
     public class ConfigFormTests
     {
         private static OutlookAddInCalsafenConfig Config => OutlookAddInCalsafenConfig.ConfigInstance;
-
-        private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
-
-        /// <summary>Runs action; every modal window it opens (MessageBox, file dialog) goes to handle from a timer on this thread.</summary>
-        private static void WhileModal(Action action, Action<Form> handle)
-        {
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) handle(f); };
-                timer.Start();
-                action();
-            }
-        }
 
         [Fact]
         public void WrongLicenceKeySavesNothing()
@@ -41,9 +29,7 @@ namespace OutlookAddInCalsafen.Tests
             {
                 form.Show();
                 Find<TextBox>(form, "tbLicenceKey").Text = "abcd-efgh-ijkl-mnopq";
-                // Mono's MessageBox form keeps its text in msgbox_text.
-                WhileModal(() => Find<Button>(form, "btnOk").PerformClick(),
-                    f => { messages.Add((string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)); f.Close(); });
+                WhileModal(() => Find<Button>(form, "btnOk").PerformClick(), f => { messages.Add(MessageText(f)); f.Close(); });
                 Assert.True(form.Visible);
             }
             Assert.Equal(new[] { Strings.msgErrorValidateLicenceKey, Strings.msqConnectionError }.Select(m => "Calsafen CRM AddIn:\r\n" + m), messages);
