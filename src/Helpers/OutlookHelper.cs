@@ -1192,8 +1192,11 @@ namespace OutlookAddInCalsafen.Helpers
                 {
                     Log.GetLog().Info("Konec synchronizace. Ukládám LastSyncTime", "SyncAll");
                     // DateTime.Now is taken after both syncs finish. Anything changed during the
-                    // run with an earlier stamp will fall before this threshold next time.
-                    _config.LastSyncTime = DateTime.Now;
+                    // run with an earlier stamp will fall before this threshold next time. It is
+                    // cut to the minute, the precision of the CRM's stamps and query dates: with
+                    // seconds, a record stamped later in the same minute counted as older (and an
+                    // activity ending in the window's first minute as deleted in Outlook).
+                    _config.LastSyncTime = DateTime.ParseExact(DateTime.Now.ToString("yyyy-MM-dd HH:mm"), "yyyy-MM-dd HH:mm", null);
                     bool saveok = await _config.SaveConfig(false);
                 }
                 else
@@ -1234,10 +1237,13 @@ namespace OutlookAddInCalsafen.Helpers
 
                             Log.GetLog().Info("Událost: " + ai.Subject, "SyncAppointments");
                             // Recurring appointments are never synced. Every occurrence returned
-                            // from the range query is skipped here.
+                            // from the range query is skipped here, and so is the CRM activity
+                            // linked to it, which would otherwise count as deleted in Outlook.
                             if (ai.IsRecurring)
                             {
                                 Log.GetLog().Info("Ignoruji - Událost je opakovaná", "SyncAppointments");
+                                UserProperty rup = ai.UserProperties.Find("CalsafenId", System.Type.Missing);
+                                if (rup != null) { long rid = rup.Value; cllods.RemoveAll(o => o.calsafen_id == rid); }
                                 continue;
                             }
                             SyncAktivita newel = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(ai);
@@ -1539,8 +1545,8 @@ namespace OutlookAddInCalsafen.Helpers
             var raitems = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.APPOINTMENT).ToList();
 
             // Set to true only after reconciliation. From here on, only the Outlook-side steps
-            // (update and add) can reset it to false. Results of the CRM calls are assigned but
-            // not inspected, so they never affect the return value.
+            // (update and add) can reset it to false. Results of the CRM calls never affect the
+            // return value; a create's result only gives the new id to the Outlook item.
             lastSyncFinished = true;
 
             //apply
@@ -1605,20 +1611,34 @@ namespace OutlookAddInCalsafen.Helpers
                             break;
 
                         case SyncStatusTypes.NEW_OUTLOOK:
+                            CalsafenResponseResult rrNew = null;
                             switch (syncel.calsafenAktivitaType)
                             {
                                 case CalsafenAktivitaTypes.EVENT:
                                     var instEvent = SyncAktivitaHelper.CreateCalsafenEventInsertFromSyncAktivita(syncel);
-                                    CalsafenResponseResult rrEvent = await CalsafenAktivitaUdalostHelper.AddToCalsafen(instEvent);
+                                    rrNew = await CalsafenAktivitaUdalostHelper.AddToCalsafen(instEvent);
                                     break;
                                 case CalsafenAktivitaTypes.PHONECALL:
                                     CalsafenAktivitaTelefonatInsert instPhone = SyncAktivitaHelper.CreateCalsafenPhonecallFromSyncAktivita(syncel);
-                                    CalsafenResponseResult rrPhone = await CalsafenAktivitaTelefonatHelper.AddToCalsafen(instPhone);
+                                    rrNew = await CalsafenAktivitaTelefonatHelper.AddToCalsafen(instPhone);
                                     break;
                                 case CalsafenAktivitaTypes.MEETING:
                                     var instMeeting = SyncAktivitaHelper.CreateCalsafenMeetingInsertFromSyncAktivita(syncel);
-                                    CalsafenResponseResult rrMeeting = await CalsafenAktivitaMeetingHelper.AddToCalsafen(instMeeting);
+                                    rrNew = await CalsafenAktivitaMeetingHelper.AddToCalsafen(instMeeting);
                                     break;
+                            }
+                            // The item is linked to the activity just created, as the forms link
+                            // theirs: with its old id the next sync took the new activity for
+                            // deleted in Outlook and the item for deleted in the CRM. The list's
+                            // entry stands for that activity until the CRM sends it back.
+                            if (rrNew != null && rrNew.HttpStatus == System.Net.HttpStatusCode.Created)
+                            {
+                                syncel.calsafen_id = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaUdalostInsertResponse>(rrNew.Response).data.id;
+                                syncel.calsafen_status = "SCHEDULED";
+                                syncel.calsafen_rowInfocreatedAt = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+                                AppointmentItem nai = GetAppointmentById(syncel.outlook_GlobalAppointmentID);
+                                nai.UserProperties.Find("CalsafenId", System.Type.Missing).Value = syncel.calsafen_id;
+                                nai.Save();
                             }
                             break;
 
@@ -1696,9 +1716,13 @@ namespace OutlookAddInCalsafen.Helpers
                             TaskItem ti = item as TaskItem;
 
                             Log.GetLog().Info("Úkol: " + ti.Subject, "SyncTasks");
+                            // As with appointments, the CRM task linked to a recurring task is
+                            // left alone too.
                             if (ti.IsRecurring)
                             {
                                 Log.GetLog().Info("Ignoruji - Úkol je opakovaný", "SyncTasks");
+                                UserProperty rup = ti.UserProperties.Find("CalsafenId", System.Type.Missing);
+                                if (rup != null) { long rid = rup.Value; cllods.RemoveAll(o => o.calsafen_id == rid); }
                                 continue;
                             }
                             // Building the record from a task can throw on bad data. When it does,
@@ -2002,6 +2026,17 @@ namespace OutlookAddInCalsafen.Helpers
                         case SyncStatusTypes.NEW_OUTLOOK:
                             CalsafenAktivitaUkolInsert instTask = SyncAktivitaHelper.CreateCalsafenTaskFromSyncAktivita(syncel);
                             CalsafenResponseResult rrTask = await CalsafenAktivitaUkolHelper.AddToCalsafen(instTask);
+                            // Linked to the task just created, as in SyncAppointments (else the
+                            // entry, kept on in the list, created the task again on each timer run).
+                            if (rrTask.HttpStatus == System.Net.HttpStatusCode.Created)
+                            {
+                                syncel.calsafen_id = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaUkolInsertResponse>(rrTask.Response).data.id;
+                                syncel.calsafen_status = "SCHEDULED";
+                                syncel.calsafen_rowInfocreatedAt = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+                                TaskItem nti = GetTaskByEntryId(syncel.outlook_EntryId);
+                                nti.UserProperties.Find("CalsafenId", System.Type.Missing).Value = syncel.calsafen_id;
+                                nti.Save();
+                            }
                             break;
 
                         case SyncStatusTypes.DELETED_CALSAFEN:
@@ -2040,9 +2075,11 @@ namespace OutlookAddInCalsafen.Helpers
                 return false;
             }
 
-            // The CRM objects are refreshed first so that company names resolve from current data.
-            // If that fails, nothing in Outlook is touched.
-            if (!await SyncAktivitaHelper.getInstance().CheckCalsafenObjects())
+            // The CRM objects are refreshed first so that company names resolve from current data;
+            // the company list is read here when that check left it empty (AutoSyncCiselniky off,
+            // where every name came out empty). If that fails, nothing in Outlook is touched.
+            if (!await SyncAktivitaHelper.getInstance().CheckCalsafenObjects()
+                || (CalsafenFirmaHelper.CalsafenFirmaSeznam.Count <= 0 && !await CalsafenFirmaHelper.GetCalsafenFirmaCollection()))
             {
                 Log.GetLog().Warning("Chyba při čtení dat z Raynetu", "UpdateTextFieldsInOutlook");
                 return false;

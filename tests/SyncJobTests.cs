@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Office.Interop.Outlook;
+using Newtonsoft.Json.Linq;
+using OutlookAddInCalsafen.Classes;
+using OutlookAddInCalsafen.Helpers;
+using Xunit;
+
+namespace OutlookAddInCalsafen.Tests
+{
+    /// <summary>The add-in started on a stand-in Outlook, behind the licence check, against the CRM replacement.</summary>
+    public abstract class SyncTestBase : IClassFixture<CrmFixture>
+    {
+        protected readonly CrmFixture crm;
+        protected readonly Application outlook = new Application();
+        protected const OlDefaultFolders Calendar = OlDefaultFolders.olFolderCalendar, Tasks = OlDefaultFolders.olFolderTasks;
+        internal static OutlookAddInCalsafenConfig Config => OutlookAddInCalsafenConfig.ConfigInstance;
+
+        protected SyncTestBase(CrmFixture crm)
+        {
+            this.crm = crm;
+            crm.Configure();
+            // As ThisAddIn's start-up does.
+            OutlookHelper.Application = outlook;
+            OutlookHelper.Explorer = outlook.ActiveExplorer();
+            OutlookHelper.CalendarFolder = OutlookHelper.OutlookInstance.GetCalendarFolder();
+            OutlookHelper.CalendarItems = OutlookHelper.CalendarFolder.Items;
+            OutlookHelper.TaskFolder = OutlookHelper.OutlookInstance.GetTaskFolder();
+            OutlookHelper.TaskItems = OutlookHelper.TaskFolder.Items;
+            OutlookHelper.CalsafenContactsFolder = null;
+            SyncAktivitaHelper.CalsafenAktivitaSeznam.Clear();
+            CalsafenFirmaHelper.CalsafenFirmaSeznam.Clear();
+            CalsafenOsobaHelper.CalsafenOsobaSeznam.Clear();
+            Config.LastSyncTime = DateTime.Now.AddHours(-2);
+            Config.AutoSyncAktivity = Config.AutoSyncCiselniky = Config.ImportContacts = Config.SaveTextFieldsToOutlook = false;
+            Config.SyncDaysBefore = 20;
+            Config.SyncDaysAfter = 180;
+        }
+
+        /// <summary>Runs a job; a MessageBox it opened would block it, so it must end in time.</summary>
+        protected static void Run(Func<Task> job) =>
+            Assert.True(Task.Run(job).Wait(TimeSpan.FromSeconds(60)), "the job did not end (a MessageBox?)");
+
+        /// <summary>What the ribbon's sync button runs.</summary>
+        protected static void ManualSync() => Run(async () =>
+        {
+            await SyncAktivitaHelper.getInstance().CheckCalsafenObjects();
+            Assert.True(await SyncAktivitaHelper.GetCalsafenAktivitaCollection());
+            await OutlookHelper.OutlookInstance.SyncAll();
+        });
+
+        /// <summary>What the sync timer runs: the check, which after a full read today only merges changes, then the sync.</summary>
+        protected static void AutoSync() => Run(async () =>
+        {
+            Assert.True(await SyncAktivitaHelper.getInstance().CheckCalsafenObjects());
+            await OutlookHelper.OutlookInstance.SyncAll();
+        });
+
+        /// <summary>A CRM activity of the owner, created half an hour ago, on day 9:00-10:00 from today; more sets other keys.</summary>
+        protected long AddActivity(string entity, string title, int day, JObject more = null)
+        {
+            var a = new JObject
+            {
+                ["title"] = title, ["owner"] = Config.CalsaFenOwnerId, ["priority"] = "DEFAULT",
+                ["scheduledFrom"] = DateTime.Today.AddDays(day).AddHours(9).ToString("yyyy-MM-dd HH:mm"),
+                ["scheduledTill"] = DateTime.Today.AddDays(day).AddHours(10).ToString("yyyy-MM-dd HH:mm"),
+                ["rowInfo.createdAt"] = DateTime.Now.AddMinutes(-30).ToString("yyyy-MM-dd HH:mm"),
+            };
+            if (entity == "task") { a["resolver"] = Config.CalsaFenOwnerId; a["deadline"] = a["scheduledTill"]; }
+            a.Merge(more);
+            return crm.Store.Add(entity, a);
+        }
+
+        protected IEnumerable<T> Items<T>(OlDefaultFolders folder) => outlook.GetNamespace("MAPI").GetDefaultFolder(folder).Items.Cast<T>();
+
+        protected T Linked<T>(OlDefaultFolders folder, long id) where T : OutlookItem =>
+            Items<T>(folder).SingleOrDefault(i => i.UserProperties.Find("CalsafenId")?.Value == id);
+
+    }
+
+    public class SyncJobTests : SyncTestBase
+    {
+        public SyncJobTests(CrmFixture crm) : base(crm) { }
+
+        [Fact]
+        public void ManualSyncBringsCrmActivitiesToOutlookAndOutlookChangesBack()
+        {
+            long kept = AddActivity("event", "Kept", 1), changedHere = AddActivity("meeting", "Outlook edits", 2),
+                changedThere = AddActivity("event", "CRM edits", 3), deleted = AddActivity("event", "Deleted", 4),
+                task = AddActivity("task", "Task", 5);
+
+            ManualSync();
+
+            Assert.Equal("Kept", Linked<AppointmentItem>(Calendar, kept).Subject);
+            Assert.Equal("Task", Linked<TaskItem>(Tasks, task).Subject);
+            Assert.Contains("CalsaFen", Linked<TaskItem>(Tasks, task).Categories);
+            Assert.Contains($"<LastSyncTime>{DateTime.Now:yyyy-MM-dd HH:mm}", File.ReadAllText(TestEnvironment.ConfigFile));
+
+            var a = Linked<AppointmentItem>(Calendar, changedHere);
+            a.Subject = "Edited in Outlook"; a.Save();
+            crm.Store.Update("event", changedThere, new JObject { ["title"] = "Edited in CRM" });
+            Linked<AppointmentItem>(Calendar, deleted).Delete();
+
+            ManualSync();
+
+            Assert.Equal("Edited in Outlook", (string)crm.Store.Get("meeting", changedHere)["title"]);
+            Assert.Equal("Edited in CRM", Linked<AppointmentItem>(Calendar, changedThere).Subject);
+            Assert.Equal("CANCELLED", (string)crm.Store.Get("event", deleted)["status"]);
+            Assert.Equal("SCHEDULED", (string)crm.Store.Get("event", kept)["status"]);
+            Assert.Contains(Directory.GetFiles(Log.GetLog().GetLogDir(), "*.del").SelectMany(File.ReadAllLines), l => l.StartsWith($"DELETED_OUTLOOK; {deleted};"));
+        }
+
+        [Fact]
+        public void AutoSyncTimerRunsTheCheckAndTheSync()
+        {
+            Config.AutoSyncAktivity = true;
+            long id = AddActivity("event", "Timer", 1);
+            // Fire the add-in's own timer now instead of after SyncRefreshMinutes.
+            var timer = (System.Threading.Timer)typeof(SyncAktivitaHelper).GetField("_checkCalsafenTimer",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(SyncAktivitaHelper.getInstance());
+            void Tick(Func<bool> done)
+            {
+                timer.Change(0, System.Threading.Timeout.Infinite);
+                Assert.True(SpinWait.SpinUntil(done, TimeSpan.FromSeconds(30)), "the timer's sync did not happen");
+            }
+            Tick(() => Linked<AppointmentItem>(Calendar, id) != null);
+            crm.Store.Update("event", id, new JObject { ["title"] = "Timer changed" });
+            Tick(() => Linked<AppointmentItem>(Calendar, id).Subject == "Timer changed");
+        }
+
+        [Fact]
+        public void ContactsImportCreatesThenUpdates()
+        {
+            Config.ImportContacts = true;
+            Run(async () => Assert.True(await OutlookHelper.OutlookInstance.ReadCalsafenContacts()));
+            var folder = outlook.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts).Folders["CalsaFen CRM"];
+            ContactItem Petr() => folder.Items.Cast<ContactItem>().Single(c => c.UserProperties.Find("CalsafenId").Value == 2);
+            Assert.Equal("Svoboda", Petr().LastName);
+            int count = folder.Items.Count;
+            crm.Store.Update("person", 2, new JObject { ["lastName"] = "Svobodný" });
+            Run(async () => Assert.True(await OutlookHelper.OutlookInstance.ReadCalsafenContacts()));
+            Assert.Equal(count, folder.Items.Count);
+            Assert.Equal("Svobodný", Petr().LastName);
+        }
+
+        [Fact]
+        public void MailToACrmPersonGetsTheAssistantsBlindCopy()
+        {
+            Run(async () => Assert.True(await CalsafenOsobaHelper.GetCalsafenOsobaCollection()));
+            outlook.ItemSend += OutlookHelper.OutlookInstance.Item_Send;
+            MailItem Send(string to)
+            {
+                MailItem m = outlook.CreateItem(OlItemType.olMailItem);
+                m.Recipients.Add(to);
+                m.Send();
+                return m;
+            }
+            var crmMail = Send("petr.svoboda@example.com");
+            var other = Send("someone@example.org");
+            Assert.Contains(crmMail.Recipients.Cast<Recipient>(), r => r.Address == "demo@asistentka.calsafen.cz" && r.Type == 3);
+            Assert.Equal(1, other.Recipients.Count);
+        }
+
+        [Fact]
+        public void CompanyNamesAreWrittenToLinkedItems()
+        {
+            long id = AddActivity("event", "With company", 1, new JObject { ["company"] = 12 });
+            ManualSync();
+            Config.SaveTextFieldsToOutlook = true;
+            Run(async () => Assert.True(await OutlookHelper.OutlookInstance.UpdateTextFieldsInOutlook()));
+            Config.SaveTextFieldsToOutlook = false;
+            Assert.Equal("Alfa a.s.", Linked<AppointmentItem>(Calendar, id).UserProperties.Find("CalsafenCompanyName").Value);
+        }
+    }
+}
