@@ -1,57 +1,109 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Office.Interop.Outlook;
 using Newtonsoft.Json.Linq;
+using Form = System.Windows.Forms.Form;
+using WindowsFormsSynchronizationContext = System.Windows.Forms.WindowsFormsSynchronizationContext;
 using OutlookAddInCalsafen.Classes;
+using OutlookAddInCalsafen.Forms;
 using OutlookAddInCalsafen.Helpers;
 using Xunit;
 
 namespace OutlookAddInCalsafen.Tests
 {
     /// <summary>The add-in started on a stand-in Outlook, behind the licence check, against the CRM replacement.</summary>
-    public abstract class SyncTestBase : IClassFixture<CrmFixture>
+    public abstract class SyncTestBase : IClassFixture<CrmFixture>, IDisposable
     {
         protected readonly CrmFixture crm;
         protected readonly Application outlook = new Application();
+        protected Ribbon ribbon;
         protected const OlDefaultFolders Calendar = OlDefaultFolders.olFolderCalendar, Tasks = OlDefaultFolders.olFolderTasks;
         internal static OutlookAddInCalsafenConfig Config => OutlookAddInCalsafenConfig.ConfigInstance;
 
         protected SyncTestBase(CrmFixture crm)
         {
             this.crm = crm;
-            crm.Configure();
-            // As ThisAddIn's start-up does.
-            OutlookHelper.Application = outlook;
-            OutlookHelper.Explorer = outlook.ActiveExplorer();
-            OutlookHelper.CalendarFolder = OutlookHelper.OutlookInstance.GetCalendarFolder();
-            OutlookHelper.CalendarItems = OutlookHelper.CalendarFolder.Items;
-            OutlookHelper.TaskFolder = OutlookHelper.OutlookInstance.GetTaskFolder();
-            OutlookHelper.TaskItems = OutlookHelper.TaskFolder.Items;
+            Dispose();
+            Config.LastSyncTime = DateTime.Now.AddHours(-2);
+            Config.AutoSyncAktivity = Config.AutoSyncCiselniky = Config.ImportContacts = Config.SaveTextFieldsToOutlook = Config.UseCalsafenAsistentku = false;
+            Config.SyncDaysBefore = 20;
+            Config.SyncDaysAfter = 180;
+            StartAddIn();
+        }
+
+        /// <summary>The CRM lists the add-in keeps in memory start and end empty.</summary>
+        public void Dispose()
+        {
             OutlookHelper.CalsafenContactsFolder = null;
             SyncAktivitaHelper.CalsafenAktivitaSeznam.Clear();
             CalsafenFirmaHelper.CalsafenFirmaSeznam.Clear();
             CalsafenOsobaHelper.CalsafenOsobaSeznam.Clear();
-            Config.LastSyncTime = DateTime.Now.AddHours(-2);
-            Config.AutoSyncAktivity = Config.AutoSyncCiselniky = Config.ImportContacts = Config.SaveTextFieldsToOutlook = false;
-            Config.SyncDaysBefore = 20;
-            Config.SyncDaysAfter = 180;
         }
+
+        /// <summary>
+        /// Loads the add-in as Outlook does (with no licence key its start-up connect fails quietly),
+        /// then puts it behind the licence check as a successful connect would.
+        /// </summary>
+        protected void StartAddIn()
+        {
+            Config.LicenceKey = "";
+            // VSTO makes one ThisAddIn per process (Globals refuses a second): this Outlook's is made afresh.
+            void ResetGlobals() => new[] { "_ThisAddIn", "_factory" }.ToList().ForEach(f => typeof(Globals).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null));
+            ResetGlobals();
+            var addIn = new ThisAddIn(new Microsoft.Office.Tools.Outlook.Factory(), null) { Application = outlook };
+            ResetGlobals();
+            addIn.OnStartup();
+            ribbon = (Ribbon)addIn.GetRibbonExtensibility();
+            crm.Configure();
+        }
+
+        /// <summary>This thread's message queue for the add-in's awaits, as Outlook's UI thread is.</summary>
+        private sealed class UiThreadContext : SynchronizationContext
+        {
+            public readonly ConcurrentQueue<Action> Posted = new ConcurrentQueue<Action>();
+            public override void Post(SendOrPostCallback d, object state) => Posted.Enqueue(() => d(state));
+        }
+
+        /// <summary>
+        /// Runs a ribbon callback on this thread as Outlook's UI thread does, pumping messages until
+        /// done; a MessageBox would stop the job, so none may open and the job must end in time.
+        /// </summary>
+        protected static void Click(Action callback, Func<bool> done)
+        {
+            var ui = new UiThreadContext();
+            SynchronizationContext.SetSynchronizationContext(ui);
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            var modals = new List<string>();
+            using (var guard = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                guard.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => { modals.Add(f.Text); f.Close(); });
+                guard.Start();
+                callback();
+                for (var end = DateTime.Now.AddSeconds(60); !done() && DateTime.Now < end; Thread.Sleep(5))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    while (ui.Posted.TryDequeue(out Action a)) a();
+                }
+            }
+            WindowsFormsSynchronizationContext.AutoInstall = true;
+            SynchronizationContext.SetSynchronizationContext(null);
+            Assert.Empty(modals);
+            Assert.True(done(), "the job did not end");
+        }
+
+        /// <summary>The ribbon's sync button; the job ends when its wait form closes.</summary>
+        protected void ManualSync() => Click(() => ribbon.btnbtnCalsafenSeznamUdalosti_Click(null),
+            () => !System.Windows.Forms.Application.OpenForms.OfType<WaitForm>().Any());
 
         /// <summary>Runs a job; a MessageBox it opened would block it, so it must end in time.</summary>
         protected static void Run(Func<Task> job) =>
             Assert.True(Task.Run(job).Wait(TimeSpan.FromSeconds(60)), "the job did not end (a MessageBox?)");
-
-        /// <summary>What the ribbon's sync button runs.</summary>
-        protected static void ManualSync() => Run(async () =>
-        {
-            await SyncAktivitaHelper.getInstance().CheckCalsafenObjects();
-            Assert.True(await SyncAktivitaHelper.GetCalsafenAktivitaCollection());
-            await OutlookHelper.OutlookInstance.SyncAll();
-        });
 
         /// <summary>What the sync timer runs: the check, which after a full read today only merges changes, then the sync.</summary>
         protected static void AutoSync() => Run(async () =>
@@ -118,14 +170,17 @@ namespace OutlookAddInCalsafen.Tests
         public void AutoSyncTimerRunsTheCheckAndTheSync()
         {
             Config.AutoSyncAktivity = true;
+            typeof(SyncAktivitaHelper).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            StartAddIn();
             long id = AddActivity("event", "Timer", 1);
-            // Fire the add-in's own timer now instead of after SyncRefreshMinutes.
+            // The start-up's timer, fired now instead of after SyncRefreshMinutes.
             var timer = (System.Threading.Timer)typeof(SyncAktivitaHelper).GetField("_checkCalsafenTimer",
-                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(SyncAktivitaHelper.getInstance());
+                BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SyncAktivitaHelper.getInstance());
             void Tick(Func<bool> done)
             {
-                timer.Change(0, System.Threading.Timeout.Infinite);
-                Assert.True(SpinWait.SpinUntil(done, TimeSpan.FromSeconds(30)), "the timer's sync did not happen");
+                timer.Change(0, Timeout.Infinite);
+                var syncWorking = typeof(OutlookHelper).GetField("_syncWorking", BindingFlags.NonPublic | BindingFlags.Instance);
+                Assert.True(SpinWait.SpinUntil(() => done() && !(bool)syncWorking.GetValue(OutlookHelper.OutlookInstance), TimeSpan.FromSeconds(30)), "the timer's sync did not happen");
             }
             Tick(() => Linked<AppointmentItem>(Calendar, id) != null);
             crm.Store.Update("event", id, new JObject { ["title"] = "Timer changed" });
@@ -136,22 +191,22 @@ namespace OutlookAddInCalsafen.Tests
         public void ContactsImportCreatesThenUpdates()
         {
             Config.ImportContacts = true;
-            Run(async () => Assert.True(await OutlookHelper.OutlookInstance.ReadCalsafenContacts()));
-            var folder = outlook.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts).Folders["CalsaFen CRM"];
-            ContactItem Petr() => folder.Items.Cast<ContactItem>().Single(c => c.UserProperties.Find("CalsafenId").Value == 2);
+            MAPIFolder contacts = outlook.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts);
+            ContactItem Petr() => contacts.Folders.Cast<MAPIFolder>().SelectMany(f => f.Items.Cast<ContactItem>()).SingleOrDefault(c => c.UserProperties.Find("CalsafenId").Value == 2);
+            Click(() => ribbon.btnCalsafenContacts_Click(null), () => Petr() != null);
             Assert.Equal("Svoboda", Petr().LastName);
-            int count = folder.Items.Count;
+            int count = contacts.Folders["CalsaFen CRM"].Items.Count;
             crm.Store.Update("person", 2, new JObject { ["lastName"] = "Svobodný" });
-            Run(async () => Assert.True(await OutlookHelper.OutlookInstance.ReadCalsafenContacts()));
-            Assert.Equal(count, folder.Items.Count);
-            Assert.Equal("Svobodný", Petr().LastName);
+            Click(() => ribbon.btnCalsafenContacts_Click(null), () => Petr().LastName == "Svobodný");
+            Assert.Equal(count, contacts.Folders["CalsaFen CRM"].Items.Count);
         }
 
         [Fact]
         public void MailToACrmPersonGetsTheAssistantsBlindCopy()
         {
+            Config.UseCalsafenAsistentku = true;
+            StartAddIn();
             Run(async () => Assert.True(await CalsafenOsobaHelper.GetCalsafenOsobaCollection()));
-            outlook.ItemSend += OutlookHelper.OutlookInstance.Item_Send;
             MailItem Send(string to)
             {
                 MailItem m = outlook.CreateItem(OlItemType.olMailItem);
