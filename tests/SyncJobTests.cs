@@ -131,7 +131,6 @@ namespace OutlookAddInCalsafen.Tests
 
         protected T Linked<T>(OlDefaultFolders folder, long id) where T : OutlookItem =>
             Items<T>(folder).SingleOrDefault(i => i.UserProperties.Find("CalsafenId")?.Value == id);
-
     }
 
     public class SyncJobTests : SyncTestBase
@@ -150,7 +149,8 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal("Kept", Linked<AppointmentItem>(Calendar, kept).Subject);
             Assert.Equal("Task", Linked<TaskItem>(Tasks, task).Subject);
             Assert.Contains("CalsaFen", Linked<TaskItem>(Tasks, task).Categories);
-            Assert.Contains($"<LastSyncTime>{DateTime.Now:yyyy-MM-dd HH:mm}", File.ReadAllText(TestEnvironment.ConfigFile));
+            Assert.True(Config.LastSyncTime > DateTime.Now.AddMinutes(-2));
+            Assert.Contains($"<LastSyncTime>{Config.LastSyncTime:yyyy-MM-dd HH:mm:ss}<", File.ReadAllText(TestEnvironment.ConfigFile));
 
             var a = Linked<AppointmentItem>(Calendar, changedHere);
             a.Subject = "Edited in Outlook"; a.Save();

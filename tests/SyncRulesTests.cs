@@ -107,8 +107,7 @@ namespace OutlookAddInCalsafen.Tests
         public void ActivityCreatedInCrmRightAfterASyncComesToOutlook()
         {
             ManualSync();
-            long id = crm.Store.Add("event", new JObject { ["title"] = "Just after", ["owner"] = Config.CalsaFenOwnerId,
-                ["scheduledFrom"] = DateTime.Today.AddDays(1).AddHours(9).ToString("yyyy-MM-dd HH:mm"), ["scheduledTill"] = DateTime.Today.AddDays(1).AddHours(10).ToString("yyyy-MM-dd HH:mm") });
+            long id = AddActivity("event", "Just after", 1, new JObject { ["rowInfo.createdAt"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm") });
             ManualSync();
             Assert.Equal("SCHEDULED", (string)crm.Store.Get("event", id)["status"]);
             Assert.NotNull(Linked<AppointmentItem>(Calendar, id));
