@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -9,7 +8,6 @@ using System.Threading.Tasks;
 using Microsoft.Office.Interop.Outlook;
 using Newtonsoft.Json.Linq;
 using Form = System.Windows.Forms.Form;
-using WindowsFormsSynchronizationContext = System.Windows.Forms.WindowsFormsSynchronizationContext;
 using OutlookAddInCalsafen.Classes;
 using OutlookAddInCalsafen.Forms;
 using OutlookAddInCalsafen.Helpers;
@@ -63,36 +61,14 @@ namespace OutlookAddInCalsafen.Tests
             crm.Configure();
         }
 
-        /// <summary>This thread's message queue for the add-in's awaits, as Outlook's UI thread is.</summary>
-        private sealed class UiThreadContext : SynchronizationContext
-        {
-            public readonly ConcurrentQueue<Action> Posted = new ConcurrentQueue<Action>();
-            public override void Post(SendOrPostCallback d, object state) => Posted.Enqueue(() => d(state));
-        }
-
         /// <summary>
         /// Runs a ribbon callback on this thread as Outlook's UI thread does, pumping messages until
         /// done; a MessageBox would stop the job, so none may open and the job must end in time.
         /// </summary>
         protected static void Click(Action callback, Func<bool> done)
         {
-            var ui = new UiThreadContext();
-            SynchronizationContext.SetSynchronizationContext(ui);
-            WindowsFormsSynchronizationContext.AutoInstall = false;
             var modals = new List<string>();
-            using (var guard = new System.Windows.Forms.Timer { Interval = 100 })
-            {
-                guard.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => { modals.Add(f.Text); f.Close(); });
-                guard.Start();
-                callback();
-                for (var end = DateTime.Now.AddSeconds(60); !done() && DateTime.Now < end; Thread.Sleep(5))
-                {
-                    System.Windows.Forms.Application.DoEvents();
-                    while (ui.Posted.TryDequeue(out Action a)) a();
-                }
-            }
-            WindowsFormsSynchronizationContext.AutoInstall = true;
-            SynchronizationContext.SetSynchronizationContext(null);
+            FormDriver.OnUiThread(() => FormDriver.WhileModal(() => { callback(); FormDriver.Until(done); }, f => { modals.Add(f.Text); f.Close(); }));
             Assert.Empty(modals);
             Assert.True(done(), "the job did not end");
         }
