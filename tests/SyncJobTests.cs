@@ -118,11 +118,12 @@ namespace OutlookAddInCalsafen.Tests
         {
             long kept = AddActivity("event", "Kept", 1), changedHere = AddActivity("meeting", "Outlook edits", 2),
                 changedThere = AddActivity("event", "CRM edits", 3), deleted = AddActivity("event", "Deleted", 4),
-                task = AddActivity("task", "Task", 5);
+                task = AddActivity("task", "Task", 5), call = AddActivity("phonecall", "Call", 6, new JObject { ["person"] = 2 });
 
             ManualSync();
 
             Assert.Equal("Kept", Linked<AppointmentItem>(Calendar, kept).Subject);
+            Assert.Equal("{volat: Petr Svoboda} Call", Linked<AppointmentItem>(Calendar, call).Subject);
             Assert.Equal("Task", Linked<TaskItem>(Tasks, task).Subject);
             Assert.Contains("CalsaFen", Linked<TaskItem>(Tasks, task).Categories);
             Assert.True(Config.LastSyncTime > DateTime.Now.AddMinutes(-2));

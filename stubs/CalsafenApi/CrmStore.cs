@@ -64,7 +64,7 @@ namespace CalsafenApi
         /// <summary>
         /// Adds a record as a create (PUT) would: keys as in the body, reference ids turned into
         /// the objects the CRM returns, rowInfo.createdAt now unless given; an activity gets status
-        /// SCHEDULED unless given and its participants from the owner. A record without an id gets
+        /// SCHEDULED unless given and its participants from the owner and the person. A record without an id gets
         /// the next free one. Returns the id.
         /// </summary>
         public long Add(string entity, JObject body)
@@ -80,7 +80,7 @@ namespace CalsafenApi
                 if (Activities.Contains(entity))
                 {
                     if (rec["status"] == null) rec["status"] = "SCHEDULED";
-                    if (rec["participants"] == null) rec["participants"] = Participants(entity, rec["owner"]);
+                    if (rec["participants"] == null) rec["participants"] = Participants(entity, rec["owner"], rec["person"]);
                 }
                 if (rec["rowInfo.createdAt"] == null) rec["rowInfo.createdAt"] = Now();
                 records[entity].Add(rec);
@@ -100,8 +100,8 @@ namespace CalsafenApi
                 if (rec == null) return false;
                 foreach (JProperty p in body.Properties().Where(p => p.Name != "id"))
                     Set(rec, p.Name, p.Value);
-                if (body["owner"] != null && body["participants"] == null)
-                    rec["participants"] = Participants(entity, rec["owner"]);
+                if ((body["owner"] != null || body["person"] != null) && body["participants"] == null)
+                    rec["participants"] = Participants(entity, rec["owner"], rec["person"]);
                 rec["rowInfo.updatedAt"] = Now();
                 return true;
             }
@@ -142,14 +142,24 @@ namespace CalsafenApi
             rec[key] = value.DeepClone();
         }
 
-        /// <summary>The owner as the one participant; a phone call's owner is the caller (role FROM).</summary>
-        private static JArray Participants(string entity, JToken owner)
+        /// <summary>
+        /// The owner, then the activity's person if it has one; a phone call's owner is the caller
+        /// (role FROM) and its person the one called (role TO).
+        /// </summary>
+        private static JArray Participants(string entity, JToken owner, JToken person)
         {
-            var p = new JObject { ["owner"] = true };
-            if (entity == "phonecall") p["role"] = "FROM";
-            if (owner?["id"] != null) p["person"] = owner["id"];
-            if (owner?["fullName"] != null) p["name"] = owner["fullName"];
-            return new JArray(p);
+            var result = new JArray(Participant(entity == "phonecall" ? "FROM" : null, owner, true));
+            if (person?["id"] != null) result.Add(Participant(entity == "phonecall" ? "TO" : null, person, false));
+            return result;
+        }
+
+        private static JObject Participant(string role, JToken who, bool owner)
+        {
+            var p = new JObject { ["owner"] = owner };
+            if (role != null) p["role"] = role;
+            if (who?["id"] != null) p["person"] = who["id"];
+            if (who?["fullName"] != null) p["name"] = who["fullName"];
+            return p;
         }
     }
 }
