@@ -85,5 +85,19 @@ namespace OutlookAddInCalsafen.Tests
             Assert.False(await SyncAktivitaHelper.GetCalsafenAktivitaCollection());
             Assert.Empty(SyncAktivitaHelper.CalsafenAktivitaSeznam);
         }
+
+        [Fact]
+        public async Task BusinessCasesChangedSinceTheLastSyncAreMergedPageByPage()
+        {
+            Config.LastSyncTime = DateTime.Now;
+            Assert.True(await CalsafenObchodniPripadHelper.GetCalsafenObchodniPripadCollection());
+            for (int i = 0; i < 1500; i++)
+                crm.Add("businessCase", new { code = $"ZM-{i}", name = $"Změna {i:0000}", status = "B_ACTIVE" });
+
+            Assert.True(await CalsafenObchodniPripadHelper.ZkontrolujZmeny());
+
+            Assert.Equal(crm.Store.All("businessCase").Select(c => (long)c["id"]).OrderBy(id => id),
+                CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Select(c => c.id).OrderBy(id => id));
+        }
     }
 }

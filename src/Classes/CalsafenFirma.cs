@@ -244,33 +244,44 @@ namespace OutlookAddInCalsafen.Classes
 
             try
             {
-                string queryPosition = $"rowInfo.lastModifiedAt[GE]={LastsyncTime}&sortColumn=name&sortDirection=ASC";
-                CalsafenResponseResult Response = null;
-                CalsafenResponseResult CalsafenResponse = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
-                Response = CalsafenResponse;
-                string ChceckedResponse = "";
-                if (Response.HttpStatus == HttpStatusCode.OK)
+                bool NeedRead = true;
+                int offset = 0;
+                while (NeedRead)
                 {
-                    ChceckedResponse = Response.Response;
-                }
-                else
-                {
-                    Log.GetLog().Warning("Chyba při získání klientů - HTTP status");
-                    return false;
-                }
-
-                CalsafenFirmaJson PriceCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(ChceckedResponse);
-                CalsafenFirma[] c = PriceCollection.data;
-
-                for (int a = 0; a < c.Length; a++)
-                {
-                    CalsafenFirma prip = c[a];
-                    CalsafenFirma nalez = CalsafenFirmaSeznam.Find(x => x.id == prip.id);
-                    if (nalez != null)
+                    string queryPosition = $"rowInfo.lastModifiedAt[GE]={LastsyncTime}&offset={offset}&sortColumn=name&sortDirection=ASC";
+                    CalsafenResponseResult Response = null;
+                    CalsafenResponseResult CalsafenResponse = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
+                    Response = CalsafenResponse;
+                    string ChceckedResponse = "";
+                    if (Response.HttpStatus == HttpStatusCode.OK)
                     {
-                        CalsafenFirmaSeznam.Remove(nalez);
+                        ChceckedResponse = Response.Response;
                     }
-                    CalsafenFirmaSeznam.Add(prip);
+                    else
+                    {
+                        Log.GetLog().Warning("Chyba při získání klientů - HTTP status");
+                        return false;
+                    }
+
+                    CalsafenFirmaJson PriceCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(ChceckedResponse);
+                    // Changes are read in pages of 1000 from offset, as the full load reads them.
+                    offset += 1000;
+                    if (offset >= PriceCollection.totalCount)
+                    {
+                        NeedRead = false;
+                    }
+                    CalsafenFirma[] c = PriceCollection.data;
+
+                    for (int a = 0; a < c.Length; a++)
+                    {
+                        CalsafenFirma prip = c[a];
+                        CalsafenFirma nalez = CalsafenFirmaSeznam.Find(x => x.id == prip.id);
+                        if (nalez != null)
+                        {
+                            CalsafenFirmaSeznam.Remove(nalez);
+                        }
+                        CalsafenFirmaSeznam.Add(prip);
+                    }
                 }
 
 

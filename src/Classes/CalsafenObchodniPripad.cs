@@ -104,32 +104,41 @@ namespace OutlookAddInCalsafen.Classes
             try
             {
                 // https://localhost:8080/api/v3/businessCase?rowInfo.lastModifiedAt[GE]=2020-02-24 23:00
-                string params1 = $"rowInfo.lastModifiedAt[GE]={LastSyncTime}&sortColumn=name&sortDirection=ASC";
-                CalsafenResponseResult responseApi = null;
-                responseApi = await CalsafenHttpClient.CalsafenRequest("businessCase", "GET", params1);
+                bool needRead = true;
+                int offset = 0;
+                while (needRead)
+                {
+                    string params1 = $"rowInfo.lastModifiedAt[GE]={LastSyncTime}&offset={offset}&sortColumn=name&sortDirection=ASC";
+                    CalsafenResponseResult responseApi = null;
+                    responseApi = await CalsafenHttpClient.CalsafenRequest("businessCase", "GET", params1);
 
-                string rr = "";
-                if (responseApi.HttpStatus == System.Net.HttpStatusCode.OK)
-                {
-                    rr = responseApi.Response;
-                }
-                else
-                {
-                    Log.GetLog().Warning("Chyba při komtrole změn - HTTP status", "ZkontrolujZmeny");
-                    return false;
-                }
+                    string rr = "";
+                    if (responseApi.HttpStatus == System.Net.HttpStatusCode.OK)
+                    {
+                        rr = responseApi.Response;
+                    }
+                    else
+                    {
+                        Log.GetLog().Warning("Chyba při komtrole změn - HTTP status", "ZkontrolujZmeny");
+                        return false;
+                    }
 
-                CalsafenObchodniPripadJson oo = new CalsafenObchodniPripadJson();
-                oo = CalsafenHttpClient.DeserializeJSON<CalsafenObchodniPripadJson>(rr);
-                CalsafenObchodniPripad[] dataObchPripady = oo.data;
-                foreach (CalsafenObchodniPripad prip in dataObchPripady)
-                {
-                    // An existing deal with the same id is replaced, so a changed deal appears
-                    // only once in the list.
-                    CalsafenObchodniPripad f = CalsafenObchodniPripadSeznam.Find(x => x.id == prip.id);
-                    if (f != null) { CalsafenObchodniPripadSeznam.Remove(f); }
-                    CalsafenObchodniPripadSeznam.Add(prip);
-                }
+                    CalsafenObchodniPripadJson oo = new CalsafenObchodniPripadJson();
+                    oo = CalsafenHttpClient.DeserializeJSON<CalsafenObchodniPripadJson>(rr);
+                    // Changes are read in pages of 1000 from offset, as the full load reads them,
+                    // until the next offset reaches totalCount.
+                    offset = offset + 1000;
+                    if (offset >= oo.totalCount) { needRead = false; }
+                    CalsafenObchodniPripad[] dataObchPripady = oo.data;
+                    foreach (CalsafenObchodniPripad prip in dataObchPripady)
+                    {
+                        // An existing deal with the same id is replaced, so a changed deal appears
+                        // only once in the list.
+                        CalsafenObchodniPripad f = CalsafenObchodniPripadSeznam.Find(x => x.id == prip.id);
+                        if (f != null) { CalsafenObchodniPripadSeznam.Remove(f); }
+                        CalsafenObchodniPripadSeznam.Add(prip);
+                    }
+                } // while needRead
                 // Changed deals are appended at the end, so a re-sort by name is needed to keep
                 // the list ordered as the full load left it.
                 CalsafenObchodniPripadSeznam.Sort(delegate (CalsafenObchodniPripad x, CalsafenObchodniPripad y) { return x.name.CompareTo(y.name); });
