@@ -99,5 +99,16 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal(crm.Store.All("businessCase").Select(c => (long)c["id"]).OrderBy(id => id),
                 CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Select(c => c.id).OrderBy(id => id));
         }
+
+        [Fact]
+        public async Task APhoneCallIsReadWithItsParticipantsAndSecurityLevel()
+        {
+            long id = crm.Add("phonecall", new { title = "Hovor", owner = Config.CalsaFenOwnerId, person = 2, securityLevel = new { id = 1, name = "Veřejné" } });
+
+            CalsafenAktivitaTelefonatGetOne call = await CalsafenAktivitaTelefonatHelper.LoadTelefonat(id);
+
+            Assert.Equal(new long?[] { Config.CalsaFenOwnerId, 2 }, call.participants.Select(p => p.person));
+            Assert.Equal("Veřejné", call.securityLevel.name);
+        }
     }
 }

@@ -164,7 +164,7 @@ namespace OutlookAddInCalsafen.Classes
         public string role { get; set; }
         public string name { get; set; }
         public long? person { get; set; }
-        public long? cpmpany { get; set; }
+        public long? company { get; set; }
         public long? lead { get; set; }
     }
 

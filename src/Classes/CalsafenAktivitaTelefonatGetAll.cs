@@ -121,6 +121,7 @@ namespace OutlookAddInCalsafen.Classes
         public object rowInforowAccess { get; set; }
         [DataMember(Name = "rowInfo.rowState", EmitDefaultValue = false)]
         public object rowInforowState { get; set; }
+        [DataMember(EmitDefaultValue = false)]
         public CalsafenAktivitaTelefonatGetOne_Securitylevel securityLevel { get; set; }
         [DataMember(EmitDefaultValue = false)]
         public int _version { get; set; }
@@ -128,6 +129,7 @@ namespace OutlookAddInCalsafen.Classes
         public object[] attachments { get; set; }
         [DataMember(EmitDefaultValue = false)]
         public object customFields { get; set; }
+        [DataMember(EmitDefaultValue = false)]
         public CalsafenAktivitaTelefonatGetOne_Participant[] participants { get; set; }
     }
 
