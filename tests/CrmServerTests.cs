@@ -110,5 +110,15 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal(new long?[] { Config.CalsaFenOwnerId, 2 }, call.participants.Select(p => p.person));
             Assert.Equal("Veřejné", call.securityLevel.name);
         }
+
+        [Fact]
+        public void RepliesWithLineBreaksAndTabsAreReadAsSent()
+        {
+            var reply = CalsafenHttpClient.DeserializeJSON<CalsafenObchodniPripadJson>(
+                "{\r\n\t\"success\": true,\n\t\"totalCount\": 1,\n\t\"data\": [ { \"id\": 21, \"description\": \"Ceny\n\ttermíny\" } ]\n}");
+
+            Assert.True(reply.success);
+            Assert.Equal("Ceny\n\ttermíny", Assert.Single(reply.data).description);
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Runtime.Serialization.Json;
 using System.Net.Http;
@@ -169,7 +170,8 @@ namespace OutlookAddInCalsafen.Classes
 		{
 
 			// https://support.microsoft.com/en-us/help/3109048/-deserializer-returns-the-error-exception-when-processing-json-data
-			json = json.Replace("\n", @"\\n").Replace("\r", @"\\r").Replace("\t", @"\\t");
+			// Line breaks and tabs inside string values are escaped; between tokens they stay whitespace.
+			json = Regex.Replace(json, @"""(?:[^""\\]|\\.)*""", m => m.Value.Replace("\n", @"\n").Replace("\r", @"\r").Replace("\t", @"\t"));
 
 			// Requires a public parameterless constructor; this empty instance is returned when
 			// parsing fails, so callers get defaults rather than null.

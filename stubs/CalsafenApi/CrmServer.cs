@@ -54,7 +54,7 @@ namespace CalsafenApi
             JObject reply;
             try { (status, reply) = Answer(context.Request); }
             catch (Exception e) { (status, reply) = (400, Error(e.Message)); } // unreadable body or query
-            // Compact JSON: the add-in cannot read raw line breaks or tabs in a reply.
+            // Compact JSON, on one line.
             byte[] body = Encoding.UTF8.GetBytes(reply.ToString(Formatting.None));
             HttpListenerResponse response = context.Response;
             response.StatusCode = status;
