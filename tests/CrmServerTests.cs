@@ -63,7 +63,7 @@ namespace OutlookAddInCalsafen.Tests
             for (int i = 0; i < 1500; i++)
             {
                 crm.Add("company", new { name = $"Firma {i:0000}", state = "B_ACTUAL" });
-                crm.Add("businessCase", new { code = $"OP-{i}", name = $"Případ {i:0000}", status = "B_ACTIVE", company = Config.CalsaFenOwnerCompanyId });
+                crm.Add("businessCase", new { code = $"OP-{i}", name = $"Případ {i:0000}", status = "B_ACTIVE", company = Config.CalsaFenOwnerCompanyId, totalAmount = 12345678.90m });
             }
 
             Assert.True(await CalsafenFirmaHelper.GetCalsafenFirmaCollection());
@@ -73,6 +73,8 @@ namespace OutlookAddInCalsafen.Tests
                 CalsafenFirmaHelper.CalsafenFirmaSeznam.Select(c => (long)c.id).OrderBy(id => id));
             Assert.Equal(crm.Store.All("businessCase").Select(c => (long)c["id"]).OrderBy(id => id),
                 CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Select(c => c.id).OrderBy(id => id));
+            // The amounts keep their cents.
+            Assert.Equal(1500, CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Count(c => Convert.ToDecimal(c.totalAmount) == 12345678.90m));
         }
 
         [Fact]

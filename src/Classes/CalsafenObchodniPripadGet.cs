@@ -28,12 +28,11 @@ namespace OutlookAddInCalsafen.Classes
         public string validTill { get; set; }
         public string scheduledEnd { get; set; }
         /// <summary>
-        /// float holds about 7 significant digits, so 12345678.90 reads back as 12345679, and sums
-        /// of money lose cents.
+        /// decimal keeps every digit and the cents of the amount.
         /// </summary>
-        public float totalAmount { get; set; }
+        public decimal totalAmount { get; set; }
         /// <summary>
-        /// Nullable, because the service can send null here. The non-nullable floats above would
+        /// Nullable, because the service can send null here. The non-nullable amount above would
         /// fail on null.
         /// </summary>
         public float? tradingProfit { get; set; }
