@@ -95,5 +95,32 @@ namespace OutlookAddInCalsafen.Tests
                 Assert.Equal(LogLevels.DEBUG, Find<ComboBox>(form, "cbLogLevel").SelectedItem);
             }
         }
+
+        [Fact]
+        public void AnArchiveSavedInTheLogFolderIsClosedAndTheLogGoesOn()
+        {
+            string archive = Path.Combine(Log.GetLog().GetLogDir(), "logs.zip");
+            try
+            {
+                using (var form = CalsafenConfigForm.GetInstance())
+                {
+                    form.Show();
+                    var tabs = Find<TabControl>(form, "tabControl1");
+                    tabs.SelectedTab = tabs.TabPages["tabLogs"];
+                    // The archive cannot take itself in: the zip fails.
+                    WhileModal(() => Find<Button>(form, "btnZipLogs").PerformClick(), f =>
+                    {
+                        f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = archive;
+                        ((Button)f.AcceptButton).PerformClick();
+                    });
+                }
+                ZipFile.OpenRead(archive).Dispose();
+                Log.GetLog().Warning("after the failed zip");
+            }
+            finally
+            {
+                File.Delete(archive);
+            }
+        }
     }
 }

@@ -289,7 +289,7 @@ namespace OutlookAddInCalsafen.Tests
         {
             var (_, id) = Linked("event");
             crm.Store.Update("event", id, new JObject { ["status"] = "CANCELLED" });
-            string[] dels = Directory.GetFiles(Log.GetLog().GetLogDir(), "*.del");
+            string[] dels = Directory.GetFiles(Log.GetLog().GetLogDir(), "*.del"), logs = Directory.GetFiles(Log.GetLog().GetLogDir(), "*.log");
             Log.GetLog().LogDeleted(Config.LastSyncTime, new SyncAktivita { SyncStatus = SyncStatusTypes.DELETED_OUTLOOK, calsafen_id = id, calsafen_status = "SCHEDULED" });
             var shown = new List<string>();
             DateTime deadline = DateTime.Now.AddSeconds(10);
@@ -326,6 +326,8 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal(new[] { "loading", "SCHEDULED" }, shown);
             Assert.Equal("SCHEDULED", (string)Crm("event", id)["status"]);
             Assert.Empty(messages);
+            // Reading the .del files starts a new log file; no writer is left open on the earlier ones.
+            foreach (string log in logs) File.Open(log, FileMode.Open, FileAccess.Read, FileShare.None).Dispose();
         }
 
         [Fact]

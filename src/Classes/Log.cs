@@ -131,6 +131,8 @@ namespace OutlookAddInCalsafen.Classes
             }
             catch (Exception ex)
             {
+                // The log closed above is opened again, so the error and later entries are written.
+                file = new StreamWriter(logfile, true);
                 GetLog().Error(ex);
                 return false;
             }
@@ -164,6 +166,9 @@ namespace OutlookAddInCalsafen.Classes
             }
             catch (Exception ex)
             {
+                // The archive is closed and the log closed above opened again, so the error is written.
+                zip.Dispose();
+                file = new StreamWriter(logfile, true);
                 GetLog().Error(ex);
                 return false;
             }
@@ -295,6 +300,9 @@ namespace OutlookAddInCalsafen.Classes
                         }
                     }
                 }
+                // The current log is closed before the new one is started.
+                file.Close();
+                logsize = 0;
                 logfile = logdir + filename + "_" + DateTime.Now.ToString("yyyy_MM_dd_HHmmss_fff") + ".log";
                 file = new StreamWriter(logfile, true);
             }
