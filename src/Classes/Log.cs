@@ -235,9 +235,8 @@ namespace OutlookAddInCalsafen.Classes
             string FileName = Path.GetFileName(sourceFilePath);
             string memberName1 = memberName;
 
-            // Frame 1 is the direct caller of this method, which is usually Info, Warning, Error
-            // or Debug in this class, not the original caller.
-            Type t = new StackFrame(1).GetMethod().DeclaringType;
+            // Frame 1 is Info, Warning, Error or Debug in this class; frame 2 is the original caller.
+            Type t = new StackFrame(2).GetMethod().DeclaringType;
             string callingMethodNew = (t.DeclaringType != null ? t.DeclaringType.FullName : t.FullName);
 
             string linenumder = Convert.ToString(sourceLineNumber);
