@@ -728,24 +728,14 @@ namespace OutlookAddInCalsafen.Classes
         /// </summary>
         internal void WriteConfigFilePathRegistry(string configFilePath)
         {
-            Registry
-                .CurrentUser
-                .OpenSubKey("Software", true)
-                .CreateSubKey(REGISTRY_KEY_FIRMA)
-                .CreateSubKey(REGISTRY_KEY_APP)
-                .CreateSubKey(REGISTRY_KEY_SECTION_SYSTEM)
-                .SetValue("ConfigFile", configFilePath);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(CONFIG_FILE_REGISTRY_KEY))
+                key.SetValue("ConfigFile", configFilePath);
         }
 
         internal void DeleteConfigFilePathRegistry()
         {
-            Registry
-                .CurrentUser
-                .OpenSubKey("Software", true)
-                .CreateSubKey(REGISTRY_KEY_FIRMA)
-                .CreateSubKey(REGISTRY_KEY_APP)
-                .CreateSubKey(REGISTRY_KEY_SECTION_SYSTEM)
-                .DeleteValue("ConfigFile", false);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(CONFIG_FILE_REGISTRY_KEY))
+                key.DeleteValue("ConfigFile", false);
         }
 
         /// <summary>
