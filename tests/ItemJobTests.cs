@@ -380,5 +380,36 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal((2, (int)Config.CalsaFenOwnerId), (meeting.UserProperties.Find("CalsafenType").Value, meeting.UserProperties.Find("CalsafenOwnerId").Value));
             Assert.Empty(messages);
         }
+
+        /// <summary>The form the ribbon opened for an item of this entity ("activity": an unlinked appointment), once ready.</summary>
+        private Form FormOf(string entity, Func<Form, bool> ready) =>
+            entity == "event" ? Opened<CalsafenEventForm>(ready) : entity == "meeting" ? Opened<CalsafenMeetingForm>(ready)
+            : entity == "phonecall" ? Opened<CalsafenPhonecallForm>(ready) : entity == "task" ? Opened<CalsafenTaskForm>(ready) : (Form)Opened<CalsafenActivityForm>(ready);
+
+        private void Open(string entity, object item)
+        {
+            if (entity == "task") ribbon.btnCalsafenUkol_Click(On(item));
+            else ribbon.btnCalsafenUdalost_Click(On(item));
+        }
+
+        [Theory]
+        [InlineData("activity")]
+        [InlineData("phonecall")]
+        [InlineData("task")]
+        public void ChoosingACompanyDropsABusinessCaseTheCrmNoLongerLists(string entity)
+        {
+            dynamic item = entity == "activity" ? NewAppointment(entity) : Linked(entity).item;
+            item.UserProperties.Add("CalsafenBusinessCase", OlUserPropertyType.olInteger, true).Value = 99;
+            item.Save();
+            Run(() =>
+            {
+                Open(entity, item);
+                Form form = FormOf(entity, f => Find<TextBox>(f, "tbSubject").Text == entity);
+                Find<Button>(form, "btnFirmy").PerformClick();
+                Assert.Equal(("", true), (Find<TextBox>(form, "tbObchPripad").Text, Find<TextBox>(form, "tbFirma").Text.StartsWith("Beta")));
+                form.Close();
+            }, "Beta spol.");
+            Assert.Empty(messages);
+        }
     }
 }

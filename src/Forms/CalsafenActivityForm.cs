@@ -449,9 +449,10 @@ namespace OutlookAddInCalsafen.Forms
                     if (businessCaseId > 0)
                     {
                         // Changing the company drops a business case that belongs to a different
-                        // company, keeping both links consistent.
+                        // company, or one the cached list does not hold, keeping both links
+                        // consistent.
                         CalsafenObchodniPripad prip = CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == businessCaseId);
-                        if (prip.company.id != companyId)
+                        if (prip?.company?.id != companyId)
                         {
                             businessCaseId = 0;
                             tbObchPripad.Text = "";

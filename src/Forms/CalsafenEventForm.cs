@@ -467,8 +467,8 @@ namespace OutlookAddInCalsafen.Forms
                     this.companyId = rayform.GetSelectedId();
                     this.tbFirma.Text = CalsafenFirmaHelper.GetItemFullName(this.companyId);
                     // A business case belongs to one company. Picking a different company drops a
-                    // case that belongs to another company.
-                    if ((this.businessCaseId > 0) && (CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == this.businessCaseId).company.id != this.companyId))
+                    // case that belongs to another company or is missing from the cached list.
+                    if ((this.businessCaseId > 0) && (CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == this.businessCaseId)?.company?.id != this.companyId))
                     {
                         this.businessCaseId = 0;
                         this.tbObchPripad.Text = "";

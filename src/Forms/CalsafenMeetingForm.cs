@@ -327,8 +327,9 @@ namespace OutlookAddInCalsafen.Forms {
                     if (this.businessCaseId > 0) {
                         CalsafenObchodniPripad x = CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(y => y.id == this.businessCaseId);
                         // A company that does not own the chosen business case clears the business
-                        // case, so the two links never point at different companies.
-                        if (x.company.id != this.companyId) {
+                        // case (as does a case missing from the list), so the two links never point
+                        // at different companies.
+                        if (x?.company?.id != this.companyId) {
                             this.businessCaseId = 0;
                             this.tbObchPripad.Text = "";
                         }

@@ -453,7 +453,7 @@ namespace OutlookAddInCalsafen.Forms
                     if (businessCaseId > 0)
                     {
                         CalsafenObchodniPripad uObchPripad = CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == businessCaseId);
-                        if (uObchPripad.company.id != companyId)
+                        if (uObchPripad?.company?.id != companyId)
                         {
                             businessCaseId = 0;
                             tbObchPripad.Text = "";

@@ -502,9 +502,9 @@ namespace OutlookAddInCalsafen.Forms
 
                     if (businessCaseId > 0)
                     {
-                        // Find returns null when the id is not in the local list, so the business
-                        // case is assumed to be present there.
-                        if (CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == businessCaseId).company.id != companyId)
+                        // Find returns null when the id is not in the local list; such a case is
+                        // dropped too.
+                        if (CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == businessCaseId)?.company?.id != companyId)
                         {
                             businessCaseId = 0;
                             tbObchPripad.Text = "";
