@@ -411,5 +411,23 @@ namespace OutlookAddInCalsafen.Tests
             }, "Beta spol.");
             Assert.Empty(messages);
         }
+
+        [Theory]
+        [InlineData("event", nameof(Strings.msgErrorWhileEventTranfer))]
+        [InlineData("meeting", nameof(Strings.msgErrorWhileMeetingTranfer))]
+        [InlineData("phonecall", nameof(Strings.msgErrorWhilePhoneCallTranfer))]
+        public void AnUpdateTheCrmRefusesIsReported(string entity, string message)
+        {
+            var (item, _) = Linked(entity);
+            Run(() =>
+            {
+                Open(entity, item);
+                Form form = FormOf(entity, f => Find<TextBox>(f, "tbStatus").Text == "SCHEDULED");
+                Config.CalsaFenPwd = "jiné heslo";
+                Find<Button>(form, "btnOk").PerformClick();
+                Until(() => messages.Count > 0);
+            });
+            Assert.Equal(new[] { "Calsafen CRM AddIn:\r\n" + Strings.ResourceManager.GetString(message) }, messages);
+        }
     }
 }

@@ -306,7 +306,11 @@ namespace OutlookAddInCalsafen.Forms
             up.id = add.calsafen_id;
 
             Classes.CalsafenResponseResult result = await CalsafenAktivitaUdalostHelper.UpdateInCalsafen(up);
-
+            // Only 200 OK counts as success for an update; any other status is shown.
+            if (result.HttpStatus != System.Net.HttpStatusCode.OK)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhileEventTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private async void CreateCalsafenUdalost()

@@ -245,6 +245,13 @@ namespace OutlookAddInCalsafen.Forms {
             x.id = z.calsafen_id;
 
             CalsafenResponseResult rrr = await CalsafenAktivitaMeetingHelper.UpdateInCalsafen(x);
+            // Only 200 OK counts as success for an update; any other status is shown.
+            if (rrr.HttpStatus != HttpStatusCode.OK) {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhileMeetingTranfer,
+                                "OutlookAddInCalsafen",
+                                MessageBoxButtons.OK,
+                                MessageBoxIcon.Error);
+            }
         }
         private async void CreateCalsafenSchuzku() {
             //add into Calsafen Web

@@ -341,7 +341,11 @@ namespace OutlookAddInCalsafen.Forms
             updateCalsafenTelefonat.id = syncTelefonat.calsafen_id;
 
             CalsafenResponseResult diff = await CalsafenAktivitaTelefonatHelper.UpdateInCalsafen(updateCalsafenTelefonat);
-
+            // Only 200 OK counts as success for an update; any other status is shown.
+            if (diff.HttpStatus != HttpStatusCode.OK)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhilePhoneCallTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>

@@ -381,6 +381,11 @@ namespace OutlookAddInCalsafen.Forms
             newCalsafenItem.id = rauEdit.id;
 
             CalsafenResponseResult responseResult = await CalsafenAktivitaUkolHelper.UpdateInCalsafen(newCalsafenItem);
+            // Only 200 OK counts as success for an update; any other status is shown.
+            if (responseResult.HttpStatus != System.Net.HttpStatusCode.OK)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Properties.Strings.msgErrorWhileTaskTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>
