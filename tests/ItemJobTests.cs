@@ -429,5 +429,26 @@ namespace OutlookAddInCalsafen.Tests
             });
             Assert.Equal(new[] { "Calsafen CRM AddIn:\r\n" + Strings.ResourceManager.GetString(message) }, messages);
         }
+
+        [Theory]
+        [InlineData("event", nameof(Strings.msgErrorWhileEventTranfer))]
+        [InlineData("meeting", nameof(Strings.msgErrorWhileMeetingTranfer))]
+        [InlineData("phonecall", nameof(Strings.msgErrorWhilePhoneCallTranfer))]
+        [InlineData("task", nameof(Strings.msgErrorWhileTaskTranfer))]
+        public void ALinkedItemWithoutItsCrmIdIsNotUpdated(string entity, string message)
+        {
+            var (item, _) = Linked(entity);
+            item.UserProperties.Find("CalsafenId").Delete();
+            if (entity == "task") item.DueDate = DateTime.Today;
+            item.Save();
+            Run(() =>
+            {
+                Open(entity, item);
+                Form form = FormOf(entity, f => Find<TextBox>(f, "tbSubject").Text == entity);
+                Find<Button>(form, "btnOk").PerformClick();
+                Until(() => messages.Count > 0);
+            });
+            Assert.Equal(new[] { "Calsafen CRM AddIn:\r\n" + Strings.ResourceManager.GetString(message) }, messages);
+        }
     }
 }

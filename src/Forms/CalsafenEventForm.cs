@@ -203,6 +203,13 @@ namespace OutlookAddInCalsafen.Forms
         private async void UpdateCalsafenUdalost()
         {
             AppointmentItem schdl = this._outlookItem as AppointmentItem;
+            // Without the CRM event loaded in Shown (no CalsafenId on the appointment) there is
+            // nothing to compare with, so nothing is written or sent.
+            if (this._calsafenItem == null)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhileEventTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
             UserProperty objPripad;
             objPripad = schdl.UserProperties.Find("CalsafenBusinessCase");

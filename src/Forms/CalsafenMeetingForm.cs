@@ -197,6 +197,15 @@ namespace OutlookAddInCalsafen.Forms {
 
         private async void UpdateCalsafenSchuzku() {
             AppointmentItem ai = _outlookItem as AppointmentItem;
+            // Without the CRM meeting loaded in Shown (no CalsafenId on the item) there is nothing
+            // to compare with, so nothing is written or sent.
+            if (CalsafenItem == null) {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhileMeetingTranfer,
+                                "OutlookAddInCalsafen",
+                                MessageBoxButtons.OK,
+                                MessageBoxIcon.Error);
+                return;
+            }
 
             //configure UserProperties
             UserProperty ubId = ai.UserProperties.Find("CalsafenBusinessCase");

@@ -267,6 +267,13 @@ namespace OutlookAddInCalsafen.Forms
         private async void UpdateCalsafenTelefonat()
         {
             Microsoft.Office.Interop.Outlook.AppointmentItem item = (Microsoft.Office.Interop.Outlook.AppointmentItem)_outlookItem;
+            // Without the CRM call loaded in Shown (no CalsafenId on the appointment) there is
+            // nothing to compare with, so nothing is written or sent.
+            if (CalsafenItem == null)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhilePhoneCallTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             Microsoft.Office.Interop.Outlook.UserProperty calsafenBCase = item.UserProperties.Find("CalsafenBusinessCase");
             if (calsafenBCase == null)
             {

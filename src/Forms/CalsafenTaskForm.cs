@@ -320,6 +320,13 @@ namespace OutlookAddInCalsafen.Forms
         private async void UpdateCalsafenUkol()
         {
             TaskItem ti = _outlookItem as TaskItem;
+            // Without the CRM task loaded in Shown (no CalsafenId on the task) there is nothing to
+            // compare with, so nothing is written or sent.
+            if (CalsafenItem == null)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Properties.Strings.msgErrorWhileTaskTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
             UserProperty uProp = ti.UserProperties.Find("CalsafenBusinessCase");
             if (uProp == null)
