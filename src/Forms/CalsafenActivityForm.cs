@@ -377,6 +377,7 @@ namespace OutlookAddInCalsafen.Forms
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Close();
+                    return;
                 }
 
                 // CalsafenShema - uživatelské pole - hodnoty

@@ -101,6 +101,7 @@ namespace OutlookAddInCalsafen.Forms {
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Error);
                     Close();
+                    return;
                 }
                 UserProperty urBusinessCae = ai.UserProperties.Find("CalsafenBusinessCase");
                 UserProperty urCompany = ai.UserProperties.Find("CalsafenCompany");

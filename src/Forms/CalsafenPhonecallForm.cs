@@ -180,6 +180,7 @@ namespace OutlookAddInCalsafen.Forms
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Close();
+                    return;
                 }
 
                 Microsoft.Office.Interop.Outlook.UserProperty calsafenBCase = item.UserProperties.Find("CalsafenBusinessCase");

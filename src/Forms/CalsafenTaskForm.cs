@@ -227,6 +227,7 @@ namespace OutlookAddInCalsafen.Forms
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Properties.Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.Close();
+                    return;
                 }
                 UserProperty uProp = ti.UserProperties.Find("CalsafenBusinessCase");
                 uProp = ti.UserProperties.Find("CalsafenCompany");
