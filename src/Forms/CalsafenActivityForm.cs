@@ -33,6 +33,8 @@ namespace OutlookAddInCalsafen.Forms
         private object _outlookItem;
         private long businessCaseId;
         private long companyId;
+        // One tooltip, made with the form, serves every button's hover.
+        private readonly ToolTip hoverTip = new ToolTip();
 
         internal object OutlookItem
         {
@@ -469,8 +471,8 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            // A new ToolTip is created on every hover and shows for 3000 ms below the button.
-            ToolTip tp = new ToolTip();
+            // The form's one ToolTip shows for 3000 ms below the button.
+            ToolTip tp = hoverTip;
             tp.Show(Strings.ttipSetBusinessCase, button, 0, button.Height, millisecondsOfShow);
         }
 
@@ -478,7 +480,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            ToolTip tp = new ToolTip();
+            ToolTip tp = hoverTip;
             tp.Show(Strings.ttipSetClient, button, 0, button.Height, millisecondsOfShow);
         }
 
@@ -486,7 +488,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            ToolTip tp = new ToolTip();
+            ToolTip tp = hoverTip;
             tp.Show(Strings.ttipCleansBusinessCase, button, 0, button.Height, millisecondsOfShow);
         }
 
@@ -494,7 +496,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            ToolTip tp = new ToolTip();
+            ToolTip tp = hoverTip;
             tp.Show(Strings.ttipCleansClient, button, 0, button.Height, millisecondsOfShow);
         }
 

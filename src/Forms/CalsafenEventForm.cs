@@ -23,6 +23,9 @@ namespace OutlookAddInCalsafen.Forms
 
         private long osobaId;
 
+        // One tooltip, made with the form, serves every button's hover.
+        private readonly ToolTip hoverTip = new ToolTip();
+
         internal object OutlookItem
         {
             get => this._outlookItem;
@@ -512,13 +515,13 @@ namespace OutlookAddInCalsafen.Forms
         }
 
         /// <summary>
-        /// Each hover shows a new tooltip below the button for 3000 ms.
+        /// Each hover shows the form's tooltip below the button for 3000 ms.
         /// </summary>
         private void btnObchPripady_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipSetBusinessCase, b, 0, b.Height, delay);
         }
 
@@ -526,7 +529,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipSetClient, b, 0, b.Height, delay);
         }
 
@@ -534,7 +537,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipSetOsoba, b, 0, b.Height, delay);
         }
 
@@ -542,7 +545,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipCleansBusinessCase, b, 0, b.Height, delay);
         }
 
@@ -550,7 +553,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipCleansClient, b, 0, b.Height, delay);
         }
 
@@ -558,7 +561,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipCleansOsoba, b, 0, b.Height, delay);
         }
 

@@ -19,6 +19,8 @@ namespace OutlookAddInCalsafen.Forms {
         CalsafenAktivitaMeetingGetOne _calsafenItem;
         long businessCaseId;
         long companyId;
+        // One tooltip, made with the form, serves every button's hover.
+        readonly ToolTip hoverTip = new ToolTip();
 
         public static CalsafenMeetingForm GetInstance() {
             // A closed form is disposed, so a new one is built instead of reusing it.
@@ -358,25 +360,25 @@ namespace OutlookAddInCalsafen.Forms {
             Button owner = (Button)sender;
             // The tooltip shows for 3000 ms, that is 3 seconds, below the button.
             int showTime = 3000;
-            ToolTip toolTip1 = new ToolTip();
+            ToolTip toolTip1 = hoverTip;
             toolTip1.Show(Strings.ttipSetBusinessCase, owner, 0, owner.Height, showTime);
         }
         private void btnFirmy_MouseHover(object sender, EventArgs e) {
             Button owner = (Button)sender;
             int showTime = 3000;
-            ToolTip toolTip1 = new ToolTip();
+            ToolTip toolTip1 = hoverTip;
             toolTip1.Show(Strings.ttipSetClient, owner, 0, owner.Height, showTime);
         }
         private void btnCleanObchPripad_MouseHover(object sender, EventArgs e) {
             Button owner = (Button)sender;
             int showTime = 3000;
-            ToolTip toolTip1 = new ToolTip();
+            ToolTip toolTip1 = hoverTip;
             toolTip1.Show(Strings.ttipCleansBusinessCase, owner, 0, owner.Height, showTime);
         }
         private void btnCleanFirma_MouseHover(object sender, EventArgs e) {
             Button owner = (Button)sender;
             int showTime = 3000;
-            ToolTip toolTip1 = new ToolTip();
+            ToolTip toolTip1 = hoverTip;
             toolTip1.Show(Strings.ttipCleansClient, owner, 0, owner.Height, showTime);
         }
 

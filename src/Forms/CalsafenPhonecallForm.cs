@@ -32,6 +32,8 @@ namespace OutlookAddInCalsafen.Forms
         private CalsafenAktivitaTelefonatGetOne _calsafenItem;
         private long businessCaseId;
         private long companyId;
+        // One tooltip, made with the form, serves every button's hover.
+        private readonly ToolTip hoverTip = new ToolTip();
 
         public CalsafenPhonecallForm()
         {
@@ -480,7 +482,7 @@ namespace OutlookAddInCalsafen.Forms
             Button theSender = (Button)sender;
             // The tooltip stays visible for this many milliseconds.
             int px = 3000;
-            ToolTip tt = new ToolTip();
+            ToolTip tt = hoverTip;
             tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetBusinessCase, theSender, 0, theSender.Height, px);
         }
 
@@ -488,7 +490,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button theSender = (Button)sender;
             int px = 3000;
-            ToolTip tt = new ToolTip();
+            ToolTip tt = hoverTip;
             tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetClient, theSender, 0, theSender.Height, px);
         }
 
@@ -496,7 +498,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button theSender = (Button)sender;
             int px = 3000;
-            ToolTip tt = new ToolTip();
+            ToolTip tt = hoverTip;
             tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansBusinessCase, theSender, 0, theSender.Height, px);
         }
 
@@ -504,7 +506,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button theSender = (Button)sender;
             int px = 3000;
-            ToolTip tt = new ToolTip();
+            ToolTip tt = hoverTip;
             tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansClient, theSender, 0, theSender.Height, px);
         }
 

@@ -23,6 +23,8 @@ namespace OutlookAddInCalsafen.Forms
 
         private long businessCaseId = 0;
         private long companyId = 0;
+        // One tooltip, made with the form, serves every button's hover.
+        private readonly ToolTip hoverTip = new ToolTip();
 
         private System.ComponentModel.IContainer components = null;
 
@@ -531,7 +533,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = new ToolTip();
+            ToolTip ToolTip1 = hoverTip;
             ToolTip1.Show(Properties.Strings.ttipSetBusinessCase, btnSender, 0, btnSender.Height, delay);
         }
 
@@ -539,7 +541,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = new ToolTip();
+            ToolTip ToolTip1 = hoverTip;
             ToolTip1.Show(Properties.Strings.ttipSetClient, btnSender, 0, btnSender.Height, delay);
         }
 
@@ -547,7 +549,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = new ToolTip();
+            ToolTip ToolTip1 = hoverTip;
             ToolTip1.Show(Properties.Strings.ttipCleansBusinessCase, btnSender, 0, btnSender.Height, delay);
         }
 
@@ -555,7 +557,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = new ToolTip();
+            ToolTip ToolTip1 = hoverTip;
             ToolTip1.Show(Properties.Strings.ttipCleansClient, btnSender, 0, btnSender.Height, delay);
         }
 
