@@ -382,5 +382,75 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal((2, (int)Config.CalsaFenOwnerId), (meeting.UserProperties.Find("CalsafenType").Value, meeting.UserProperties.Find("CalsafenOwnerId").Value));
             Assert.Empty(messages);
         }
+
+        /// <summary>The form the ribbon opened for an item of this entity ("activity": an unlinked appointment), once ready.</summary>
+        private Form FormOf(string entity, Func<Form, bool> ready) =>
+            entity == "event" ? Opened<CalsafenEventForm>(ready) : entity == "meeting" ? Opened<CalsafenMeetingForm>(ready)
+            : entity == "phonecall" ? Opened<CalsafenPhonecallForm>(ready) : entity == "task" ? Opened<CalsafenTaskForm>(ready) : (Form)Opened<CalsafenActivityForm>(ready);
+
+        private void Open(string entity, object item)
+        {
+            if (entity == "task") ribbon.btnCalsafenUkol_Click(On(item));
+            else ribbon.btnCalsafenUdalost_Click(On(item));
+        }
+
+        [Theory]
+        [InlineData("activity")]
+        [InlineData("phonecall")]
+        [InlineData("task")]
+        public void ChoosingACompanyDropsABusinessCaseTheCrmNoLongerLists(string entity)
+        {
+            dynamic item = entity == "activity" ? NewAppointment(entity) : Linked(entity).item;
+            item.UserProperties.Add("CalsafenBusinessCase", OlUserPropertyType.olInteger, true).Value = 99;
+            item.Save();
+            Run(() =>
+            {
+                Open(entity, item);
+                Form form = FormOf(entity, f => Find<TextBox>(f, "tbSubject").Text == entity);
+                Find<Button>(form, "btnFirmy").PerformClick();
+                Assert.Equal(("", true), (Find<TextBox>(form, "tbObchPripad").Text, Find<TextBox>(form, "tbFirma").Text.StartsWith("Beta")));
+                form.Close();
+            }, "Beta spol.");
+            Assert.Empty(messages);
+        }
+
+        [Theory]
+        [InlineData("event", nameof(Strings.msgErrorWhileEventTranfer))]
+        [InlineData("meeting", nameof(Strings.msgErrorWhileMeetingTranfer))]
+        [InlineData("phonecall", nameof(Strings.msgErrorWhilePhoneCallTranfer))]
+        public void AnUpdateTheCrmRefusesIsReported(string entity, string message)
+        {
+            var (item, _) = Linked(entity);
+            Run(() =>
+            {
+                Open(entity, item);
+                Form form = FormOf(entity, f => Find<TextBox>(f, "tbStatus").Text == "SCHEDULED");
+                Config.CalsaFenPwd = "jiné heslo";
+                Find<Button>(form, "btnOk").PerformClick();
+                Until(() => messages.Count > 0);
+            });
+            Assert.Equal(new[] { "Calsafen CRM AddIn:\r\n" + Strings.ResourceManager.GetString(message) }, messages);
+        }
+
+        [Theory]
+        [InlineData("event", nameof(Strings.msgErrorWhileEventTranfer))]
+        [InlineData("meeting", nameof(Strings.msgErrorWhileMeetingTranfer))]
+        [InlineData("phonecall", nameof(Strings.msgErrorWhilePhoneCallTranfer))]
+        [InlineData("task", nameof(Strings.msgErrorWhileTaskTranfer))]
+        public void ALinkedItemWithoutItsCrmIdIsNotUpdated(string entity, string message)
+        {
+            var (item, _) = Linked(entity);
+            item.UserProperties.Find("CalsafenId").Delete();
+            if (entity == "task") item.DueDate = DateTime.Today;
+            item.Save();
+            Run(() =>
+            {
+                Open(entity, item);
+                Form form = FormOf(entity, f => Find<TextBox>(f, "tbSubject").Text == entity);
+                Find<Button>(form, "btnOk").PerformClick();
+                Until(() => messages.Count > 0);
+            });
+            Assert.Equal(new[] { "Calsafen CRM AddIn:\r\n" + Strings.ResourceManager.GetString(message) }, messages);
+        }
     }
 }

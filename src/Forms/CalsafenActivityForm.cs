@@ -33,6 +33,8 @@ namespace OutlookAddInCalsafen.Forms
         private object _outlookItem;
         private long businessCaseId;
         private long companyId;
+        // One tooltip, made with the form, serves every button's hover.
+        private readonly ToolTip hoverTip = new ToolTip();
 
         internal object OutlookItem
         {
@@ -377,6 +379,7 @@ namespace OutlookAddInCalsafen.Forms
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Close();
+                    return;
                 }
 
                 // CalsafenShema - uživatelské pole - hodnoty
@@ -449,9 +452,10 @@ namespace OutlookAddInCalsafen.Forms
                     if (businessCaseId > 0)
                     {
                         // Changing the company drops a business case that belongs to a different
-                        // company, keeping both links consistent.
+                        // company, or one the cached list does not hold, keeping both links
+                        // consistent.
                         CalsafenObchodniPripad prip = CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == businessCaseId);
-                        if (prip.company.id != companyId)
+                        if (prip?.company?.id != companyId)
                         {
                             businessCaseId = 0;
                             tbObchPripad.Text = "";
@@ -467,8 +471,8 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            // A new ToolTip is created on every hover and shows for 3000 ms below the button.
-            ToolTip tp = new ToolTip();
+            // The form's one ToolTip shows for 3000 ms below the button.
+            ToolTip tp = hoverTip;
             tp.Show(Strings.ttipSetBusinessCase, button, 0, button.Height, millisecondsOfShow);
         }
 
@@ -476,7 +480,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            ToolTip tp = new ToolTip();
+            ToolTip tp = hoverTip;
             tp.Show(Strings.ttipSetClient, button, 0, button.Height, millisecondsOfShow);
         }
 
@@ -484,7 +488,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            ToolTip tp = new ToolTip();
+            ToolTip tp = hoverTip;
             tp.Show(Strings.ttipCleansBusinessCase, button, 0, button.Height, millisecondsOfShow);
         }
 
@@ -492,7 +496,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            ToolTip tp = new ToolTip();
+            ToolTip tp = hoverTip;
             tp.Show(Strings.ttipCleansClient, button, 0, button.Height, millisecondsOfShow);
         }
 

@@ -23,6 +23,9 @@ namespace OutlookAddInCalsafen.Forms
 
         private long osobaId;
 
+        // One tooltip, made with the form, serves every button's hover.
+        private readonly ToolTip hoverTip = new ToolTip();
+
         internal object OutlookItem
         {
             get => this._outlookItem;
@@ -203,6 +206,13 @@ namespace OutlookAddInCalsafen.Forms
         private async void UpdateCalsafenUdalost()
         {
             AppointmentItem schdl = this._outlookItem as AppointmentItem;
+            // Without the CRM event loaded in Shown (no CalsafenId on the appointment) there is
+            // nothing to compare with, so nothing is written or sent.
+            if (this._calsafenItem == null)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhileEventTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
             UserProperty objPripad;
             objPripad = schdl.UserProperties.Find("CalsafenBusinessCase");
@@ -306,7 +316,11 @@ namespace OutlookAddInCalsafen.Forms
             up.id = add.calsafen_id;
 
             Classes.CalsafenResponseResult result = await CalsafenAktivitaUdalostHelper.UpdateInCalsafen(up);
-
+            // Only 200 OK counts as success for an update; any other status is shown.
+            if (result.HttpStatus != System.Net.HttpStatusCode.OK)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhileEventTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private async void CreateCalsafenUdalost()
@@ -467,8 +481,8 @@ namespace OutlookAddInCalsafen.Forms
                     this.companyId = rayform.GetSelectedId();
                     this.tbFirma.Text = CalsafenFirmaHelper.GetItemFullName(this.companyId);
                     // A business case belongs to one company. Picking a different company drops a
-                    // case that belongs to another company.
-                    if ((this.businessCaseId > 0) && (CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == this.businessCaseId).company.id != this.companyId))
+                    // case that belongs to another company or is missing from the cached list.
+                    if ((this.businessCaseId > 0) && (CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == this.businessCaseId)?.company?.id != this.companyId))
                     {
                         this.businessCaseId = 0;
                         this.tbObchPripad.Text = "";
@@ -501,13 +515,13 @@ namespace OutlookAddInCalsafen.Forms
         }
 
         /// <summary>
-        /// Each hover shows a new tooltip below the button for 3000 ms.
+        /// Each hover shows the form's tooltip below the button for 3000 ms.
         /// </summary>
         private void btnObchPripady_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipSetBusinessCase, b, 0, b.Height, delay);
         }
 
@@ -515,7 +529,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipSetClient, b, 0, b.Height, delay);
         }
 
@@ -523,7 +537,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipSetOsoba, b, 0, b.Height, delay);
         }
 
@@ -531,7 +545,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipCleansBusinessCase, b, 0, b.Height, delay);
         }
 
@@ -539,7 +553,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipCleansClient, b, 0, b.Height, delay);
         }
 
@@ -547,7 +561,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = new ToolTip();
+            ToolTip tooltip1 = this.hoverTip;
             tooltip1.Show(Strings.ttipCleansOsoba, b, 0, b.Height, delay);
         }
 

@@ -19,6 +19,8 @@ namespace OutlookAddInCalsafen.Forms {
         CalsafenAktivitaMeetingGetOne _calsafenItem;
         long businessCaseId;
         long companyId;
+        // One tooltip, made with the form, serves every button's hover.
+        readonly ToolTip hoverTip = new ToolTip();
 
         public static CalsafenMeetingForm GetInstance() {
             // A closed form is disposed, so a new one is built instead of reusing it.
@@ -101,6 +103,7 @@ namespace OutlookAddInCalsafen.Forms {
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Error);
                     Close();
+                    return;
                 }
                 UserProperty urBusinessCae = ai.UserProperties.Find("CalsafenBusinessCase");
                 UserProperty urCompany = ai.UserProperties.Find("CalsafenCompany");
@@ -197,6 +200,15 @@ namespace OutlookAddInCalsafen.Forms {
 
         private async void UpdateCalsafenSchuzku() {
             AppointmentItem ai = _outlookItem as AppointmentItem;
+            // Without the CRM meeting loaded in Shown (no CalsafenId on the item) there is nothing
+            // to compare with, so nothing is written or sent.
+            if (CalsafenItem == null) {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhileMeetingTranfer,
+                                "OutlookAddInCalsafen",
+                                MessageBoxButtons.OK,
+                                MessageBoxIcon.Error);
+                return;
+            }
 
             //configure UserProperties
             UserProperty ubId = ai.UserProperties.Find("CalsafenBusinessCase");
@@ -245,6 +257,13 @@ namespace OutlookAddInCalsafen.Forms {
             x.id = z.calsafen_id;
 
             CalsafenResponseResult rrr = await CalsafenAktivitaMeetingHelper.UpdateInCalsafen(x);
+            // Only 200 OK counts as success for an update; any other status is shown.
+            if (rrr.HttpStatus != HttpStatusCode.OK) {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhileMeetingTranfer,
+                                "OutlookAddInCalsafen",
+                                MessageBoxButtons.OK,
+                                MessageBoxIcon.Error);
+            }
         }
         private async void CreateCalsafenSchuzku() {
             //add into Calsafen Web
@@ -327,8 +346,9 @@ namespace OutlookAddInCalsafen.Forms {
                     if (this.businessCaseId > 0) {
                         CalsafenObchodniPripad x = CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(y => y.id == this.businessCaseId);
                         // A company that does not own the chosen business case clears the business
-                        // case, so the two links never point at different companies.
-                        if (x.company.id != this.companyId) {
+                        // case (as does a case missing from the list), so the two links never point
+                        // at different companies.
+                        if (x?.company?.id != this.companyId) {
                             this.businessCaseId = 0;
                             this.tbObchPripad.Text = "";
                         }
@@ -340,25 +360,25 @@ namespace OutlookAddInCalsafen.Forms {
             Button owner = (Button)sender;
             // The tooltip shows for 3000 ms, that is 3 seconds, below the button.
             int showTime = 3000;
-            ToolTip toolTip1 = new ToolTip();
+            ToolTip toolTip1 = hoverTip;
             toolTip1.Show(Strings.ttipSetBusinessCase, owner, 0, owner.Height, showTime);
         }
         private void btnFirmy_MouseHover(object sender, EventArgs e) {
             Button owner = (Button)sender;
             int showTime = 3000;
-            ToolTip toolTip1 = new ToolTip();
+            ToolTip toolTip1 = hoverTip;
             toolTip1.Show(Strings.ttipSetClient, owner, 0, owner.Height, showTime);
         }
         private void btnCleanObchPripad_MouseHover(object sender, EventArgs e) {
             Button owner = (Button)sender;
             int showTime = 3000;
-            ToolTip toolTip1 = new ToolTip();
+            ToolTip toolTip1 = hoverTip;
             toolTip1.Show(Strings.ttipCleansBusinessCase, owner, 0, owner.Height, showTime);
         }
         private void btnCleanFirma_MouseHover(object sender, EventArgs e) {
             Button owner = (Button)sender;
             int showTime = 3000;
-            ToolTip toolTip1 = new ToolTip();
+            ToolTip toolTip1 = hoverTip;
             toolTip1.Show(Strings.ttipCleansClient, owner, 0, owner.Height, showTime);
         }
 

@@ -32,6 +32,8 @@ namespace OutlookAddInCalsafen.Forms
         private CalsafenAktivitaTelefonatGetOne _calsafenItem;
         private long businessCaseId;
         private long companyId;
+        // One tooltip, made with the form, serves every button's hover.
+        private readonly ToolTip hoverTip = new ToolTip();
 
         public CalsafenPhonecallForm()
         {
@@ -180,6 +182,7 @@ namespace OutlookAddInCalsafen.Forms
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Close();
+                    return;
                 }
 
                 Microsoft.Office.Interop.Outlook.UserProperty calsafenBCase = item.UserProperties.Find("CalsafenBusinessCase");
@@ -267,6 +270,13 @@ namespace OutlookAddInCalsafen.Forms
         private async void UpdateCalsafenTelefonat()
         {
             Microsoft.Office.Interop.Outlook.AppointmentItem item = (Microsoft.Office.Interop.Outlook.AppointmentItem)_outlookItem;
+            // Without the CRM call loaded in Shown (no CalsafenId on the appointment) there is
+            // nothing to compare with, so nothing is written or sent.
+            if (CalsafenItem == null)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhilePhoneCallTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             Microsoft.Office.Interop.Outlook.UserProperty calsafenBCase = item.UserProperties.Find("CalsafenBusinessCase");
             if (calsafenBCase == null)
             {
@@ -341,7 +351,11 @@ namespace OutlookAddInCalsafen.Forms
             updateCalsafenTelefonat.id = syncTelefonat.calsafen_id;
 
             CalsafenResponseResult diff = await CalsafenAktivitaTelefonatHelper.UpdateInCalsafen(updateCalsafenTelefonat);
-
+            // Only 200 OK counts as success for an update; any other status is shown.
+            if (diff.HttpStatus != HttpStatusCode.OK)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhilePhoneCallTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>
@@ -453,7 +467,7 @@ namespace OutlookAddInCalsafen.Forms
                     if (businessCaseId > 0)
                     {
                         CalsafenObchodniPripad uObchPripad = CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == businessCaseId);
-                        if (uObchPripad.company.id != companyId)
+                        if (uObchPripad?.company?.id != companyId)
                         {
                             businessCaseId = 0;
                             tbObchPripad.Text = "";
@@ -468,7 +482,7 @@ namespace OutlookAddInCalsafen.Forms
             Button theSender = (Button)sender;
             // The tooltip stays visible for this many milliseconds.
             int px = 3000;
-            ToolTip tt = new ToolTip();
+            ToolTip tt = hoverTip;
             tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetBusinessCase, theSender, 0, theSender.Height, px);
         }
 
@@ -476,7 +490,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button theSender = (Button)sender;
             int px = 3000;
-            ToolTip tt = new ToolTip();
+            ToolTip tt = hoverTip;
             tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetClient, theSender, 0, theSender.Height, px);
         }
 
@@ -484,7 +498,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button theSender = (Button)sender;
             int px = 3000;
-            ToolTip tt = new ToolTip();
+            ToolTip tt = hoverTip;
             tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansBusinessCase, theSender, 0, theSender.Height, px);
         }
 
@@ -492,7 +506,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button theSender = (Button)sender;
             int px = 3000;
-            ToolTip tt = new ToolTip();
+            ToolTip tt = hoverTip;
             tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansClient, theSender, 0, theSender.Height, px);
         }
 

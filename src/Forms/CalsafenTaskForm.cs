@@ -23,6 +23,8 @@ namespace OutlookAddInCalsafen.Forms
 
         private long businessCaseId = 0;
         private long companyId = 0;
+        // One tooltip, made with the form, serves every button's hover.
+        private readonly ToolTip hoverTip = new ToolTip();
 
         private System.ComponentModel.IContainer components = null;
 
@@ -227,6 +229,7 @@ namespace OutlookAddInCalsafen.Forms
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Properties.Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.Close();
+                    return;
                 }
                 UserProperty uProp = ti.UserProperties.Find("CalsafenBusinessCase");
                 uProp = ti.UserProperties.Find("CalsafenCompany");
@@ -320,6 +323,13 @@ namespace OutlookAddInCalsafen.Forms
         private async void UpdateCalsafenUkol()
         {
             TaskItem ti = _outlookItem as TaskItem;
+            // Without the CRM task loaded in Shown (no CalsafenId on the task) there is nothing to
+            // compare with, so nothing is written or sent.
+            if (CalsafenItem == null)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Properties.Strings.msgErrorWhileTaskTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
             UserProperty uProp = ti.UserProperties.Find("CalsafenBusinessCase");
             if (uProp == null)
@@ -381,6 +391,11 @@ namespace OutlookAddInCalsafen.Forms
             newCalsafenItem.id = rauEdit.id;
 
             CalsafenResponseResult responseResult = await CalsafenAktivitaUkolHelper.UpdateInCalsafen(newCalsafenItem);
+            // Only 200 OK counts as success for an update; any other status is shown.
+            if (responseResult.HttpStatus != System.Net.HttpStatusCode.OK)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + Properties.Strings.msgErrorWhileTaskTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>
@@ -502,9 +517,9 @@ namespace OutlookAddInCalsafen.Forms
 
                     if (businessCaseId > 0)
                     {
-                        // Find returns null when the id is not in the local list, so the business
-                        // case is assumed to be present there.
-                        if (CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == businessCaseId).company.id != companyId)
+                        // Find returns null when the id is not in the local list; such a case is
+                        // dropped too.
+                        if (CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == businessCaseId)?.company?.id != companyId)
                         {
                             businessCaseId = 0;
                             tbObchPripad.Text = "";
@@ -518,7 +533,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = new ToolTip();
+            ToolTip ToolTip1 = hoverTip;
             ToolTip1.Show(Properties.Strings.ttipSetBusinessCase, btnSender, 0, btnSender.Height, delay);
         }
 
@@ -526,7 +541,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = new ToolTip();
+            ToolTip ToolTip1 = hoverTip;
             ToolTip1.Show(Properties.Strings.ttipSetClient, btnSender, 0, btnSender.Height, delay);
         }
 
@@ -534,7 +549,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = new ToolTip();
+            ToolTip ToolTip1 = hoverTip;
             ToolTip1.Show(Properties.Strings.ttipCleansBusinessCase, btnSender, 0, btnSender.Height, delay);
         }
 
@@ -542,7 +557,7 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = new ToolTip();
+            ToolTip ToolTip1 = hoverTip;
             ToolTip1.Show(Properties.Strings.ttipCleansClient, btnSender, 0, btnSender.Height, delay);
         }
 
