@@ -207,5 +207,22 @@ namespace OutlookAddInCalsafen.Tests
             Config.SaveTextFieldsToOutlook = false;
             Assert.Equal("Alfa a.s.", Linked<AppointmentItem>(Calendar, id).UserProperties.Find("CalsafenCompanyName").Value);
         }
+
+        [Fact]
+        public void OutlookChangesOfCompanyAndBusinessCaseReachTheCrm()
+        {
+            var ids = new[] { "event", "meeting", "phonecall", "task" }.ToDictionary(e => e, e => AddActivity(e, "Alfa's", 1, new JObject { ["company"] = 12, ["businessCase"] = 21 }));
+            ManualSync();
+            // The items' links changed in Outlook (the forms store them on the item before their CRM update).
+            foreach (var a in ids)
+            {
+                OutlookItem item = a.Key == "task" ? (OutlookItem)Linked<TaskItem>(Tasks, a.Value) : Linked<AppointmentItem>(Calendar, a.Value);
+                item.UserProperties.Find("CalsafenCompany").Value = 13;
+                item.UserProperties.Find("CalsafenBusinessCase").Value = 22;
+                item.Save();
+            }
+            ManualSync();
+            Assert.All(ids, a => Assert.Equal((13L, 22L), ((long)crm.Store.Get(a.Key, a.Value)["company"]["id"], (long)crm.Store.Get(a.Key, a.Value)["businessCase"]["id"])));
+        }
     }
 }

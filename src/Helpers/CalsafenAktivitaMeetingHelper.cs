@@ -60,13 +60,13 @@ namespace OutlookAddInCalsafen.Helpers {
 				if (!SyncAktivitaHelper.SafeEquals(novyschuzka.scheduledTill, staryschuzka.scheduledTill))
 					upschuzka.scheduledTill = novyschuzka.scheduledTill;
 				if (!SyncAktivitaHelper.SafeEquals(novyschuzka.businessCase, staryschuzka.businessCase))
-					upschuzka.businessCase = staryschuzka.businessCase == 0 ? null : staryschuzka.businessCase;
+					upschuzka.businessCase = novyschuzka.businessCase == 0 ? null : novyschuzka.businessCase;
 				else
 					upschuzka.businessCase = 0;
 				// Company follows the same rule as businessCase: if it differs, the value comes
-				// from staryschuzka with 0 sent as null, and if it is unchanged, 0 is sent.
+				// from novyschuzka with 0 sent as null, and if it is unchanged, 0 is sent.
 				if (!SyncAktivitaHelper.SafeEquals(novyschuzka.company, staryschuzka.company))
-					upschuzka.company = staryschuzka.company == 0 ? null : staryschuzka.company;
+					upschuzka.company = novyschuzka.company == 0 ? null : novyschuzka.company;
 				else
 					upschuzka.company = 0;
 				upschuzka.id = staryschuzka.id;

@@ -88,11 +88,11 @@ namespace OutlookAddInCalsafen.Helpers
                 if (!SyncAktivitaHelper.SafeEquals(novyTelefonat.scheduledTill, staryTelefonat.scheduledTill))
                     updateRequest.scheduledTill = novyTelefonat.scheduledTill;
                 if (!SyncAktivitaHelper.SafeEquals(novyTelefonat.businessCase, staryTelefonat.businessCase))
-                    updateRequest.businessCase = staryTelefonat.businessCase == 0 ? null : staryTelefonat.businessCase;
+                    updateRequest.businessCase = novyTelefonat.businessCase == 0 ? null : novyTelefonat.businessCase;
                 else
                     updateRequest.businessCase = 0;
                 if (!SyncAktivitaHelper.SafeEquals(novyTelefonat.company, staryTelefonat.company))
-                    updateRequest.company = staryTelefonat.company == 0 ? null : staryTelefonat.company;
+                    updateRequest.company = novyTelefonat.company == 0 ? null : novyTelefonat.company;
                 else
                     updateRequest.company = 0;
 

@@ -86,15 +86,14 @@ namespace OutlookAddInCalsafen.Helpers
                     udalost.scheduledFrom = novaUdalost.scheduledFrom;
                 if (!SyncAktivitaHelper.SafeEquals(novaUdalost.scheduledTill, staraUdalost.scheduledTill))
                     udalost.scheduledTill = novaUdalost.scheduledTill;
-                // businessCase and company are sent as the old value when they differ, and as 0
-                // when unchanged; an old 0 becomes null. This branch does not copy the new value,
-                // so both fields behave unlike the other fields.
+                // businessCase and company are sent as the new value when they differ, a new 0
+                // as null (the link is cleared), and as 0 when unchanged, which is left out.
                 if (!SyncAktivitaHelper.SafeEquals(novaUdalost.businessCase, staraUdalost.businessCase))
-                    udalost.businessCase = staraUdalost.businessCase == 0 ? null : staraUdalost.businessCase;
+                    udalost.businessCase = novaUdalost.businessCase == 0 ? null : novaUdalost.businessCase;
                 else
                     udalost.businessCase = 0;
                 if (!SyncAktivitaHelper.SafeEquals(novaUdalost.company, staraUdalost.company))
-                    udalost.company = staraUdalost.company == 0 ? null: staraUdalost.company;
+                    udalost.company = novaUdalost.company == 0 ? null: novaUdalost.company;
                 else
                     udalost.company = 0;
                 udalost.id = staraUdalost.id;

@@ -75,18 +75,18 @@ namespace OutlookAddInCalsafen.Helpers
                 if (!SyncAktivitaHelper.SafeEquals(novyUkol.resolver, staryUkol.resolver))
                     ukol.resolver = novyUkol.resolver;
 
-                // When businessCase differs, the old value is sent (null when it was 0); when
+                // When businessCase differs, the new value is sent (null when it is 0); when
                 // equal, 0 is sent. Changing this branch changes what the service receives for an
                 // unchanged link.
                 if(!SyncAktivitaHelper.SafeEquals(novyUkol.businessCase, staryUkol.businessCase))
-                    ukol.businessCase = staryUkol.businessCase == 0 ? null : staryUkol.businessCase;
+                    ukol.businessCase = novyUkol.businessCase == 0 ? null : novyUkol.businessCase;
                 else
                     ukol.businessCase = 0;
 
-                // Same rule as businessCase: a differing company sends the old value or null for
+                // Same rule as businessCase: a differing company sends the new value or null for
                 // 0, an equal one sends 0.
                 if (!SyncAktivitaHelper.SafeEquals(novyUkol.company, staryUkol.company))
-                    ukol.company = staryUkol.company == 0 ? null : staryUkol.company;
+                    ukol.company = novyUkol.company == 0 ? null : novyUkol.company;
                 else
                     ukol.company = 0;
 
