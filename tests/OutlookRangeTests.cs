@@ -31,7 +31,7 @@ namespace OutlookAddInCalsafen.Tests
 
             var found = OutlookHelper.OutlookInstance.GetAppointmentsInRange(items, From, To);
             Assert.Equal(new[] { "ends inside", "inside", "starts at end" }, found.Cast<AppointmentItem>().Select(a => a.Subject));
-            Assert.Null(OutlookHelper.OutlookInstance.GetAppointmentsInRange(items, From.AddDays(100), To.AddDays(100)));
+            Assert.Empty(OutlookHelper.OutlookInstance.GetAppointmentsInRange(items, From.AddDays(100), To.AddDays(100)));
         }
 
         [Fact]
@@ -51,7 +51,7 @@ namespace OutlookAddInCalsafen.Tests
 
             var found = OutlookHelper.OutlookInstance.GetTasksInRange(items, From, To);
             Assert.Equal(new[] { "spans" }, found.Cast<TaskItem>().Select(t => t.Subject));
-            Assert.Null(OutlookHelper.OutlookInstance.GetTasksInRange(items, From.AddDays(100), To.AddDays(100)));
+            Assert.Empty(OutlookHelper.OutlookInstance.GetTasksInRange(items, From.AddDays(100), To.AddDays(100)));
         }
     }
 }

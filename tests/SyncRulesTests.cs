@@ -112,5 +112,21 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal("SCHEDULED", (string)crm.Store.Get("event", id)["status"]);
             Assert.NotNull(Linked<AppointmentItem>(Calendar, id));
         }
+
+        [Fact]
+        public void AFailedOutlookReadCancelsNothingInTheCrm()
+        {
+            long ev = AddActivity("event", "Kept", 1), task = AddActivity("task", "Kept task", 1);
+            ManualSync();
+            // Outlook's folders cannot be read (its store offline, say): each read throws.
+            OutlookHelper.CalendarItems = OutlookHelper.TaskItems = null;
+            Run(async () =>
+            {
+                Assert.False(await OutlookHelper.OutlookInstance.SyncAppointments(Config.LastSyncTime));
+                Assert.False(await OutlookHelper.OutlookInstance.SyncTasks(Config.LastSyncTime));
+            });
+            Assert.Equal("SCHEDULED", (string)crm.Store.Get("event", ev)["status"]);
+            Assert.Equal("SCHEDULED", (string)crm.Store.Get("task", task)["status"]);
+        }
     }
 }

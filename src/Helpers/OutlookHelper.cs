@@ -261,14 +261,9 @@ namespace OutlookAddInCalsafen.Helpers
                     }
                 }
 
-                // An empty result is returned as null, never as an empty list, and so is any
-                // exception. Callers must test for null before enumerating.
-                if (ritems.Count > 0)
-                {
-                    return ritems;
-                }
-
-                return null;
+                // An empty result is an empty list; null stands for a read that failed, which the
+                // sync must not take for an empty calendar.
+                return ritems;
             }
             catch (Exception e)
             {
@@ -302,15 +297,11 @@ namespace OutlookAddInCalsafen.Helpers
                     }
                 }
 
-                if (ritems.Count > 0)
-                {
-                    return ritems;
-                }
-
-                return null;
+                return ritems;
             }
-            catch 
+            catch (Exception e)
             {
+                Log.GetLog().Error(e, "GetTasksInRange");
                 return null;
             }
         }
@@ -1221,6 +1212,8 @@ namespace OutlookAddInCalsafen.Helpers
 
             var cllods = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.APPOINTMENT).ToList();
             var oitems = OutlookHelper.OutlookInstance.GetOutlookCalendarItems();
+            if (oitems == null)
+                return false;
             bool lastSyncFinished = false;
             var nitems = new List<SyncAktivita>();
             var ritemsOld = new List<SyncAktivita>();
@@ -1701,6 +1694,8 @@ namespace OutlookAddInCalsafen.Helpers
 
             var cllods = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.TASK).ToList();
             var oitems = OutlookHelper.OutlookInstance.GetOutlookTaskItems();
+            if (oitems == null)
+                return false;
             bool lastSyncFinished = false;
             var nitems = new List<SyncAktivita>();
             var ritemsOld = new List<SyncAktivita>();
