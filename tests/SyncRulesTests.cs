@@ -128,5 +128,18 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal("SCHEDULED", (string)crm.Store.Get("event", ev)["status"]);
             Assert.Equal("SCHEDULED", (string)crm.Store.Get("task", task)["status"]);
         }
+
+        [Fact]
+        public void CrmActivityEndingBeforeOutlooksWindowIsNotCancelled()
+        {
+            // A last sync with seconds, as a first start's: the CRM's query, to the minute, lists an
+            // activity that ends in the minute Outlook's window starts, 30 s before it.
+            Config.LastSyncTime = DateTime.Today.AddDays(-1).AddSeconds(30);
+            DateTime till = Config.LastSyncTime.AddDays(-Config.SyncDaysBefore).AddSeconds(-30);
+            long id = AddActivity("event", "Ends before Outlook's window", 0, new JObject { ["scheduledFrom"] = till.AddHours(-1).ToString("yyyy-MM-dd HH:mm"),
+                ["scheduledTill"] = till.ToString("yyyy-MM-dd HH:mm"), ["rowInfo.createdAt"] = till.ToString("yyyy-MM-dd HH:mm") });
+            ManualSync();
+            Assert.Equal("SCHEDULED", (string)crm.Store.Get("event", id)["status"]);
+        }
     }
 }

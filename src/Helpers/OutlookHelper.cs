@@ -1652,9 +1652,9 @@ namespace OutlookAddInCalsafen.Helpers
                         case SyncStatusTypes.DELETED_OUTLOOK:
 
                             DateTime end = DateTime.ParseExact(syncel.calsafen_scheduledTill, "yyyy-MM-dd HH:mm", null);
-                            if (end < default(DateTime).AddDays(OutlookAddInCalsafenConfig.ConfigInstance.SyncDaysBefore + 1))
+                            if (end < LastSyncTime.AddDays(-1 * OutlookAddInCalsafenConfig.ConfigInstance.SyncDaysBefore))
                             {
-                                Log.GetLog().Info(string.Format("Smazání zrušeno - událost je mimo rozsah synchronizace - Předmět: {1}", syncel.calsafen_title), "SyncAppointments");
+                                Log.GetLog().Info(string.Format("Smazání zrušeno - událost je mimo rozsah synchronizace - Předmět: {0}", syncel.calsafen_title), "SyncAppointments");
                                 continue;
                             }
                             // Outlook-side deletions are logged and turned into a cancel in the
