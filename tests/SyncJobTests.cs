@@ -169,13 +169,19 @@ namespace OutlookAddInCalsafen.Tests
         {
             Config.ImportContacts = true;
             MAPIFolder contacts = outlook.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts);
-            ContactItem Petr() => contacts.Folders.Cast<MAPIFolder>().SelectMany(f => f.Items.Cast<ContactItem>()).SingleOrDefault(c => c.UserProperties.Find("CalsafenId").Value == 2);
+            ContactItem Contact(long id) => contacts.Folders.Cast<MAPIFolder>().SelectMany(f => f.Items.Cast<ContactItem>()).SingleOrDefault(c => c.UserProperties.Find("CalsafenId").Value == id);
+            ContactItem Petr() => Contact(2);
+            // A person without contact info (the CRM allows one), read first by last name.
+            long bare = crm.Store.Add("person", new JObject { ["firstName"] = "Adam", ["lastName"] = "Adámek" });
             Click(() => ribbon.btnCalsafenContacts_Click(null), () => Petr() != null);
             Assert.Equal("Svoboda", Petr().LastName);
+            Assert.Equal("Adámek", Contact(bare).LastName);
             int count = contacts.Folders["CalsaFen CRM"].Items.Count;
-            crm.Store.Update("person", 2, new JObject { ["lastName"] = "Svobodný" });
+            crm.Store.Update("person", 2, new JObject { ["lastName"] = "Svobodný", ["primaryRelationship"] = new JObject { ["company"] = new JObject { ["id"] = 13, ["name"] = "Beta spol. s r.o." } } });
             Click(() => ribbon.btnCalsafenContacts_Click(null), () => Petr().LastName == "Svobodný");
             Assert.Equal(count, contacts.Folders["CalsaFen CRM"].Items.Count);
+            Assert.Equal("Beta spol. s r.o.", Petr().CompanyName);
+            Assert.Equal("petr.svoboda@example.com", Petr().Email1Address);
         }
 
         [Fact]

@@ -170,9 +170,9 @@ namespace OutlookAddInCalsafen.Helpers
                     {
                         ai.FirstName = osoba.firstName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.Email1Address) ? "" : ai.Email1Address).Equals(osoba.contactInfo.email))
+                    if (!(String.IsNullOrEmpty(ai.Email1Address) ? "" : ai.Email1Address).Equals(osoba.contactInfo?.email))
                     {
-                        ai.Email1Address = osoba.contactInfo.email;
+                        ai.Email1Address = osoba.contactInfo?.email;
                     }
                     string cName = "";
                     // The company name is "" when the person has no primary relationship or that
@@ -185,17 +185,17 @@ namespace OutlookAddInCalsafen.Helpers
                     {
                         ai.CompanyName = cName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.Email2Address) ? "" : ai.Email2Address).Equals(osoba.contactInfo.email2))
+                    if (!(String.IsNullOrEmpty(ai.Email2Address) ? "" : ai.Email2Address).Equals(osoba.contactInfo?.email2))
                     {
-                        ai.Email2Address = osoba.contactInfo.email2;
+                        ai.Email2Address = osoba.contactInfo?.email2;
                     }
-                    if (!(String.IsNullOrEmpty(ai.MobileTelephoneNumber) ? "" : ai.MobileTelephoneNumber).Equals(osoba.contactInfo.tel1))
+                    if (!(String.IsNullOrEmpty(ai.MobileTelephoneNumber) ? "" : ai.MobileTelephoneNumber).Equals(osoba.contactInfo?.tel1))
                     {
-                        ai.MobileTelephoneNumber = osoba.contactInfo.tel1;
+                        ai.MobileTelephoneNumber = osoba.contactInfo?.tel1;
                     }
-                    if (!(String.IsNullOrEmpty(ai.OtherTelephoneNumber) ? "" : ai.OtherTelephoneNumber).Equals(osoba.contactInfo.tel2))
+                    if (!(String.IsNullOrEmpty(ai.OtherTelephoneNumber) ? "" : ai.OtherTelephoneNumber).Equals(osoba.contactInfo?.tel2))
                     {
-                        ai.OtherTelephoneNumber = osoba.contactInfo.tel2;
+                        ai.OtherTelephoneNumber = osoba.contactInfo?.tel2;
                     }
                     ai.Save();
                 }
@@ -204,10 +204,10 @@ namespace OutlookAddInCalsafen.Helpers
                     ContactItem newcontact = (ContactItem)CalsafenContactsFolder.Items.Add(System.Type.Missing);
                     newcontact.LastName = osoba.lastName;
                     newcontact.FirstName = osoba.firstName;
-                    newcontact.Email1Address = osoba.contactInfo.email;
-                    newcontact.Email2Address = osoba.contactInfo.email2;
-                    newcontact.MobileTelephoneNumber = osoba.contactInfo.tel1;
-                    newcontact.OtherTelephoneNumber = osoba.contactInfo.tel2;
+                    newcontact.Email1Address = osoba.contactInfo?.email;
+                    newcontact.Email2Address = osoba.contactInfo?.email2;
+                    newcontact.MobileTelephoneNumber = osoba.contactInfo?.tel1;
+                    newcontact.OtherTelephoneNumber = osoba.contactInfo?.tel2;
 
                     // The last argument adds the property to the folder as well. Folder-level
                     // properties can be used in Items.Find and Restrict filters such as the one
