@@ -230,5 +230,22 @@ namespace OutlookAddInCalsafen.Tests
             ManualSync();
             Assert.All(ids, a => Assert.Equal((13L, 22L), ((long)crm.Store.Get(a.Key, a.Value)["company"]["id"], (long)crm.Store.Get(a.Key, a.Value)["businessCase"]["id"])));
         }
+
+        [Fact]
+        public void AFailedReadOfOneActivityTypeFailsTheCheckAndIsReadAgain()
+        {
+            // The day's first timer run reads every type anew; the CRM fails the events' read.
+            DateTime lastRead = Config.LastFullReadFromCalsafen = DateTime.Now.AddDays(-1);
+            crm.Server.Unavailable = "event";
+            try
+            {
+                Run(async () => Assert.False(await SyncAktivitaHelper.getInstance().CheckCalsafenObjects()));
+            }
+            finally
+            {
+                crm.Server.Unavailable = null;
+            }
+            Assert.Equal(lastRead, Config.LastFullReadFromCalsafen);
+        }
     }
 }

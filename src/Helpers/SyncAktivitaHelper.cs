@@ -132,11 +132,8 @@ namespace OutlookAddInCalsafen.Helpers
                 if (reac != null)
                 {
                     CalsafenAktivitaSeznam.AddRange(reac);
-                    // Each successful block sets status back to true, so the result reflects only
-                    // the last collection, the meetings. An earlier failed fetch is overwritten
-                    // when meetings load. Any exception discards the whole result and returns
-                    // false, but the items already added stay in the list.
-                    status = true;
+                    // A failed fetch of any type makes the result false. Any exception discards the
+                    // whole result and returns false, but the items already added stay in the list.
                     Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - načteno: {reac.Count}");
                 }
                 else
@@ -148,7 +145,6 @@ namespace OutlookAddInCalsafen.Helpers
                 if (reat != null)
                 {
                     CalsafenAktivitaSeznam.AddRange(reat);
-                    status = true;
                     Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - načteno: {reat.Count}");
                 }
                 else
@@ -160,7 +156,6 @@ namespace OutlookAddInCalsafen.Helpers
                 if (reautk != null)
                 {
                     CalsafenAktivitaSeznam.AddRange(reautk);
-                    status = true;
                     Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - načteno: {reautk.Count}");
                 }
                 else
@@ -172,7 +167,6 @@ namespace OutlookAddInCalsafen.Helpers
                 if (reamet != null)
                 {
                     CalsafenAktivitaSeznam.AddRange(reamet);
-                    status = true;
                     Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - načteno: {reamet.Count}");
                 }
                 else
@@ -180,10 +174,11 @@ namespace OutlookAddInCalsafen.Helpers
                     status = false;
                     Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - žádná data");
                 }
-                // The full-read time is stamped even when some collections returned null.
+                // The full-read time is stamped only when every collection was read.
                 // CheckCalsafenObjects uses this timestamp to decide whether the next pass reloads
                 // everything.
-                ConfigInstance.LastFullReadFromCalsafen = DateTime.Now;
+                if (status)
+                    ConfigInstance.LastFullReadFromCalsafen = DateTime.Now;
                 return status;
             }
             catch (System.Exception e)

@@ -18,6 +18,8 @@ namespace CalsafenApi
         public CrmStore Store { get; }
         /// <summary>Where each request is logged as one line; null logs nothing.</summary>
         public TextWriter Log { get; set; }
+        /// <summary>An entity whose calls fail with 503, as the CRM's do while it is down; null: none.</summary>
+        public string Unavailable { get; set; }
 
         private readonly HttpListener listener = new HttpListener();
 
@@ -77,6 +79,8 @@ namespace CalsafenApi
             if (parts.Length == 0 || parts.Length > 2 || !CrmStore.Entities.Contains(parts[0]))
                 return (404, Error("Not found"));
             string entity = parts[0];
+            if (entity == Unavailable)
+                return (503, Error("Service unavailable"));
             bool activity = CrmStore.Activities.Contains(entity);
             string method = request.HttpMethod;
 
