@@ -247,5 +247,22 @@ namespace OutlookAddInCalsafen.Tests
             }
             Assert.Equal(lastRead, Config.LastFullReadFromCalsafen);
         }
+
+        [Fact]
+        public void ATimerRunStartedWhileOneIsGoingDoesNothing()
+        {
+            Config.AutoSyncAktivity = true;
+            long id = AddActivity("event", "Timer once", 1);
+            // The run outlasts the refresh period: the timer fires again while it waits for the CRM.
+            MethodInfo tick = typeof(SyncAktivitaHelper).GetMethod("CheckCalsafenTimerCallback", BindingFlags.NonPublic | BindingFlags.Instance);
+            tick.Invoke(SyncAktivitaHelper.getInstance(), new object[] { null });
+            tick.Invoke(SyncAktivitaHelper.getInstance(), new object[] { null });
+            var syncWorking = typeof(OutlookHelper).GetField("_syncWorking", BindingFlags.NonPublic | BindingFlags.Instance);
+            // Counted, not enumerated, while the sync adds to the calendar on another thread.
+            Assert.True(SpinWait.SpinUntil(() => OutlookHelper.CalendarItems.Count > 0 && !(bool)syncWorking.GetValue(OutlookHelper.OutlookInstance), TimeSpan.FromSeconds(30)), "the timer's sync did not happen");
+            Thread.Sleep(1000);
+            Assert.Single(Items<AppointmentItem>(Calendar), i => i.UserProperties.Find("CalsafenId")?.Value == id);
+            Assert.Single(SyncAktivitaHelper.CalsafenAktivitaSeznam, a => a.calsafen_id == id);
+        }
     }
 }

@@ -28,6 +28,7 @@ namespace OutlookAddInCalsafen.Helpers
 
         private static SyncAktivitaHelper _instance;
         private System.Threading.Timer _checkCalsafenTimer;
+        private int _timerWorking = 0;
 
         public static string GetSynscStatusTypeName(SyncStatusTypes status)
         {
@@ -983,16 +984,30 @@ namespace OutlookAddInCalsafen.Helpers
         /// <param name="state"></param>
         private async void CheckCalsafenTimerCallback(Object state)
         {
-            Log.GetLog().Info("Startuji automatickou synchronizaci");
-
-            OutlookAddInCalsafenConfig _config = ConfigInstance;
-
-            bool status = await CheckCalsafenObjects();
-            // Outlook synchronisation runs only after the CRM check has succeeded, and only when
-            // automatic activity sync is on.
-            if (status && _config.AutoSyncAktivity)
+            // A tick that comes while a run is still going (one that outlasts the period) returns:
+            // both would rebuild the shared activity list at once.
+            if (Interlocked.Exchange(ref _timerWorking, 1) == 1)
             {
-                await OutlookHelper.OutlookInstance.SyncAll().ConfigureAwait(false);
+                Log.GetLog().Warning("Probíhá synchronizace - končím");
+                return;
+            }
+            try
+            {
+                Log.GetLog().Info("Startuji automatickou synchronizaci");
+
+                OutlookAddInCalsafenConfig _config = ConfigInstance;
+
+                bool status = await CheckCalsafenObjects();
+                // Outlook synchronisation runs only after the CRM check has succeeded, and only when
+                // automatic activity sync is on.
+                if (status && _config.AutoSyncAktivity)
+                {
+                    await OutlookHelper.OutlookInstance.SyncAll().ConfigureAwait(false);
+                }
+            }
+            finally
+            {
+                _timerWorking = 0;
             }
         }
     }
