@@ -354,6 +354,7 @@ namespace OutlookAddInCalsafen.Helpers
                     sitem.calsafen_scheduledFrom = calsafen_activita.scheduledFrom ?? calsafen_activita.scheduledTill; // if (schuzka.scheduledFrom == null) then scheduledFrom = scheduledTill
                     sitem.calsafen_scheduledTill = calsafen_activita.scheduledTill ?? calsafen_activita.scheduledFrom; // if (schuzka.scheduledTill == null) then scheduledTill = scheduledFrom
                     sitem.calsafen_description = calsafen_activita.description;
+                    sitem.calsafen_solution = calsafen_activita.solution;
                     sitem.calsafen_status = calsafen_activita.status;
                     sitem.calsafen_rowInfocreatedAt = calsafen_activita.rowInfocreatedAt;
                     sitem.calsafen_rowInfoupdatedAt = calsafen_activita.rowInfoupdatedAt;
