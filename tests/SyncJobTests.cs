@@ -169,13 +169,19 @@ namespace OutlookAddInCalsafen.Tests
         {
             Config.ImportContacts = true;
             MAPIFolder contacts = outlook.GetNamespace("MAPI").GetDefaultFolder(OlDefaultFolders.olFolderContacts);
-            ContactItem Petr() => contacts.Folders.Cast<MAPIFolder>().SelectMany(f => f.Items.Cast<ContactItem>()).SingleOrDefault(c => c.UserProperties.Find("CalsafenId").Value == 2);
+            ContactItem Contact(long id) => contacts.Folders.Cast<MAPIFolder>().SelectMany(f => f.Items.Cast<ContactItem>()).SingleOrDefault(c => c.UserProperties.Find("CalsafenId").Value == id);
+            ContactItem Petr() => Contact(2);
+            // A person without contact info (the CRM allows one), read first by last name.
+            long bare = crm.Store.Add("person", new JObject { ["firstName"] = "Adam", ["lastName"] = "Adámek" });
             Click(() => ribbon.btnCalsafenContacts_Click(null), () => Petr() != null);
             Assert.Equal("Svoboda", Petr().LastName);
+            Assert.Equal("Adámek", Contact(bare).LastName);
             int count = contacts.Folders["CalsaFen CRM"].Items.Count;
-            crm.Store.Update("person", 2, new JObject { ["lastName"] = "Svobodný" });
+            crm.Store.Update("person", 2, new JObject { ["lastName"] = "Svobodný", ["primaryRelationship"] = new JObject { ["company"] = new JObject { ["id"] = 13, ["name"] = "Beta spol. s r.o." } } });
             Click(() => ribbon.btnCalsafenContacts_Click(null), () => Petr().LastName == "Svobodný");
             Assert.Equal(count, contacts.Folders["CalsaFen CRM"].Items.Count);
+            Assert.Equal("Beta spol. s r.o.", Petr().CompanyName);
+            Assert.Equal("petr.svoboda@example.com", Petr().Email1Address);
         }
 
         [Fact]
@@ -206,6 +212,57 @@ namespace OutlookAddInCalsafen.Tests
             Run(async () => Assert.True(await OutlookHelper.OutlookInstance.UpdateTextFieldsInOutlook()));
             Config.SaveTextFieldsToOutlook = false;
             Assert.Equal("Alfa a.s.", Linked<AppointmentItem>(Calendar, id).UserProperties.Find("CalsafenCompanyName").Value);
+        }
+
+        [Fact]
+        public void OutlookChangesOfCompanyAndBusinessCaseReachTheCrm()
+        {
+            var ids = new[] { "event", "meeting", "phonecall", "task" }.ToDictionary(e => e, e => AddActivity(e, "Alfa's", 1, new JObject { ["company"] = 12, ["businessCase"] = 21 }));
+            ManualSync();
+            // The items' links changed in Outlook (the forms store them on the item before their CRM update).
+            foreach (var a in ids)
+            {
+                OutlookItem item = a.Key == "task" ? (OutlookItem)Linked<TaskItem>(Tasks, a.Value) : Linked<AppointmentItem>(Calendar, a.Value);
+                item.UserProperties.Find("CalsafenCompany").Value = 13;
+                item.UserProperties.Find("CalsafenBusinessCase").Value = 22;
+                item.Save();
+            }
+            ManualSync();
+            Assert.All(ids, a => Assert.Equal((13L, 22L), ((long)crm.Store.Get(a.Key, a.Value)["company"]["id"], (long)crm.Store.Get(a.Key, a.Value)["businessCase"]["id"])));
+        }
+
+        [Fact]
+        public void AFailedReadOfOneActivityTypeFailsTheCheckAndIsReadAgain()
+        {
+            // The day's first timer run reads every type anew; the CRM fails the events' read.
+            DateTime lastRead = Config.LastFullReadFromCalsafen = DateTime.Now.AddDays(-1);
+            crm.Server.Unavailable = "event";
+            try
+            {
+                Run(async () => Assert.False(await SyncAktivitaHelper.getInstance().CheckCalsafenObjects()));
+            }
+            finally
+            {
+                crm.Server.Unavailable = null;
+            }
+            Assert.Equal(lastRead, Config.LastFullReadFromCalsafen);
+        }
+
+        [Fact]
+        public void ATimerRunStartedWhileOneIsGoingDoesNothing()
+        {
+            Config.AutoSyncAktivity = true;
+            long id = AddActivity("event", "Timer once", 1);
+            // The run outlasts the refresh period: the timer fires again while it waits for the CRM.
+            MethodInfo tick = typeof(SyncAktivitaHelper).GetMethod("CheckCalsafenTimerCallback", BindingFlags.NonPublic | BindingFlags.Instance);
+            tick.Invoke(SyncAktivitaHelper.getInstance(), new object[] { null });
+            tick.Invoke(SyncAktivitaHelper.getInstance(), new object[] { null });
+            var syncWorking = typeof(OutlookHelper).GetField("_syncWorking", BindingFlags.NonPublic | BindingFlags.Instance);
+            // Counted, not enumerated, while the sync adds to the calendar on another thread.
+            Assert.True(SpinWait.SpinUntil(() => OutlookHelper.CalendarItems.Count > 0 && !(bool)syncWorking.GetValue(OutlookHelper.OutlookInstance), TimeSpan.FromSeconds(30)), "the timer's sync did not happen");
+            Thread.Sleep(1000);
+            Assert.Single(Items<AppointmentItem>(Calendar), i => i.UserProperties.Find("CalsafenId")?.Value == id);
+            Assert.Single(SyncAktivitaHelper.CalsafenAktivitaSeznam, a => a.calsafen_id == id);
         }
     }
 }

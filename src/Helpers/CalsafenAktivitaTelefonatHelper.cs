@@ -88,11 +88,11 @@ namespace OutlookAddInCalsafen.Helpers
                 if (!SyncAktivitaHelper.SafeEquals(novyTelefonat.scheduledTill, staryTelefonat.scheduledTill))
                     updateRequest.scheduledTill = novyTelefonat.scheduledTill;
                 if (!SyncAktivitaHelper.SafeEquals(novyTelefonat.businessCase, staryTelefonat.businessCase))
-                    updateRequest.businessCase = staryTelefonat.businessCase == 0 ? null : staryTelefonat.businessCase;
+                    updateRequest.businessCase = novyTelefonat.businessCase == 0 ? null : novyTelefonat.businessCase;
                 else
                     updateRequest.businessCase = 0;
                 if (!SyncAktivitaHelper.SafeEquals(novyTelefonat.company, staryTelefonat.company))
-                    updateRequest.company = staryTelefonat.company == 0 ? null : staryTelefonat.company;
+                    updateRequest.company = novyTelefonat.company == 0 ? null : novyTelefonat.company;
                 else
                     updateRequest.company = 0;
 
@@ -354,6 +354,7 @@ namespace OutlookAddInCalsafen.Helpers
                     sitem.calsafen_scheduledFrom = calsafen_activita.scheduledFrom ?? calsafen_activita.scheduledTill; // if (schuzka.scheduledFrom == null) then scheduledFrom = scheduledTill
                     sitem.calsafen_scheduledTill = calsafen_activita.scheduledTill ?? calsafen_activita.scheduledFrom; // if (schuzka.scheduledTill == null) then scheduledTill = scheduledFrom
                     sitem.calsafen_description = calsafen_activita.description;
+                    sitem.calsafen_solution = calsafen_activita.solution;
                     sitem.calsafen_status = calsafen_activita.status;
                     sitem.calsafen_rowInfocreatedAt = calsafen_activita.rowInfocreatedAt;
                     sitem.calsafen_rowInfoupdatedAt = calsafen_activita.rowInfoupdatedAt;

@@ -170,9 +170,9 @@ namespace OutlookAddInCalsafen.Helpers
                     {
                         ai.FirstName = osoba.firstName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.Email1Address) ? "" : ai.Email1Address).Equals(osoba.contactInfo.email))
+                    if (!(String.IsNullOrEmpty(ai.Email1Address) ? "" : ai.Email1Address).Equals(osoba.contactInfo?.email))
                     {
-                        ai.Email1Address = osoba.contactInfo.email;
+                        ai.Email1Address = osoba.contactInfo?.email;
                     }
                     string cName = "";
                     // The company name is "" when the person has no primary relationship or that
@@ -185,17 +185,17 @@ namespace OutlookAddInCalsafen.Helpers
                     {
                         ai.CompanyName = cName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.Email2Address) ? "" : ai.Email2Address).Equals(osoba.contactInfo.email2))
+                    if (!(String.IsNullOrEmpty(ai.Email2Address) ? "" : ai.Email2Address).Equals(osoba.contactInfo?.email2))
                     {
-                        ai.Email2Address = osoba.contactInfo.email2;
+                        ai.Email2Address = osoba.contactInfo?.email2;
                     }
-                    if (!(String.IsNullOrEmpty(ai.MobileTelephoneNumber) ? "" : ai.MobileTelephoneNumber).Equals(osoba.contactInfo.tel1))
+                    if (!(String.IsNullOrEmpty(ai.MobileTelephoneNumber) ? "" : ai.MobileTelephoneNumber).Equals(osoba.contactInfo?.tel1))
                     {
-                        ai.MobileTelephoneNumber = osoba.contactInfo.tel1;
+                        ai.MobileTelephoneNumber = osoba.contactInfo?.tel1;
                     }
-                    if (!(String.IsNullOrEmpty(ai.OtherTelephoneNumber) ? "" : ai.OtherTelephoneNumber).Equals(osoba.contactInfo.tel2))
+                    if (!(String.IsNullOrEmpty(ai.OtherTelephoneNumber) ? "" : ai.OtherTelephoneNumber).Equals(osoba.contactInfo?.tel2))
                     {
-                        ai.OtherTelephoneNumber = osoba.contactInfo.tel2;
+                        ai.OtherTelephoneNumber = osoba.contactInfo?.tel2;
                     }
                     ai.Save();
                 }
@@ -204,10 +204,10 @@ namespace OutlookAddInCalsafen.Helpers
                     ContactItem newcontact = (ContactItem)CalsafenContactsFolder.Items.Add(System.Type.Missing);
                     newcontact.LastName = osoba.lastName;
                     newcontact.FirstName = osoba.firstName;
-                    newcontact.Email1Address = osoba.contactInfo.email;
-                    newcontact.Email2Address = osoba.contactInfo.email2;
-                    newcontact.MobileTelephoneNumber = osoba.contactInfo.tel1;
-                    newcontact.OtherTelephoneNumber = osoba.contactInfo.tel2;
+                    newcontact.Email1Address = osoba.contactInfo?.email;
+                    newcontact.Email2Address = osoba.contactInfo?.email2;
+                    newcontact.MobileTelephoneNumber = osoba.contactInfo?.tel1;
+                    newcontact.OtherTelephoneNumber = osoba.contactInfo?.tel2;
 
                     // The last argument adds the property to the folder as well. Folder-level
                     // properties can be used in Items.Find and Restrict filters such as the one
@@ -261,14 +261,9 @@ namespace OutlookAddInCalsafen.Helpers
                     }
                 }
 
-                // An empty result is returned as null, never as an empty list, and so is any
-                // exception. Callers must test for null before enumerating.
-                if (ritems.Count > 0)
-                {
-                    return ritems;
-                }
-
-                return null;
+                // An empty result is an empty list; null stands for a read that failed, which the
+                // sync must not take for an empty calendar.
+                return ritems;
             }
             catch (Exception e)
             {
@@ -302,15 +297,11 @@ namespace OutlookAddInCalsafen.Helpers
                     }
                 }
 
-                if (ritems.Count > 0)
-                {
-                    return ritems;
-                }
-
-                return null;
+                return ritems;
             }
-            catch 
+            catch (Exception e)
             {
+                Log.GetLog().Error(e, "GetTasksInRange");
                 return null;
             }
         }
@@ -1221,6 +1212,8 @@ namespace OutlookAddInCalsafen.Helpers
 
             var cllods = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.APPOINTMENT).ToList();
             var oitems = OutlookHelper.OutlookInstance.GetOutlookCalendarItems();
+            if (oitems == null)
+                return false;
             bool lastSyncFinished = false;
             var nitems = new List<SyncAktivita>();
             var ritemsOld = new List<SyncAktivita>();
@@ -1659,9 +1652,9 @@ namespace OutlookAddInCalsafen.Helpers
                         case SyncStatusTypes.DELETED_OUTLOOK:
 
                             DateTime end = DateTime.ParseExact(syncel.calsafen_scheduledTill, "yyyy-MM-dd HH:mm", null);
-                            if (end < default(DateTime).AddDays(OutlookAddInCalsafenConfig.ConfigInstance.SyncDaysBefore + 1))
+                            if (end < LastSyncTime.AddDays(-1 * OutlookAddInCalsafenConfig.ConfigInstance.SyncDaysBefore))
                             {
-                                Log.GetLog().Info(string.Format("Smazání zrušeno - událost je mimo rozsah synchronizace - Předmět: {1}", syncel.calsafen_title), "SyncAppointments");
+                                Log.GetLog().Info(string.Format("Smazání zrušeno - událost je mimo rozsah synchronizace - Předmět: {0}", syncel.calsafen_title), "SyncAppointments");
                                 continue;
                             }
                             // Outlook-side deletions are logged and turned into a cancel in the
@@ -1701,6 +1694,8 @@ namespace OutlookAddInCalsafen.Helpers
 
             var cllods = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.TASK).ToList();
             var oitems = OutlookHelper.OutlookInstance.GetOutlookTaskItems();
+            if (oitems == null)
+                return false;
             bool lastSyncFinished = false;
             var nitems = new List<SyncAktivita>();
             var ritemsOld = new List<SyncAktivita>();

@@ -28,6 +28,7 @@ namespace OutlookAddInCalsafen.Helpers
 
         private static SyncAktivitaHelper _instance;
         private System.Threading.Timer _checkCalsafenTimer;
+        private int _timerWorking = 0;
 
         public static string GetSynscStatusTypeName(SyncStatusTypes status)
         {
@@ -132,11 +133,8 @@ namespace OutlookAddInCalsafen.Helpers
                 if (reac != null)
                 {
                     CalsafenAktivitaSeznam.AddRange(reac);
-                    // Each successful block sets status back to true, so the result reflects only
-                    // the last collection, the meetings. An earlier failed fetch is overwritten
-                    // when meetings load. Any exception discards the whole result and returns
-                    // false, but the items already added stay in the list.
-                    status = true;
+                    // A failed fetch of any type makes the result false. Any exception discards the
+                    // whole result and returns false, but the items already added stay in the list.
                     Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - načteno: {reac.Count}");
                 }
                 else
@@ -148,7 +146,6 @@ namespace OutlookAddInCalsafen.Helpers
                 if (reat != null)
                 {
                     CalsafenAktivitaSeznam.AddRange(reat);
-                    status = true;
                     Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - načteno: {reat.Count}");
                 }
                 else
@@ -160,7 +157,6 @@ namespace OutlookAddInCalsafen.Helpers
                 if (reautk != null)
                 {
                     CalsafenAktivitaSeznam.AddRange(reautk);
-                    status = true;
                     Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - načteno: {reautk.Count}");
                 }
                 else
@@ -172,7 +168,6 @@ namespace OutlookAddInCalsafen.Helpers
                 if (reamet != null)
                 {
                     CalsafenAktivitaSeznam.AddRange(reamet);
-                    status = true;
                     Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - načteno: {reamet.Count}");
                 }
                 else
@@ -180,10 +175,11 @@ namespace OutlookAddInCalsafen.Helpers
                     status = false;
                     Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - žádná data");
                 }
-                // The full-read time is stamped even when some collections returned null.
+                // The full-read time is stamped only when every collection was read.
                 // CheckCalsafenObjects uses this timestamp to decide whether the next pass reloads
                 // everything.
-                ConfigInstance.LastFullReadFromCalsafen = DateTime.Now;
+                if (status)
+                    ConfigInstance.LastFullReadFromCalsafen = DateTime.Now;
                 return status;
             }
             catch (System.Exception e)
@@ -988,16 +984,30 @@ namespace OutlookAddInCalsafen.Helpers
         /// <param name="state"></param>
         private async void CheckCalsafenTimerCallback(Object state)
         {
-            Log.GetLog().Info("Startuji automatickou synchronizaci");
-
-            OutlookAddInCalsafenConfig _config = ConfigInstance;
-
-            bool status = await CheckCalsafenObjects();
-            // Outlook synchronisation runs only after the CRM check has succeeded, and only when
-            // automatic activity sync is on.
-            if (status && _config.AutoSyncAktivity)
+            // A tick that comes while a run is still going (one that outlasts the period) returns:
+            // both would rebuild the shared activity list at once.
+            if (Interlocked.Exchange(ref _timerWorking, 1) == 1)
             {
-                await OutlookHelper.OutlookInstance.SyncAll().ConfigureAwait(false);
+                Log.GetLog().Warning("Probíhá synchronizace - končím");
+                return;
+            }
+            try
+            {
+                Log.GetLog().Info("Startuji automatickou synchronizaci");
+
+                OutlookAddInCalsafenConfig _config = ConfigInstance;
+
+                bool status = await CheckCalsafenObjects();
+                // Outlook synchronisation runs only after the CRM check has succeeded, and only when
+                // automatic activity sync is on.
+                if (status && _config.AutoSyncAktivity)
+                {
+                    await OutlookHelper.OutlookInstance.SyncAll().ConfigureAwait(false);
+                }
+            }
+            finally
+            {
+                _timerWorking = 0;
             }
         }
     }
