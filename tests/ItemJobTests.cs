@@ -437,10 +437,10 @@ namespace OutlookAddInCalsafen.Tests
         [InlineData("meeting", nameof(Strings.msgErrorWhileMeetingTranfer))]
         [InlineData("phonecall", nameof(Strings.msgErrorWhilePhoneCallTranfer))]
         [InlineData("task", nameof(Strings.msgErrorWhileTaskTranfer))]
-        public void ALinkedItemWithoutItsCrmIdIsNotUpdated(string entity, string message)
+        public void ALinkedItemWhoseCrmActivityIsGoneIsNotUpdated(string entity, string message)
         {
             var (item, _) = Linked(entity);
-            item.UserProperties.Find("CalsafenId").Delete();
+            item.UserProperties.Find("CalsafenId").Value = 999999;
             if (entity == "task") item.DueDate = DateTime.Today;
             item.Save();
             Run(() =>

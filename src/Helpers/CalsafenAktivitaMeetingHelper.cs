@@ -96,13 +96,14 @@ namespace OutlookAddInCalsafen.Helpers {
 			Log.GetLog().Info("Start");
 			CalsafenResponseResult result = await CalsafenHttpClient.CalsafenRequest(string.Format("meeting/{0}", id), "GET", null, null);
 			string data = result.Response;
-			// Unlike the write methods, this one throws when the status is not OK instead of
-			// returning an error result.
+			// A status other than OK is logged and null returned, which the forms take for a
+			// meeting that could not be loaded.
 			if (result.HttpStatus == System.Net.HttpStatusCode.OK) {
 				CalsafenAktivitaMeetingGetOneJson jsondata = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaMeetingGetOneJson>(data);
 				return jsondata.data;
 			} else {
-				throw new Exception("Chyba při čtení shůzky z CalsaFen");
+				Log.GetLog().Warning("Chyba při čtení shůzky z CalsaFen");
+				return null;
 			}
 		}
 		public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaMeetingInsert me, string status) {

@@ -153,8 +153,8 @@ namespace OutlookAddInCalsafen.Helpers
         }
 
         /// <summary>
-        /// Unlike the write methods, this does not catch exceptions. A non-OK status raises an
-        /// exception, and request failures reach the caller.
+        /// A non-OK status is logged and returns null, which the forms take for a call that could
+        /// not be loaded.
         /// </summary>
         public static async Task<CalsafenAktivitaTelefonatGetOne> LoadTelefonat(long id)
         {
@@ -169,7 +169,8 @@ namespace OutlookAddInCalsafen.Helpers
             }
             else
             {
-                throw new Exception("Chyba při čtení telefonátu z CalsaFen");
+                Log.GetLog().Warning("Chyba při čtení telefonátu z CalsaFen");
+                return null;
             }
         }
 

@@ -179,7 +179,7 @@ namespace OutlookAddInCalsafen.Helpers
         }
 
         /// <summary>
-        /// Throws on any status other than OK; unlike the write methods it does not catch errors.
+        /// Any status other than OK is logged and returns null (an event that could not be loaded).
         /// </summary>
         public async static Task<CalsafenAktivitaUdalostGetOne> LoadUdalost(long id)
         {
@@ -192,7 +192,8 @@ namespace OutlookAddInCalsafen.Helpers
             if (r.HttpStatus == HttpStatusCode.OK)
                 return CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaUdalostGetOneJson>(res).data;
 
-            throw new Exception("Chyba při čtení události z CalsaFen");
+            Log.GetLog().Warning("Chyba při čtení události z CalsaFen");
+            return null;
         }
 
         /// <summary>

@@ -132,12 +132,13 @@ namespace OutlookAddInCalsafen.Helpers
             string result = ret.Response;
             if (ret.HttpStatus == HttpStatusCode.OK)
             {
-                // Throws on any non-OK status, unlike the write methods, which return a result.
+                // Any non-OK status is logged and returns null (a task that could not be loaded).
                 return CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaUkolGetOneJson>(result).data;
             }
             else
             {
-                throw new Exception("Chyba při čtení úkolu z CalsaFen");
+                Log.GetLog().Warning("Chyba při čtení úkolu z CalsaFen");
+                return null;
             }
         }
 
