@@ -185,10 +185,11 @@ namespace OutlookAddInCalsafen
             Outlook.Selection currentSelection = explorer.Selection;
             Outlook.AppointmentItem appItem = null;
 
-            if (currentSelection != null)
+            if (currentSelection != null && currentSelection.Count > 0)
             {
-                // Outlook selections are 1-based, so this is the first selected item. Any other
-                // item type leaves appItem null and the handler returns without opening anything.
+                // Outlook selections are 1-based, so this is the first selected item. An empty
+                // selection or any other item type leaves appItem null and the handler returns
+                // without opening anything.
                 appItem = currentSelection[1] as Outlook.AppointmentItem;
             }
 
@@ -277,7 +278,7 @@ namespace OutlookAddInCalsafen
             Outlook.TaskItem taskItem = null;
 
             Outlook.Selection currentSelection = explorer.Selection;
-            if (currentSelection != null)
+            if (currentSelection != null && currentSelection.Count > 0)
             {
                 taskItem = currentSelection[1] as Outlook.TaskItem;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -55,6 +56,32 @@ namespace OutlookAddInCalsafen.Tests
             var until = DateTime.Now.AddSeconds(10);
             while (!done() && DateTime.Now < until) Application.DoEvents();
             return done();
+        }
+    }
+
+    /// <summary>
+    /// The UI thread's context as OnUiThread sets it, made current by its constructor, that keeps what the add-in's async
+    /// void handlers throw: .NET raises that on the UI thread (Outlook reports the add-in's error), Mono drops it.
+    /// </summary>
+    internal sealed class ThrownKeeper : SynchronizationContext
+    {
+        public readonly List<Exception> Thrown = new List<Exception>();
+        private readonly SynchronizationContext ui = Current;
+
+        public ThrownKeeper() => SetSynchronizationContext(this);
+
+        public override void Post(SendOrPostCallback d, object state) => ui.Post(s => { try { d(s); } catch (Exception e) { Thrown.Add(e); } }, state);
+
+        public override void Send(SendOrPostCallback d, object state) => ui.Send(d, state);
+
+        public override SynchronizationContext CreateCopy() => this;
+
+        /// <summary>Pumps until what was posted before has run.</summary>
+        public void Drain()
+        {
+            bool done = false;
+            Post(s => done = true, null);
+            FormDriver.Until(() => done);
         }
     }
 }

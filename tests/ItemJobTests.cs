@@ -380,5 +380,26 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal((2, (int)Config.CalsaFenOwnerId), (meeting.UserProperties.Find("CalsafenType").Value, meeting.UserProperties.Find("CalsafenOwnerId").Value));
             Assert.Empty(messages);
         }
+
+        [Fact]
+        public void TheLinkButtonsDoNothingWithNothingSelected()
+        {
+            // The CRM lists are read (here: one entry each), so the handlers go on to the selection.
+            CalsafenFirmaHelper.CalsafenFirmaSeznam.Add(new CalsafenFirma { id = 12, name = "Alfa" });
+            CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Add(new CalsafenObchodniPripad { id = 22, name = "Servisní smlouva" });
+            outlook.ActiveExplorer().Selection = new Selection();
+            var none = new ItemMenu { Context = outlook.ActiveExplorer().Selection };
+            ThrownKeeper ui = null;
+            Run(() =>
+            {
+                ui = new ThrownKeeper();
+                ribbon.btnCalsafenUdalost_Click(none);
+                ribbon.btnCalsafenUkol_Click(none);
+                ui.Drain();
+            });
+            Assert.Empty(ui.Thrown);
+            Assert.Empty(System.Windows.Forms.Application.OpenForms.Cast<Form>());
+            Assert.Empty(messages);
+        }
     }
 }
