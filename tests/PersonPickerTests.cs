@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using OutlookAddInCalsafen.Classes;
 using OutlookAddInCalsafen.Forms;
@@ -41,6 +42,38 @@ namespace OutlookAddInCalsafen.Tests
                 Assert.Equal(13, form.GetSelectedId());
             }
             finally { CalsafenOsobaHelper.CalsafenOsobaSeznam.Clear(); }
+        }
+
+        [Fact]
+        public void TheCompanyAndBusinessCasePickersListTheirNextPage()
+        {
+            for (int i = 1; i <= 150; i++)
+            {
+                CalsafenFirmaHelper.CalsafenFirmaSeznam.Add(new CalsafenFirma { id = i, name = $"Firma {i:000}", state = "B_ACTUAL" });
+                CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Add(new CalsafenObchodniPripad { id = i, code = $"OP-{i}", name = $"Případ {i:000}", status = "B_ACTIVE", company = new CalsafenObchodniPripad_Company { id = 1 } });
+            }
+            try
+            {
+                foreach (Form form in new Form[] { new CalsafenFirmyForm(-1), new CalsafenObchPripadyForm(-1) })
+                using (form)
+                {
+                    form.Show();
+                    ListBox lb = form.Controls.OfType<ListBox>().Single();
+                    Assert.Equal(101, lb.Items.Count);
+                    // The last row is the "next page" row; a click on it lists the rest.
+                    lb.SelectedIndex = 100;
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lb, new object[] { EventArgs.Empty });
+                    Assert.Equal(150, lb.Items.Count);
+                    lb.SelectedIndex = 149;
+                    ((Button)form.AcceptButton).PerformClick();
+                    Assert.Equal(150L, ((dynamic)form).GetSelectedId());
+                }
+            }
+            finally
+            {
+                CalsafenFirmaHelper.CalsafenFirmaSeznam.Clear();
+                CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Clear();
+            }
         }
     }
 }

@@ -167,10 +167,9 @@ namespace OutlookAddInCalsafen.Forms
 
         private void lbFirmy_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (lbFirmy.SelectedItem != null)
+            // A "next page" row is not a company: the Click handler swaps it for the next page.
+            if (lbFirmy.SelectedItem is FirmaItem)
             {
-                // This assumes a FirmaItem. The cast runs before the Click handler swaps out a
-                // "next page" row.
                 _firmaId = ((FirmaItem)lbFirmy.SelectedItem).Id;
             }
             else

@@ -177,10 +177,9 @@ namespace OutlookAddInCalsafen.Forms
 
         private void lbObchPrip_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (lbObchPrip.SelectedItem != null)
+            // A "next page" row is not a deal: the Click handler swaps it for the next page.
+            if (lbObchPrip.SelectedItem is ObchPripItem)
             {
-                // The cast assumes the selected item is an ObchPripItem. Selecting a "next page"
-                // row takes this path before the Click handler removes it.
                 _obchPripId = ((ObchPripItem)lbObchPrip.SelectedItem).Id;
             }
             else
