@@ -23,7 +23,7 @@ namespace OutlookAddInCalsafen.Forms
             InitializeComponent();
             SetCollection();
             // The debounce timer starts disarmed, and its pool-thread callback is re-dispatched by
-            // SetCollection onto the UI thread.
+            // SetCollection onto the UI thread. Dispose releases it.
             timer = new System.Threading.Timer((c) =>
             {
                 SetCollection();

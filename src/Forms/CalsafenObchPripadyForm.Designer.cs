@@ -10,6 +10,13 @@ namespace OutlookAddInCalsafen.Forms
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                // A search still due from the last keystroke would run on the disposed form.
+                timer.Dispose();
+                foreach (System.Drawing.SolidBrush brush in new[] { itemForegroundBrushSelected, itemForegroundBrush, itemBackgroundBrushSelected, itemBackgroundBrush1, itemBackgroundBrush2 })
+                    brush.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -24,6 +24,7 @@ namespace OutlookAddInCalsafen.Forms
             SetCollection();
             // The timer starts disarmed and fires only after tbName_TextChanged arms it. Its
             // callback runs on a pool thread, so SetCollection marshals itself onto the UI thread.
+            // Dispose releases it.
             timer = new System.Threading.Timer((c) =>
             {
                 SetCollection();

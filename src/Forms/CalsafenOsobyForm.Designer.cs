@@ -10,6 +10,11 @@ namespace OutlookAddInCalsafen.Forms
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                // A search still due from the last keystroke would run on the disposed form.
+                timer.Dispose();
+            }
             base.Dispose(disposing);
         }
 
