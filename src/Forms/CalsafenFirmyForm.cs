@@ -80,8 +80,8 @@ namespace OutlookAddInCalsafen.Forms
             {
                 selectedFirma = GetSelectedItem();
                 // The current company stays on top even when the filters exclude it. An id that is
-                // not found inserts null.
-                list.Insert(0, selectedFirma);
+                // not found inserts nothing.
+                if (selectedFirma != null) list.Insert(0, selectedFirma);
             }
 
             lbFirmy.BeginUpdate();

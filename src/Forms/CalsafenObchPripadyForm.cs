@@ -81,8 +81,8 @@ namespace OutlookAddInCalsafen.Forms
             {
                 selectedOP = GetSelectedItem();
                 // The current deal goes first even if the filters would hide it. If the id is not
-                // in the cache, Find returns null and a null is inserted.
-                list.Insert(0, selectedOP);
+                // in the cache, Find returns null and nothing is inserted.
+                if (selectedOP != null) list.Insert(0, selectedOP);
             }
 
             lbObchPrip.BeginUpdate();
