@@ -401,5 +401,28 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Empty(System.Windows.Forms.Application.OpenForms.Cast<Form>());
             Assert.Empty(messages);
         }
+
+        [Theory]
+        [InlineData("event", CalsafenAktivitaTypes.PHONECALL)]
+        [InlineData("phonecall", CalsafenAktivitaTypes.MEETING)]
+        [InlineData("meeting", CalsafenAktivitaTypes.TASK)]
+        [InlineData("task", CalsafenAktivitaTypes.EVENT)]
+        public void FinishAsAnotherTypeSendsNothing(string entity, CalsafenAktivitaTypes chosen)
+        {
+            var (item, id) = Linked(entity);
+            ItemMenu menu = On(item);
+            Run(() =>
+            {
+                if (entity == "task") ribbon.btnCalsafenUkolFinish_Click(menu);
+                else ribbon.btnCalsafenUdalostFinish_Click(menu);
+                var form = Opened<CalsafenFinishActForm>(f => Find<TextBox>(f, "tbStatus").Text == "SCHEDULED");
+                ComboBox types = Find<ComboBox>(form, "cbTypy");
+                types.SelectedItem = types.Items.Cast<ActivityTypeItem>().Single(t => t.Name == chosen);
+                Find<Button>(form, "btnOk").PerformClick();
+                Until(() => messages.Count > 0);
+            });
+            Assert.Equal(new[] { "Calsafen CRM AddIn:\r\nNeznámý typ události" }, messages);
+            Assert.Equal("SCHEDULED", (string)Crm(entity, id)["status"]);
+        }
     }
 }

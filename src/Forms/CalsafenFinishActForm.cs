@@ -264,12 +264,13 @@ namespace OutlookAddInCalsafen.Forms
         {
             CalsafenResponseResult calsafenResult = null;
             UserProperty propCalsafenId = null;
-            // The branch follows the type chosen in cbTypy, not the type stored on the item, so
-            // the cast below must match the item kind: EVENT, PHONECALL and MEETING expect an
-            // AppointmentItem, TASK expects a TaskItem.
+            // The branch follows the type chosen in cbTypy, not the type stored on the item. Only
+            // the CRM record of the item's own type is loaded when the form is shown, so another
+            // type chosen, or a record not loaded, goes to the default branch and sends nothing.
             switch (((ActivityTypeItem)cbTypy.SelectedItem).Name)
             {
                 case CalsafenAktivitaTypes.EVENT:
+                    if (_calsafenItemEvent == null) goto default;
                     propCalsafenId = (_outlookItem as AppointmentItem).UserProperties.Find("CalsafenId");
                     if (propCalsafenId != null)
                     {
@@ -285,6 +286,7 @@ namespace OutlookAddInCalsafen.Forms
                     }
                     break;
                 case CalsafenAktivitaTypes.PHONECALL:
+                    if (_calsafenItemPhone == null) goto default;
                     propCalsafenId = (_outlookItem as AppointmentItem).UserProperties.Find("CalsafenId");
                     if (propCalsafenId != null)
                     {
@@ -301,6 +303,7 @@ namespace OutlookAddInCalsafen.Forms
                     }
                     break;
                 case CalsafenAktivitaTypes.MEETING:
+                    if (_calsafenItemMeeting == null) goto default;
                     propCalsafenId = (_outlookItem as AppointmentItem).UserProperties.Find("CalsafenId");
                     if (propCalsafenId != null)
                     {
@@ -317,6 +320,7 @@ namespace OutlookAddInCalsafen.Forms
                     }
                     break;
                 case CalsafenAktivitaTypes.TASK:
+                    if (_calsafenItemTask == null) goto default;
                     propCalsafenId = (_outlookItem as TaskItem).UserProperties.Find("CalsafenId");
                     if (propCalsafenId != null)
                     {
