@@ -424,5 +424,23 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal(new[] { "Calsafen CRM AddIn:\r\nNeznámý typ události" }, messages);
             Assert.Equal("SCHEDULED", (string)Crm(entity, id)["status"]);
         }
+
+        [Theory]
+        [InlineData("phonecall")]
+        [InlineData("task")]
+        public void FinishOfAnActivityTheCrmCannotReadShowsTheErrorAndCloses(string entity)
+        {
+            var (item, _) = Linked(entity);
+            item.UserProperties.Find("CalsafenId").Value = 999999;
+            ItemMenu menu = On(item);
+            Run(() =>
+            {
+                if (entity == "task") ribbon.btnCalsafenUkolFinish_Click(menu);
+                else ribbon.btnCalsafenUdalostFinish_Click(menu);
+                Until(() => messages.Count > 0 && !System.Windows.Forms.Application.OpenForms.OfType<CalsafenFinishActForm>().Any());
+            });
+            Assert.Equal(new[] { "Calsafen CRM AddIn:\r\n" + Strings.msgUnableToReadActivities }, messages);
+            Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<CalsafenFinishActForm>());
+        }
     }
 }

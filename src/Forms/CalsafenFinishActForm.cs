@@ -456,37 +456,49 @@ namespace OutlookAddInCalsafen.Forms
                     // Only the EVENT type hides the result box; calls and meetings enable it and
                     // show the result already stored in the CRM.
                     CalsafenAktivitaTypes aType = SyncAktivitaHelper.GetAppointmentType(ai);
-                    switch (aType)
+                    try
                     {
-                        case CalsafenAktivitaTypes.EVENT:
-                            SetupControlls(CalsafenAktivitaTypes.EVENT);
-                            _calsafenItemEvent = await CalsafenAktivitaUdalostHelper.LoadUdalost(calsafenId);
-                            if (_calsafenItemEvent != null)
-                            {
-                                // Events have no result text, so the box is cleared rather than
-                                // filled from the CRM.
-                                tbVysledek.Text = "";
-                                tbStatus.Text = _calsafenItemEvent.status;
-                            }
-                            break;
-                        case CalsafenAktivitaTypes.PHONECALL:
-                            tbVysledek.Enabled = true;
-                            _calsafenItemPhone = await CalsafenAktivitaTelefonatHelper.LoadTelefonat(calsafenId);
-                            if (_calsafenItemPhone != null)
-                            {
-                                tbVysledek.Text = _calsafenItemPhone.solution;
-                                tbStatus.Text = _calsafenItemPhone.status;
-                            }
-                            break;
-                        case CalsafenAktivitaTypes.MEETING:
-                            tbVysledek.Enabled = true;
-                            _calsafenItemMeeting = await CalsafenAktivitaMeetingHelper.LoadSchuzka(calsafenId);
-                            if (_calsafenItemMeeting != null)
-                            {
-                                tbVysledek.Text = _calsafenItemMeeting.solution;
-                                tbStatus.Text = _calsafenItemMeeting.status;
-                            }
-                            break;
+                        switch (aType)
+                        {
+                            case CalsafenAktivitaTypes.EVENT:
+                                SetupControlls(CalsafenAktivitaTypes.EVENT);
+                                _calsafenItemEvent = await CalsafenAktivitaUdalostHelper.LoadUdalost(calsafenId);
+                                if (_calsafenItemEvent != null)
+                                {
+                                    // Events have no result text, so the box is cleared rather than
+                                    // filled from the CRM.
+                                    tbVysledek.Text = "";
+                                    tbStatus.Text = _calsafenItemEvent.status;
+                                }
+                                break;
+                            case CalsafenAktivitaTypes.PHONECALL:
+                                tbVysledek.Enabled = true;
+                                _calsafenItemPhone = await CalsafenAktivitaTelefonatHelper.LoadTelefonat(calsafenId);
+                                if (_calsafenItemPhone != null)
+                                {
+                                    tbVysledek.Text = _calsafenItemPhone.solution;
+                                    tbStatus.Text = _calsafenItemPhone.status;
+                                }
+                                break;
+                            case CalsafenAktivitaTypes.MEETING:
+                                tbVysledek.Enabled = true;
+                                _calsafenItemMeeting = await CalsafenAktivitaMeetingHelper.LoadSchuzka(calsafenId);
+                                if (_calsafenItemMeeting != null)
+                                {
+                                    tbVysledek.Text = _calsafenItemMeeting.solution;
+                                    tbStatus.Text = _calsafenItemMeeting.status;
+                                }
+                                break;
+                        }
+                    }
+                    catch (System.Exception ex)
+                    {
+                        // A load throws when the CRM does not return the activity, which then cannot be
+                        // finished here.
+                        Log.GetLog().Error(ex);
+                        MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgUnableToReadActivities, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        this.Close();
+                        return;
                     }
                 }
                 // Assigned after the CRM data is loaded; the setter then fills the remaining
@@ -513,7 +525,17 @@ namespace OutlookAddInCalsafen.Forms
                     // Tasks always allow a result, and it is pre-filled with the one already
                     // stored in the CRM.
                     tbVysledek.Enabled = true;
-                    _calsafenItemTask = await CalsafenAktivitaUkolHelper.LoadUkol(calsafenId);
+                    try
+                    {
+                        _calsafenItemTask = await CalsafenAktivitaUkolHelper.LoadUkol(calsafenId);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Log.GetLog().Error(ex);
+                        MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgUnableToReadActivities, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        this.Close();
+                        return;
+                    }
                     if (_calsafenItemTask != null)
                     {
                         tbVysledek.Text = _calsafenItemTask.solution;
