@@ -437,12 +437,13 @@ namespace OutlookAddInCalsafen.Forms
             {// Appointment item selected -> event / phonecall / meeting
                 AppointmentItem ai = (AppointmentItem)OutlookHelper.OutlookInstance.SelectedItem;
 
-                // A recurring item cannot be finished as a single activity, so the form is closed;
-                // Close only queues the close, so the code below still runs.
+                // A recurring item cannot be finished as a single activity, so the form is closed
+                // and nothing is loaded for it.
                 if (ai.IsRecurring)
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.Close();
+                    return;
                 }
                 UserProperty propCalsafenId = ai.UserProperties.Find("CalsafenId");
                 UserProperty propCalsafenBusinessCaseId = ai.UserProperties.Find("CalsafenBusinessCase");
@@ -513,6 +514,7 @@ namespace OutlookAddInCalsafen.Forms
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.Close();
+                    return;
                 }
                 UserProperty propCalsafenId = ti.UserProperties.Find("CalsafenId");
                 UserProperty propCalsafenBusinessCaseId = ti.UserProperties.Find("CalsafenBusinessCase");
