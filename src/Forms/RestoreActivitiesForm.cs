@@ -61,7 +61,8 @@ namespace OutlookAddInCalsafen.Forms
 
         /// <summary>
         /// Loads the activity types whose boxes are checked, keeps the cancelled ones and rebinds
-        /// the grid. It returns false if the connection fails or an exception is thrown.
+        /// the grid. It returns false if the connection fails, a checked type fails to load or an
+        /// exception is thrown.
         /// </summary>
         private async Task<bool> NactiData()
         {
@@ -92,9 +93,6 @@ namespace OutlookAddInCalsafen.Forms
                         // Only activities whose status equals "CANCELLED" are kept, so the list
                         // shows nothing that is already active in the CRM.
                         raseznam.AddRange(aktivity.FindAll(ra => { return ra.calsafen_status.Equals("CANCELLED"); }));
-                        // success reflects only the last activity type that was checked, so an
-                        // earlier failed load is hidden if a later one returns data.
-                        success = true;
                         Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - načteno: {aktivity.Count}", "NactiData");
                     }
                     else
@@ -110,7 +108,6 @@ namespace OutlookAddInCalsafen.Forms
                     if (aktivity != null)
                     {
                         raseznam.AddRange(aktivity.FindAll(ra => { return ra.calsafen_status.Equals("CANCELLED"); }));
-                        success = true;
                         Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - načteno: {aktivity.Count}", "NactiData");
                     }
                     else
@@ -126,7 +123,6 @@ namespace OutlookAddInCalsafen.Forms
                     if (aktivity != null)
                     {
                         raseznam.AddRange(aktivity.FindAll(ra => { return ra.calsafen_status.Equals("CANCELLED"); }));
-                        success = true;
                         Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - načteno: {aktivity.Count}", "NactiData");
                     }
                     else
@@ -142,7 +138,6 @@ namespace OutlookAddInCalsafen.Forms
                     if (aktivity != null)
                     {
                         raseznam.AddRange(aktivity.FindAll(ra => { return ra.calsafen_status.Equals("CANCELLED"); }));
-                        success = true;
                         Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - načteno: {aktivity.Count}", "NactiData");
                     }
                     else
