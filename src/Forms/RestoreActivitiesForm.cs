@@ -175,14 +175,15 @@ namespace OutlookAddInCalsafen.Forms
         }
 
         /// <summary>
-        /// Sends every checked row back to the CRM with its id and the status shown in the row. It
-        /// is async void, so exceptions are not caught here and the results are not checked.
+        /// Sends every checked row back to the CRM with its id and the status shown in the row, and
+        /// shows the transfer error if the CRM did not take one of them.
         /// </summary>
         private async void DoIt()
         {
             Log.GetLog().Info("Start", "DoIt");
             // The wait cursor is reset in finally, even when a request throws.
             Cursor.Current = Cursors.WaitCursor;
+            int failed = 0;
             try
             {
                 foreach (DataGridViewRow row in gvCalsafen.Rows)
@@ -191,10 +192,11 @@ namespace OutlookAddInCalsafen.Forms
                     // user ticked are sent.
                     if (Convert.ToBoolean(row.Cells["Selected"].Value))
                     {
+                        CalsafenResponseResult result = null;
                         switch ((CalsafenAktivitaTypes)row.Cells["calsafenAktivitaType"].Value)
                         {
                             case CalsafenAktivitaTypes.EVENT:
-                                CalsafenResponseResult result = await CalsafenAktivitaUdalostHelper.ScheduleInCalsafen(new CalsafenAktivitaUdalostInsert()
+                                result = await CalsafenAktivitaUdalostHelper.ScheduleInCalsafen(new CalsafenAktivitaUdalostInsert()
                                 {
                                     id = (Int64)row.Cells["calsafen_id"].Value
                                 }, (string)row.Cells["calsafen_status"].Value);
@@ -220,6 +222,7 @@ namespace OutlookAddInCalsafen.Forms
                             default:
                                 break;
                         }
+                        if (result != null && result.HttpStatus != System.Net.HttpStatusCode.OK) failed++;
                     }
 
                 }
@@ -227,6 +230,10 @@ namespace OutlookAddInCalsafen.Forms
             finally
             {
                 Cursor.Current = Cursors.Default;
+            }
+            if (failed > 0)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + OutlookAddInCalsafen.Properties.Strings.msgErrorWhileEventTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
