@@ -61,7 +61,8 @@ namespace OutlookAddInCalsafen.Tests
 
     /// <summary>
     /// The UI thread's context as OnUiThread sets it, made current by its constructor, that keeps what the add-in's async
-    /// void handlers throw: .NET raises that on the UI thread (Outlook reports the add-in's error), Mono drops it.
+    /// void handlers throw: .NET raises that on the UI thread (Outlook reports the add-in's error), Mono drops it. Make it
+    /// after the forms the handlers use: Mono makes its own context current when it makes a form.
     /// </summary>
     internal sealed class ThrownKeeper : SynchronizationContext
     {

@@ -442,5 +442,24 @@ namespace OutlookAddInCalsafen.Tests
             Assert.Equal(new[] { "Calsafen CRM AddIn:\r\n" + Strings.msgUnableToReadActivities }, messages);
             Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<CalsafenFinishActForm>());
         }
+
+        [Fact]
+        public void FinishPressedBeforeTheActivityIsReadSendsNothing()
+        {
+            var (item, id) = Linked("meeting");
+            ThrownKeeper ui = null;
+            Run(() =>
+            {
+                ribbon.btnCalsafenUdalostFinish_Click(On(item));
+                var form = Opened<CalsafenFinishActForm>(f => true);
+                // Made current after the form, which installs Mono's own context.
+                ui = new ThrownKeeper();
+                Find<Button>(form, "btnOk").PerformClick();
+                ui.Drain();
+            });
+            Assert.Empty(ui.Thrown);
+            Assert.Equal(new[] { "Calsafen CRM AddIn:\r\nNeznámý typ události" }, messages);
+            Assert.Equal("SCHEDULED", (string)Crm("meeting", id)["status"]);
+        }
     }
 }

@@ -266,8 +266,9 @@ namespace OutlookAddInCalsafen.Forms
             UserProperty propCalsafenId = null;
             // The branch follows the type chosen in cbTypy, not the type stored on the item. Only
             // the CRM record of the item's own type is loaded when the form is shown, so another
-            // type chosen, or a record not loaded, goes to the default branch and sends nothing.
-            switch (((ActivityTypeItem)cbTypy.SelectedItem).Name)
+            // type chosen, or a record not loaded (no type is chosen until then), goes to the
+            // default branch and sends nothing.
+            switch (((ActivityTypeItem)cbTypy.SelectedItem)?.Name)
             {
                 case CalsafenAktivitaTypes.EVENT:
                     if (_calsafenItemEvent == null) goto default;
