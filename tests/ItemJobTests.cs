@@ -452,5 +452,68 @@ namespace OutlookAddInCalsafen.Tests
             });
             Assert.Equal(new[] { "Calsafen CRM AddIn:\r\n" + Strings.ResourceManager.GetString(message) }, messages);
         }
+
+        [Fact]
+        public void TheLinkButtonsDoNothingWithNothingSelected()
+        {
+            // The CRM lists are read (here: one entry each), so the handlers go on to the selection.
+            CalsafenFirmaHelper.CalsafenFirmaSeznam.Add(new CalsafenFirma { id = 12, name = "Alfa" });
+            CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Add(new CalsafenObchodniPripad { id = 22, name = "Servisní smlouva" });
+            outlook.ActiveExplorer().Selection = new Selection();
+            var none = new ItemMenu { Context = outlook.ActiveExplorer().Selection };
+            ThrownKeeper ui = null;
+            Run(() =>
+            {
+                ui = new ThrownKeeper();
+                ribbon.btnCalsafenUdalost_Click(none);
+                ribbon.btnCalsafenUkol_Click(none);
+                ui.Drain();
+            });
+            Assert.Empty(ui.Thrown);
+            Assert.Empty(System.Windows.Forms.Application.OpenForms.Cast<Form>());
+            Assert.Empty(messages);
+        }
+
+        [Theory]
+        [InlineData("event", CalsafenAktivitaTypes.PHONECALL)]
+        [InlineData("phonecall", CalsafenAktivitaTypes.MEETING)]
+        [InlineData("meeting", CalsafenAktivitaTypes.TASK)]
+        [InlineData("task", CalsafenAktivitaTypes.EVENT)]
+        public void FinishAsAnotherTypeSendsNothing(string entity, CalsafenAktivitaTypes chosen)
+        {
+            var (item, id) = Linked(entity);
+            ItemMenu menu = On(item);
+            Run(() =>
+            {
+                if (entity == "task") ribbon.btnCalsafenUkolFinish_Click(menu);
+                else ribbon.btnCalsafenUdalostFinish_Click(menu);
+                var form = Opened<CalsafenFinishActForm>(f => Find<TextBox>(f, "tbStatus").Text == "SCHEDULED");
+                ComboBox types = Find<ComboBox>(form, "cbTypy");
+                types.SelectedItem = types.Items.Cast<ActivityTypeItem>().Single(t => t.Name == chosen);
+                Find<Button>(form, "btnOk").PerformClick();
+                Until(() => messages.Count > 0);
+            });
+            Assert.Equal(new[] { "Calsafen CRM AddIn:\r\nNeznámý typ události" }, messages);
+            Assert.Equal("SCHEDULED", (string)Crm(entity, id)["status"]);
+        }
+
+        [Fact]
+        public void FinishPressedBeforeTheActivityIsReadSendsNothing()
+        {
+            var (item, id) = Linked("meeting");
+            ThrownKeeper ui = null;
+            Run(() =>
+            {
+                ribbon.btnCalsafenUdalostFinish_Click(On(item));
+                var form = Opened<CalsafenFinishActForm>(f => true);
+                // Made current after the form, which installs Mono's own context.
+                ui = new ThrownKeeper();
+                Find<Button>(form, "btnOk").PerformClick();
+                ui.Drain();
+            });
+            Assert.Empty(ui.Thrown);
+            Assert.Equal(new[] { "Calsafen CRM AddIn:\r\nNeznámý typ události" }, messages);
+            Assert.Equal("SCHEDULED", (string)Crm("meeting", id)["status"]);
+        }
     }
 }

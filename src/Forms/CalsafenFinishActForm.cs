@@ -264,12 +264,14 @@ namespace OutlookAddInCalsafen.Forms
         {
             CalsafenResponseResult calsafenResult = null;
             UserProperty propCalsafenId = null;
-            // The branch follows the type chosen in cbTypy, not the type stored on the item, so
-            // the cast below must match the item kind: EVENT, PHONECALL and MEETING expect an
-            // AppointmentItem, TASK expects a TaskItem.
-            switch (((ActivityTypeItem)cbTypy.SelectedItem).Name)
+            // The branch follows the type chosen in cbTypy, not the type stored on the item. Only
+            // the CRM record of the item's own type is loaded when the form is shown, so another
+            // type chosen, or a record not loaded (no type is chosen until then), goes to the
+            // default branch and sends nothing.
+            switch (((ActivityTypeItem)cbTypy.SelectedItem)?.Name)
             {
                 case CalsafenAktivitaTypes.EVENT:
+                    if (_calsafenItemEvent == null) goto default;
                     propCalsafenId = (_outlookItem as AppointmentItem).UserProperties.Find("CalsafenId");
                     if (propCalsafenId != null)
                     {
@@ -285,6 +287,7 @@ namespace OutlookAddInCalsafen.Forms
                     }
                     break;
                 case CalsafenAktivitaTypes.PHONECALL:
+                    if (_calsafenItemPhone == null) goto default;
                     propCalsafenId = (_outlookItem as AppointmentItem).UserProperties.Find("CalsafenId");
                     if (propCalsafenId != null)
                     {
@@ -301,6 +304,7 @@ namespace OutlookAddInCalsafen.Forms
                     }
                     break;
                 case CalsafenAktivitaTypes.MEETING:
+                    if (_calsafenItemMeeting == null) goto default;
                     propCalsafenId = (_outlookItem as AppointmentItem).UserProperties.Find("CalsafenId");
                     if (propCalsafenId != null)
                     {
@@ -317,6 +321,7 @@ namespace OutlookAddInCalsafen.Forms
                     }
                     break;
                 case CalsafenAktivitaTypes.TASK:
+                    if (_calsafenItemTask == null) goto default;
                     propCalsafenId = (_outlookItem as TaskItem).UserProperties.Find("CalsafenId");
                     if (propCalsafenId != null)
                     {
@@ -433,12 +438,13 @@ namespace OutlookAddInCalsafen.Forms
             {// Appointment item selected -> event / phonecall / meeting
                 AppointmentItem ai = (AppointmentItem)OutlookHelper.OutlookInstance.SelectedItem;
 
-                // A recurring item cannot be finished as a single activity, so the form is closed;
-                // Close only queues the close, so the code below still runs.
+                // A recurring item cannot be finished as a single activity, so the form is closed
+                // and nothing is loaded for it.
                 if (ai.IsRecurring)
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.Close();
+                    return;
                 }
                 UserProperty propCalsafenId = ai.UserProperties.Find("CalsafenId");
                 UserProperty propCalsafenBusinessCaseId = ai.UserProperties.Find("CalsafenBusinessCase");
@@ -497,6 +503,7 @@ namespace OutlookAddInCalsafen.Forms
                 {
                     MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgRecurringCannotChangeOne, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.Close();
+                    return;
                 }
                 UserProperty propCalsafenId = ti.UserProperties.Find("CalsafenId");
                 UserProperty propCalsafenBusinessCaseId = ti.UserProperties.Find("CalsafenBusinessCase");

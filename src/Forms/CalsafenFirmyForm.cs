@@ -23,7 +23,7 @@ namespace OutlookAddInCalsafen.Forms
             InitializeComponent();
             SetCollection();
             // The debounce timer starts disarmed, and its pool-thread callback is re-dispatched by
-            // SetCollection onto the UI thread.
+            // SetCollection onto the UI thread. Dispose releases it.
             timer = new System.Threading.Timer((c) =>
             {
                 SetCollection();
@@ -80,8 +80,8 @@ namespace OutlookAddInCalsafen.Forms
             {
                 selectedFirma = GetSelectedItem();
                 // The current company stays on top even when the filters exclude it. An id that is
-                // not found inserts null.
-                list.Insert(0, selectedFirma);
+                // not found inserts nothing.
+                if (selectedFirma != null) list.Insert(0, selectedFirma);
             }
 
             lbFirmy.BeginUpdate();
@@ -167,10 +167,9 @@ namespace OutlookAddInCalsafen.Forms
 
         private void lbFirmy_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (lbFirmy.SelectedItem != null)
+            // A "next page" row is not a company: the Click handler swaps it for the next page.
+            if (lbFirmy.SelectedItem is FirmaItem)
             {
-                // This assumes a FirmaItem. The cast runs before the Click handler swaps out a
-                // "next page" row.
                 _firmaId = ((FirmaItem)lbFirmy.SelectedItem).Id;
             }
             else

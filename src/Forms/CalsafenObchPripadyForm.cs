@@ -24,6 +24,7 @@ namespace OutlookAddInCalsafen.Forms
             SetCollection();
             // The timer starts disarmed and fires only after tbName_TextChanged arms it. Its
             // callback runs on a pool thread, so SetCollection marshals itself onto the UI thread.
+            // Dispose releases it.
             timer = new System.Threading.Timer((c) =>
             {
                 SetCollection();
@@ -80,8 +81,8 @@ namespace OutlookAddInCalsafen.Forms
             {
                 selectedOP = GetSelectedItem();
                 // The current deal goes first even if the filters would hide it. If the id is not
-                // in the cache, Find returns null and a null is inserted.
-                list.Insert(0, selectedOP);
+                // in the cache, Find returns null and nothing is inserted.
+                if (selectedOP != null) list.Insert(0, selectedOP);
             }
 
             lbObchPrip.BeginUpdate();
@@ -177,10 +178,9 @@ namespace OutlookAddInCalsafen.Forms
 
         private void lbObchPrip_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (lbObchPrip.SelectedItem != null)
+            // A "next page" row is not a deal: the Click handler swaps it for the next page.
+            if (lbObchPrip.SelectedItem is ObchPripItem)
             {
-                // The cast assumes the selected item is an ObchPripItem. Selecting a "next page"
-                // row takes this path before the Click handler removes it.
                 _obchPripId = ((ObchPripItem)lbObchPrip.SelectedItem).Id;
             }
             else

@@ -61,7 +61,8 @@ namespace OutlookAddInCalsafen.Forms
 
         /// <summary>
         /// Loads the activity types whose boxes are checked, keeps the cancelled ones and rebinds
-        /// the grid. It returns false if the connection fails or an exception is thrown.
+        /// the grid. It returns false if the connection fails, a checked type fails to load or an
+        /// exception is thrown.
         /// </summary>
         private async Task<bool> NactiData()
         {
@@ -92,9 +93,6 @@ namespace OutlookAddInCalsafen.Forms
                         // Only activities whose status equals "CANCELLED" are kept, so the list
                         // shows nothing that is already active in the CRM.
                         raseznam.AddRange(aktivity.FindAll(ra => { return ra.calsafen_status.Equals("CANCELLED"); }));
-                        // success reflects only the last activity type that was checked, so an
-                        // earlier failed load is hidden if a later one returns data.
-                        success = true;
                         Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - načteno: {aktivity.Count}", "NactiData");
                     }
                     else
@@ -110,7 +108,6 @@ namespace OutlookAddInCalsafen.Forms
                     if (aktivity != null)
                     {
                         raseznam.AddRange(aktivity.FindAll(ra => { return ra.calsafen_status.Equals("CANCELLED"); }));
-                        success = true;
                         Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - načteno: {aktivity.Count}", "NactiData");
                     }
                     else
@@ -126,7 +123,6 @@ namespace OutlookAddInCalsafen.Forms
                     if (aktivity != null)
                     {
                         raseznam.AddRange(aktivity.FindAll(ra => { return ra.calsafen_status.Equals("CANCELLED"); }));
-                        success = true;
                         Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - načteno: {aktivity.Count}", "NactiData");
                     }
                     else
@@ -142,7 +138,6 @@ namespace OutlookAddInCalsafen.Forms
                     if (aktivity != null)
                     {
                         raseznam.AddRange(aktivity.FindAll(ra => { return ra.calsafen_status.Equals("CANCELLED"); }));
-                        success = true;
                         Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - načteno: {aktivity.Count}", "NactiData");
                     }
                     else
@@ -180,14 +175,15 @@ namespace OutlookAddInCalsafen.Forms
         }
 
         /// <summary>
-        /// Sends every checked row back to the CRM with its id and the status shown in the row. It
-        /// is async void, so exceptions are not caught here and the results are not checked.
+        /// Sends every checked row back to the CRM with its id and the status shown in the row, and
+        /// shows the transfer error if the CRM did not take one of them.
         /// </summary>
         private async void DoIt()
         {
             Log.GetLog().Info("Start", "DoIt");
             // The wait cursor is reset in finally, even when a request throws.
             Cursor.Current = Cursors.WaitCursor;
+            int failed = 0;
             try
             {
                 foreach (DataGridViewRow row in gvCalsafen.Rows)
@@ -196,10 +192,11 @@ namespace OutlookAddInCalsafen.Forms
                     // user ticked are sent.
                     if (Convert.ToBoolean(row.Cells["Selected"].Value))
                     {
+                        CalsafenResponseResult result = null;
                         switch ((CalsafenAktivitaTypes)row.Cells["calsafenAktivitaType"].Value)
                         {
                             case CalsafenAktivitaTypes.EVENT:
-                                CalsafenResponseResult result = await CalsafenAktivitaUdalostHelper.ScheduleInCalsafen(new CalsafenAktivitaUdalostInsert()
+                                result = await CalsafenAktivitaUdalostHelper.ScheduleInCalsafen(new CalsafenAktivitaUdalostInsert()
                                 {
                                     id = (Int64)row.Cells["calsafen_id"].Value
                                 }, (string)row.Cells["calsafen_status"].Value);
@@ -225,6 +222,7 @@ namespace OutlookAddInCalsafen.Forms
                             default:
                                 break;
                         }
+                        if (result != null && result.HttpStatus != System.Net.HttpStatusCode.OK) failed++;
                     }
 
                 }
@@ -232,6 +230,10 @@ namespace OutlookAddInCalsafen.Forms
             finally
             {
                 Cursor.Current = Cursors.Default;
+            }
+            if (failed > 0)
+            {
+                MessageBox.Show("Calsafen CRM AddIn:\r\n" + OutlookAddInCalsafen.Properties.Strings.msgErrorWhileEventTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
