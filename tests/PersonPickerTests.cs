@@ -47,6 +47,9 @@ namespace OutlookAddInCalsafen.Tests
         [Fact]
         public void TheCompanyAndBusinessCasePickersListTheirNextPage()
         {
+            // Other tests' CRM reads may have filled the lists.
+            CalsafenFirmaHelper.CalsafenFirmaSeznam.Clear();
+            CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Clear();
             for (int i = 1; i <= 150; i++)
             {
                 CalsafenFirmaHelper.CalsafenFirmaSeznam.Add(new CalsafenFirma { id = i, name = $"Firma {i:000}", state = "B_ACTUAL" });
