@@ -131,7 +131,7 @@ namespace OutlookAddInCalsafen.Tests
         [InlineData(CalsafenAktivitaTypes.EVENT, "event")]
         [InlineData(CalsafenAktivitaTypes.MEETING, "meeting")]
         [InlineData(CalsafenAktivitaTypes.PHONECALL, "phonecall")]
-        public void J4_LinkAnAppointmentThenSendChangesFromItsForm(CalsafenAktivitaTypes type, string entity)
+        public void LinkAnAppointmentThenSendChangesFromItsForm(CalsafenAktivitaTypes type, string entity)
         {
             AppointmentItem a = NewAppointment("Schůzka " + entity);
             long id = 0;
@@ -176,7 +176,7 @@ namespace OutlookAddInCalsafen.Tests
         }
 
         [Fact]
-        public void J4_WithoutBusinessCaseAndCompanyNothingIsCreated()
+        public void WithoutBusinessCaseAndCompanyNothingIsCreated()
         {
             AppointmentItem a = NewAppointment("Bez vazby");
             int before = crm.Store.All("event").Count;
@@ -194,7 +194,7 @@ namespace OutlookAddInCalsafen.Tests
         }
 
         [Fact]
-        public void J5_LinkATaskWithItsCompanyAndDueDateThenUpdateIt()
+        public void LinkATaskWithItsCompanyAndDueDateThenUpdateIt()
         {
             TaskItem t = NewTask("Připravit smlouvu", DateTime.Today.AddDays(4));
             long id = 0;
@@ -224,7 +224,7 @@ namespace OutlookAddInCalsafen.Tests
         }
 
         [Fact]
-        public void J5_ATaskWithoutDueDateOrCompanyIsNotSent()
+        public void ATaskWithoutDueDateOrCompanyIsNotSent()
         {
             TaskItem t = NewTask("Bez termínu", OutlookItem.NoDate);
             int before = crm.Store.All("task").Count;
@@ -248,7 +248,7 @@ namespace OutlookAddInCalsafen.Tests
         [Theory]
         [InlineData("meeting")]
         [InlineData("task")]
-        public void J6_FinishSendsTheResultAndCompletesTheActivity(string entity)
+        public void FinishSendsTheResultAndCompletesTheActivity(string entity)
         {
             var (item, id) = Linked(entity);
             ItemMenu menu = On(item);
@@ -269,7 +269,7 @@ namespace OutlookAddInCalsafen.Tests
         [Theory]
         [InlineData("phonecall")]
         [InlineData("task")]
-        public void J7_RemoveCancelsTheActivityAndUnlinksTheItem(string entity)
+        public void RemoveCancelsTheActivityAndUnlinksTheItem(string entity)
         {
             var (item, id) = Linked(entity);
             ItemMenu menu = On(item);
@@ -285,7 +285,7 @@ namespace OutlookAddInCalsafen.Tests
         }
 
         [Fact]
-        public void J8_RestoreSendsBackTheStatusBeforeTheSyncCancelled()
+        public void RestoreSendsBackTheStatusBeforeTheSyncCancelled()
         {
             var (_, id) = Linked("event");
             crm.Store.Update("event", id, new JObject { ["status"] = "CANCELLED" });
