@@ -416,13 +416,13 @@ namespace OutlookAddInCalsafen.Classes
 	public class CalsafenAktivitaUkolGet_Category1
 	{
 		public long id { get; set; }
-		public CalsafenAktivitaUkolGet__Entitypermissions3 _entityPermissions { get; set; }
+		public CalsafenAktivitaUkolGet_Entitypermissions3 _entityPermissions { get; set; }
 		public string _entityName { get; set; }
 		public string code01 { get; set; }
 		public object color { get; set; }
 		public object rowAccess { get; set; }
 	}
-	public class CalsafenAktivitaUkolGet__Entitypermissions3
+	public class CalsafenAktivitaUkolGet_Entitypermissions3
 	{
 	}
 
