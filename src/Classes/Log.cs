@@ -233,16 +233,15 @@ namespace OutlookAddInCalsafen.Classes
                 file = new StreamWriter(logfile, true);
             }
             string FileName = Path.GetFileName(sourceFilePath);
-            string memberName1 = memberName;
 
             // Frame 1 is Info, Warning, Error or Debug in this class; frame 2 is the original caller.
             Type t = new StackFrame(2).GetMethod().DeclaringType;
-            string callingMethodNew = (t.DeclaringType != null ? t.DeclaringType.FullName : t.FullName);
+            string callingTypeName = (t.DeclaringType != null ? t.DeclaringType.FullName : t.FullName);
 
-            string linenumder = Convert.ToString(sourceLineNumber);
+            string lineNumber = Convert.ToString(sourceLineNumber);
 
             string logText = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")
-                + " " + LogType + ": " + callingMethodNew + "(" + FileName + ")." + memberName1 + "(" + linenumder + ");   " + text;
+                + " " + LogType + ": " + callingTypeName + "(" + FileName + ")." + memberName + "(" + lineNumber + ");   " + text;
             file.WriteLine(logText);
             // Counts characters of the text alone, without the newline.
             logsize += logText.Length;
