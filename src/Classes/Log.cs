@@ -249,13 +249,13 @@ namespace OutlookAddInCalsafen.Classes
             file.Flush();
         }
 
-        public void LogDeleted(DateTime LastSyncTime, SyncAktivita ri)
+        public void LogDeleted(DateTime LastSyncTime, SyncAktivita syncAktivita)
         {
             // One .del file per sync time; entries with the same LastSyncTime append to the same
             // file. Line format: status; calsafen_id; calsafen_status.
             deletedfile = logdir + filename + "_" + LastSyncTime.ToString("yyyyMMdd_HHmmss") + ".del";
             fileDeleted = new StreamWriter(deletedfile, true);
-            string txt = string.Format("{0}; {1}; {2}", ri.SyncStatus.ToString(), ri.calsafen_id, ri.calsafen_status);
+            string txt = string.Format("{0}; {1}; {2}", syncAktivita.SyncStatus.ToString(), syncAktivita.calsafen_id, syncAktivita.calsafen_status);
             fileDeleted.WriteLine(txt);
             fileDeleted.Flush();
             fileDeleted.Close();
@@ -276,24 +276,24 @@ namespace OutlookAddInCalsafen.Classes
                 {
                     if (file.Extension.Equals(".del"))
                     {
-                        using (StreamReader dr = file.OpenText())
+                        using (StreamReader reader = file.OpenText())
                         {
                             string row = "";
-                            while ((row = dr.ReadLine()) != null)
+                            while ((row = reader.ReadLine()) != null)
                             {
                                 // LogDeleted writes "a; b; c": the parts are trimmed.
                                 string[] items = Array.ConvertAll(row.Split(';'), part => part.Trim());
-                                SyncAktivita ri = new SyncAktivita();
+                                SyncAktivita syncAktivita = new SyncAktivita();
                                 // Only DELETED_OUTLOOK is mapped; any other text leaves SyncStatus
                                 // at its default.
                                 if (items[0].Equals("DELETED_OUTLOOK"))
-                                    ri.SyncStatus = SyncStatusTypes.DELETED_OUTLOOK;
+                                    syncAktivita.SyncStatus = SyncStatusTypes.DELETED_OUTLOOK;
                                 long calsafen_id;
                                 // If parsing fails, calsafen_id is 0.
                                 long.TryParse(items[1], out calsafen_id);
-                                ri.calsafen_id = calsafen_id;
-                                ri.calsafen_status = items[2];
-                                list.Add(ri);
+                                syncAktivita.calsafen_id = calsafen_id;
+                                syncAktivita.calsafen_status = items[2];
+                                list.Add(syncAktivita);
                             }
                         }
                     }
