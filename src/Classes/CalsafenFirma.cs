@@ -184,8 +184,7 @@ namespace OutlookAddInCalsafen.Classes
             {
 
                 string queryPosition = $"offset={offset}&sortColumn=name&sortDirection=ASC";
-                CalsafenResponseResult CalsafenResponse = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
-                CalsafenResponseResult Response = CalsafenResponse;
+                CalsafenResponseResult Response = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
                 string ChceckedResponse = "";
                 if (Response.HttpStatus == HttpStatusCode.OK)
                 {
@@ -250,8 +249,7 @@ namespace OutlookAddInCalsafen.Classes
                 {
                     string queryPosition = $"rowInfo.lastModifiedAt[GE]={LastsyncTime}&offset={offset}&sortColumn=name&sortDirection=ASC";
                     CalsafenResponseResult Response = null;
-                    CalsafenResponseResult CalsafenResponse = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
-                    Response = CalsafenResponse;
+                    Response = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
                     string ChceckedResponse = "";
                     if (Response.HttpStatus == HttpStatusCode.OK)
                     {
