@@ -210,9 +210,9 @@ namespace OutlookAddInCalsafen.Classes
                     break;
                 }
 
-                foreach (CalsafenFirma action in LocalCollection.data)
+                foreach (CalsafenFirma firma in LocalCollection.data)
                 {
-                    CalsafenFirmaSeznam.Add(action);
+                    CalsafenFirmaSeznam.Add(firma);
                 }
 
             }
@@ -261,24 +261,24 @@ namespace OutlookAddInCalsafen.Classes
                         return false;
                     }
 
-                    CalsafenFirmaJson PriceCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(ChceckedResponse);
+                    CalsafenFirmaJson LocalCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(ChceckedResponse);
                     // Changes are read in pages of 1000 from offset, as the full load reads them.
                     offset += 1000;
-                    if (offset >= PriceCollection.totalCount)
+                    if (offset >= LocalCollection.totalCount)
                     {
                         NeedRead = false;
                     }
-                    CalsafenFirma[] c = PriceCollection.data;
+                    CalsafenFirma[] dataFirmy = LocalCollection.data;
 
-                    for (int a = 0; a < c.Length; a++)
+                    for (int i = 0; i < dataFirmy.Length; i++)
                     {
-                        CalsafenFirma prip = c[a];
-                        CalsafenFirma nalez = CalsafenFirmaSeznam.Find(x => x.id == prip.id);
+                        CalsafenFirma firma = dataFirmy[i];
+                        CalsafenFirma nalez = CalsafenFirmaSeznam.Find(x => x.id == firma.id);
                         if (nalez != null)
                         {
                             CalsafenFirmaSeznam.Remove(nalez);
                         }
-                        CalsafenFirmaSeznam.Add(prip);
+                        CalsafenFirmaSeznam.Add(firma);
                     }
                 }
 
