@@ -185,10 +185,10 @@ namespace OutlookAddInCalsafen.Classes
 
                 string queryPosition = $"offset={offset}&sortColumn=name&sortDirection=ASC";
                 CalsafenResponseResult Response = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
-                string ChceckedResponse = "";
+                string CheckedResponse = "";
                 if (Response.HttpStatus == HttpStatusCode.OK)
                 {
-                    ChceckedResponse = Response.Response;
+                    CheckedResponse = Response.Response;
                 }
                 else
                 {
@@ -197,7 +197,7 @@ namespace OutlookAddInCalsafen.Classes
                 }
 
                 CalsafenFirmaJson LocalCollection = new CalsafenFirmaJson();
-                LocalCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(ChceckedResponse);
+                LocalCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(CheckedResponse);
                 Success = LocalCollection.success;
                 offset += 1000;
                 if (offset > LocalCollection.totalCount)
@@ -250,10 +250,10 @@ namespace OutlookAddInCalsafen.Classes
                     string queryPosition = $"rowInfo.lastModifiedAt[GE]={LastsyncTime}&offset={offset}&sortColumn=name&sortDirection=ASC";
                     CalsafenResponseResult Response = null;
                     Response = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
-                    string ChceckedResponse = "";
+                    string CheckedResponse = "";
                     if (Response.HttpStatus == HttpStatusCode.OK)
                     {
-                        ChceckedResponse = Response.Response;
+                        CheckedResponse = Response.Response;
                     }
                     else
                     {
@@ -261,7 +261,7 @@ namespace OutlookAddInCalsafen.Classes
                         return false;
                     }
 
-                    CalsafenFirmaJson LocalCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(ChceckedResponse);
+                    CalsafenFirmaJson LocalCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(CheckedResponse);
                     // Changes are read in pages of 1000 from offset, as the full load reads them.
                     offset += 1000;
                     if (offset >= LocalCollection.totalCount)
