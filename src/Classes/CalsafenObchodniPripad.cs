@@ -44,19 +44,19 @@ namespace OutlookAddInCalsafen.Classes
 
             bool needRead = true;
             int offset = 0;
-            bool sresult = false;
+            bool success = false;
             // The list is emptied before the first request, so any early return leaves it empty or
             // partly filled.
             CalsafenObchodniPripadSeznam.Clear();
             while (needRead)
             {
-                string params1 = $"offset={offset}&sortColumn=name&sortDirection=ASC";
-                CalsafenResponseResult responseApi = await CalsafenHttpClient.CalsafenRequest("businessCase", "GET", params1);
+                string queryPosition = $"offset={offset}&sortColumn=name&sortDirection=ASC";
+                CalsafenResponseResult responseApi = await CalsafenHttpClient.CalsafenRequest("businessCase", "GET", queryPosition);
                 
-                string rr = "";
+                string checkedResponse = "";
                 if (responseApi.HttpStatus == System.Net.HttpStatusCode.OK)
                 {
-                    rr = responseApi.Response;
+                    checkedResponse = responseApi.Response;
                 }
                 else
                 {
@@ -64,23 +64,23 @@ namespace OutlookAddInCalsafen.Classes
                     return false;
                 }
 
-                CalsafenObchodniPripadJson oo = new CalsafenObchodniPripadJson();
-                oo = CalsafenHttpClient.DeserializeJSON<CalsafenObchodniPripadJson>(rr);
-                sresult = oo.success;
+                CalsafenObchodniPripadJson obchodniPripadJson = new CalsafenObchodniPripadJson();
+                obchodniPripadJson = CalsafenHttpClient.DeserializeJSON<CalsafenObchodniPripadJson>(checkedResponse);
+                success = obchodniPripadJson.success;
 
                 // Pages are 1000 records each; reading stops once the next offset passes
                 // totalCount. Example: totalCount 2500 gives offsets 0, 1000 and 2000, then 3000
                 // ends the loop. If totalCount is exactly 1000, one more request is made at offset
                 // 1000.
                 offset = offset + 1000;
-                if (offset > oo.totalCount) { needRead = false; }
+                if (offset > obchodniPripadJson.totalCount) { needRead = false; }
                 // A page reporting success = false ends the loop without adding that page's data,
                 // and the method returns false, leaving earlier pages in the list.
-                if (!sresult) { Log.GetLog().Warning("Chyba při získání obchodních případů - success = false", "GetCalsafenObchodniPripadCollection"); break; }
-                foreach (CalsafenObchodniPripad orig in oo.data) { CalsafenObchodniPripadSeznam.Add(orig); }
+                if (!success) { Log.GetLog().Warning("Chyba při získání obchodních případů - success = false", "GetCalsafenObchodniPripadCollection"); break; }
+                foreach (CalsafenObchodniPripad prip in obchodniPripadJson.data) { CalsafenObchodniPripadSeznam.Add(prip); }
             } // while needRead
             Log.GetLog().Info($"GetCalsafenObchodniPripadCollection - načteno: {CalsafenObchodniPripadSeznam.Count}", "GetCalsafenObchodniPripadCollection");
-            return sresult;
+            return success;
         } // GetCalsafenObchodniPripadCollection
 
         public static async System.Threading.Tasks.Task<bool> ZkontrolujZmeny()
@@ -108,14 +108,14 @@ namespace OutlookAddInCalsafen.Classes
                 int offset = 0;
                 while (needRead)
                 {
-                    string params1 = $"rowInfo.lastModifiedAt[GE]={LastSyncTime}&offset={offset}&sortColumn=name&sortDirection=ASC";
+                    string queryPosition = $"rowInfo.lastModifiedAt[GE]={LastSyncTime}&offset={offset}&sortColumn=name&sortDirection=ASC";
                     CalsafenResponseResult responseApi = null;
-                    responseApi = await CalsafenHttpClient.CalsafenRequest("businessCase", "GET", params1);
+                    responseApi = await CalsafenHttpClient.CalsafenRequest("businessCase", "GET", queryPosition);
 
-                    string rr = "";
+                    string checkedResponse = "";
                     if (responseApi.HttpStatus == System.Net.HttpStatusCode.OK)
                     {
-                        rr = responseApi.Response;
+                        checkedResponse = responseApi.Response;
                     }
                     else
                     {
@@ -123,19 +123,19 @@ namespace OutlookAddInCalsafen.Classes
                         return false;
                     }
 
-                    CalsafenObchodniPripadJson oo = new CalsafenObchodniPripadJson();
-                    oo = CalsafenHttpClient.DeserializeJSON<CalsafenObchodniPripadJson>(rr);
+                    CalsafenObchodniPripadJson obchodniPripadJson = new CalsafenObchodniPripadJson();
+                    obchodniPripadJson = CalsafenHttpClient.DeserializeJSON<CalsafenObchodniPripadJson>(checkedResponse);
                     // Changes are read in pages of 1000 from offset, as the full load reads them,
                     // until the next offset reaches totalCount.
                     offset = offset + 1000;
-                    if (offset >= oo.totalCount) { needRead = false; }
-                    CalsafenObchodniPripad[] dataObchPripady = oo.data;
+                    if (offset >= obchodniPripadJson.totalCount) { needRead = false; }
+                    CalsafenObchodniPripad[] dataObchPripady = obchodniPripadJson.data;
                     foreach (CalsafenObchodniPripad prip in dataObchPripady)
                     {
                         // An existing deal with the same id is replaced, so a changed deal appears
                         // only once in the list.
-                        CalsafenObchodniPripad f = CalsafenObchodniPripadSeznam.Find(x => x.id == prip.id);
-                        if (f != null) { CalsafenObchodniPripadSeznam.Remove(f); }
+                        CalsafenObchodniPripad nalez = CalsafenObchodniPripadSeznam.Find(x => x.id == prip.id);
+                        if (nalez != null) { CalsafenObchodniPripadSeznam.Remove(nalez); }
                         CalsafenObchodniPripadSeznam.Add(prip);
                     }
                 } // while needRead
@@ -157,11 +157,11 @@ namespace OutlookAddInCalsafen.Classes
         /// </summary>
         public static string GetItemFullName(long id)
         {
-            CalsafenObchodniPripad calsafenItemCalsafen;
-            calsafenItemCalsafen = CalsafenObchodniPripadSeznam.Find(x => x.id == id);
-            if (calsafenItemCalsafen != null)
+            CalsafenObchodniPripad zaznam;
+            zaznam = CalsafenObchodniPripadSeznam.Find(x => x.id == id);
+            if (zaznam != null)
             {
-                return calsafenItemCalsafen.name + " - [" + calsafenItemCalsafen.code + "]";
+                return zaznam.name + " - [" + zaznam.code + "]";
             }
             return null;
         }
