@@ -180,7 +180,7 @@ namespace OutlookAddInCalsafen.Classes
         {
             // Levels: 1 error, 2 warning, 3 info, 4 debug; each message is written only when the
             // configured level is at least its own.
-            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= 3)
+            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= (int)LogLevels.INFO)
             {
                 this.WriteLogEntry("INFO", text, memberName, sourceFilePath, sourceLineNumber);
             }
@@ -190,7 +190,7 @@ namespace OutlookAddInCalsafen.Classes
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {
-            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= 2)
+            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= (int)LogLevels.WARNING)
             {
                 this.WriteLogEntry("WARN", text, memberName, sourceFilePath, sourceLineNumber);
             }
@@ -200,7 +200,7 @@ namespace OutlookAddInCalsafen.Classes
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {
-            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= 1)
+            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= (int)LogLevels.ERROR)
             {
                 // An error is written as two entries: the message and the stack trace.
                 this.WriteLogEntry("ERRO", exception.Message, memberName, sourceFilePath, sourceLineNumber);
@@ -212,7 +212,7 @@ namespace OutlookAddInCalsafen.Classes
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {
-            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= 4)
+            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= (int)LogLevels.DEBUG)
             {
                 this.WriteLogEntry("DEBUG", text, memberName, sourceFilePath, sourceLineNumber);
             }

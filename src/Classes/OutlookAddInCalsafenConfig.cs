@@ -234,7 +234,7 @@ namespace OutlookAddInCalsafen.Classes
                 XmlNode xmlNode;
 
                 xmlNode = xmlConfig.SelectSingleNode(@"OutlookAddInCalsafen/System/LogLevel");
-                LogLevel = (xmlNode == null) ? 3 : Convert.ToInt32(xmlNode.InnerText);
+                LogLevel = (xmlNode == null) ? (int)LogLevels.INFO : Convert.ToInt32(xmlNode.InnerText);
                 // Logging starts only after LogLevel is read, so the first message already uses
                 // the configured level.
                 Log.GetLog().Info($"Startuji inicializaci");
