@@ -184,12 +184,11 @@ namespace OutlookAddInCalsafen.Classes
             {
 
                 string queryPosition = $"offset={offset}&sortColumn=name&sortDirection=ASC";
-                CalsafenResponseResult CalsafenResponse = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
-                CalsafenResponseResult Response = CalsafenResponse;
-                string ChceckedResponse = "";
+                CalsafenResponseResult Response = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
+                string CheckedResponse = "";
                 if (Response.HttpStatus == HttpStatusCode.OK)
                 {
-                    ChceckedResponse = Response.Response;
+                    CheckedResponse = Response.Response;
                 }
                 else
                 {
@@ -198,7 +197,7 @@ namespace OutlookAddInCalsafen.Classes
                 }
 
                 CalsafenFirmaJson LocalCollection = new CalsafenFirmaJson();
-                LocalCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(ChceckedResponse);
+                LocalCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(CheckedResponse);
                 Success = LocalCollection.success;
                 offset += 1000;
                 if (offset > LocalCollection.totalCount)
@@ -211,9 +210,9 @@ namespace OutlookAddInCalsafen.Classes
                     break;
                 }
 
-                foreach (CalsafenFirma action in LocalCollection.data)
+                foreach (CalsafenFirma firma in LocalCollection.data)
                 {
-                    CalsafenFirmaSeznam.Add(action);
+                    CalsafenFirmaSeznam.Add(firma);
                 }
 
             }
@@ -250,12 +249,11 @@ namespace OutlookAddInCalsafen.Classes
                 {
                     string queryPosition = $"rowInfo.lastModifiedAt[GE]={LastsyncTime}&offset={offset}&sortColumn=name&sortDirection=ASC";
                     CalsafenResponseResult Response = null;
-                    CalsafenResponseResult CalsafenResponse = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
-                    Response = CalsafenResponse;
-                    string ChceckedResponse = "";
+                    Response = await CalsafenHttpClient.CalsafenRequest("company", "GET", queryPosition);
+                    string CheckedResponse = "";
                     if (Response.HttpStatus == HttpStatusCode.OK)
                     {
-                        ChceckedResponse = Response.Response;
+                        CheckedResponse = Response.Response;
                     }
                     else
                     {
@@ -263,24 +261,24 @@ namespace OutlookAddInCalsafen.Classes
                         return false;
                     }
 
-                    CalsafenFirmaJson PriceCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(ChceckedResponse);
+                    CalsafenFirmaJson LocalCollection = CalsafenHttpClient.DeserializeJSON<CalsafenFirmaJson>(CheckedResponse);
                     // Changes are read in pages of 1000 from offset, as the full load reads them.
                     offset += 1000;
-                    if (offset >= PriceCollection.totalCount)
+                    if (offset >= LocalCollection.totalCount)
                     {
                         NeedRead = false;
                     }
-                    CalsafenFirma[] c = PriceCollection.data;
+                    CalsafenFirma[] dataFirmy = LocalCollection.data;
 
-                    for (int a = 0; a < c.Length; a++)
+                    for (int i = 0; i < dataFirmy.Length; i++)
                     {
-                        CalsafenFirma prip = c[a];
-                        CalsafenFirma nalez = CalsafenFirmaSeznam.Find(x => x.id == prip.id);
+                        CalsafenFirma firma = dataFirmy[i];
+                        CalsafenFirma nalez = CalsafenFirmaSeznam.Find(x => x.id == firma.id);
                         if (nalez != null)
                         {
                             CalsafenFirmaSeznam.Remove(nalez);
                         }
-                        CalsafenFirmaSeznam.Add(prip);
+                        CalsafenFirmaSeznam.Add(firma);
                     }
                 }
 

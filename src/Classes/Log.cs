@@ -180,7 +180,7 @@ namespace OutlookAddInCalsafen.Classes
         {
             // Levels: 1 error, 2 warning, 3 info, 4 debug; each message is written only when the
             // configured level is at least its own.
-            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= 3)
+            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= (int)LogLevels.INFO)
             {
                 this.WriteLogEntry("INFO", text, memberName, sourceFilePath, sourceLineNumber);
             }
@@ -190,7 +190,7 @@ namespace OutlookAddInCalsafen.Classes
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {
-            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= 2)
+            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= (int)LogLevels.WARNING)
             {
                 this.WriteLogEntry("WARN", text, memberName, sourceFilePath, sourceLineNumber);
             }
@@ -200,7 +200,7 @@ namespace OutlookAddInCalsafen.Classes
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {
-            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= 1)
+            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= (int)LogLevels.ERROR)
             {
                 // An error is written as two entries: the message and the stack trace.
                 this.WriteLogEntry("ERRO", exception.Message, memberName, sourceFilePath, sourceLineNumber);
@@ -212,7 +212,7 @@ namespace OutlookAddInCalsafen.Classes
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {
-            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= 4)
+            if (OutlookAddInCalsafenConfig.ConfigInstance.LogLevel >= (int)LogLevels.DEBUG)
             {
                 this.WriteLogEntry("DEBUG", text, memberName, sourceFilePath, sourceLineNumber);
             }
@@ -233,16 +233,15 @@ namespace OutlookAddInCalsafen.Classes
                 file = new StreamWriter(logfile, true);
             }
             string FileName = Path.GetFileName(sourceFilePath);
-            string memberName1 = memberName;
 
             // Frame 1 is Info, Warning, Error or Debug in this class; frame 2 is the original caller.
             Type t = new StackFrame(2).GetMethod().DeclaringType;
-            string callingMethodNew = (t.DeclaringType != null ? t.DeclaringType.FullName : t.FullName);
+            string callingTypeName = (t.DeclaringType != null ? t.DeclaringType.FullName : t.FullName);
 
-            string linenumder = Convert.ToString(sourceLineNumber);
+            string lineNumber = Convert.ToString(sourceLineNumber);
 
             string logText = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff")
-                + " " + LogType + ": " + callingMethodNew + "(" + FileName + ")." + memberName1 + "(" + linenumder + ");   " + text;
+                + " " + LogType + ": " + callingTypeName + "(" + FileName + ")." + memberName + "(" + lineNumber + ");   " + text;
             file.WriteLine(logText);
             // Counts characters of the text alone, without the newline.
             logsize += logText.Length;
@@ -250,13 +249,13 @@ namespace OutlookAddInCalsafen.Classes
             file.Flush();
         }
 
-        public void LogDeleted(DateTime LastSyncTime, SyncAktivita ri)
+        public void LogDeleted(DateTime LastSyncTime, SyncAktivita syncAktivita)
         {
             // One .del file per sync time; entries with the same LastSyncTime append to the same
             // file. Line format: status; calsafen_id; calsafen_status.
             deletedfile = logdir + filename + "_" + LastSyncTime.ToString("yyyyMMdd_HHmmss") + ".del";
             fileDeleted = new StreamWriter(deletedfile, true);
-            string txt = string.Format("{0}; {1}; {2}", ri.SyncStatus.ToString(), ri.calsafen_id, ri.calsafen_status);
+            string txt = string.Format("{0}; {1}; {2}", syncAktivita.SyncStatus.ToString(), syncAktivita.calsafen_id, syncAktivita.calsafen_status);
             fileDeleted.WriteLine(txt);
             fileDeleted.Flush();
             fileDeleted.Close();
@@ -277,24 +276,24 @@ namespace OutlookAddInCalsafen.Classes
                 {
                     if (file.Extension.Equals(".del"))
                     {
-                        using (StreamReader dr = file.OpenText())
+                        using (StreamReader reader = file.OpenText())
                         {
                             string row = "";
-                            while ((row = dr.ReadLine()) != null)
+                            while ((row = reader.ReadLine()) != null)
                             {
                                 // LogDeleted writes "a; b; c": the parts are trimmed.
                                 string[] items = Array.ConvertAll(row.Split(';'), part => part.Trim());
-                                SyncAktivita ri = new SyncAktivita();
+                                SyncAktivita syncAktivita = new SyncAktivita();
                                 // Only DELETED_OUTLOOK is mapped; any other text leaves SyncStatus
                                 // at its default.
                                 if (items[0].Equals("DELETED_OUTLOOK"))
-                                    ri.SyncStatus = SyncStatusTypes.DELETED_OUTLOOK;
+                                    syncAktivita.SyncStatus = SyncStatusTypes.DELETED_OUTLOOK;
                                 long calsafen_id;
                                 // If parsing fails, calsafen_id is 0.
                                 long.TryParse(items[1], out calsafen_id);
-                                ri.calsafen_id = calsafen_id;
-                                ri.calsafen_status = items[2];
-                                list.Add(ri);
+                                syncAktivita.calsafen_id = calsafen_id;
+                                syncAktivita.calsafen_status = items[2];
+                                list.Add(syncAktivita);
                             }
                         }
                     }
