@@ -232,10 +232,10 @@ namespace OutlookAddInCalsafen.Helpers
         {
             // Tabs and line breaks are stripped before comparing, and null counts the same as an
             // empty string. For example, "a\r\nb" equals "ab", and null equals "".
-            string sstr1 = string.IsNullOrEmpty(str1) ? "" : Regex.Replace(str1, @"\t|\n|\r", "");
-            string sstr2 = string.IsNullOrEmpty(str2) ? "" : Regex.Replace(str2, @"\t|\n|\r", "");
+            string cleaned1 = string.IsNullOrEmpty(str1) ? "" : Regex.Replace(str1, @"\t|\n|\r", "");
+            string cleaned2 = string.IsNullOrEmpty(str2) ? "" : Regex.Replace(str2, @"\t|\n|\r", "");
 
-            return sstr1.Equals(sstr2);
+            return cleaned1.Equals(cleaned2);
         }
 
         /// <summary>
@@ -247,10 +247,10 @@ namespace OutlookAddInCalsafen.Helpers
         public static bool SafeEquals(long? ln1, long? ln2)
         {
             // A missing value is treated as 0, so null and 0 compare equal.
-            long lnn1 = ln1.HasValue ? (long)ln1 : 0;
-            long lnn2 = ln2.HasValue ? (long)ln2 : 0;
+            long value1 = ln1.HasValue ? (long)ln1 : 0;
+            long value2 = ln2.HasValue ? (long)ln2 : 0;
 
-            return lnn1.Equals(lnn2);
+            return value1.Equals(value2);
         }
 
         /// <summary>
