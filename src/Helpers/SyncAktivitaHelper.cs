@@ -192,11 +192,11 @@ namespace OutlookAddInCalsafen.Helpers
         /// <summary>
         /// GetPriorityFromImportance
         /// </summary>
-        /// <param name="aim"></param>
+        /// <param name="importance"></param>
         /// <returns></returns>
-        public static string GetPriorityFromImportance(OlImportance aim)
+        public static string GetPriorityFromImportance(OlImportance importance)
         {
-            switch (aim)
+            switch (importance)
             {
                 // Low maps to MINOR and High to CRITICAL. Any other importance becomes DEFAULT,
                 // and GetImportanceFromPriority maps unknown strings back to Normal, so the two
