@@ -1549,7 +1549,7 @@ namespace OutlookAddInCalsafen.Helpers
             // logged and the loop continues.
             foreach (var syncel in raitems)
             {
-                Log.GetLog().Info($"Aplikuji změny pro Outlook typ: {syncel.outlookAktivitaType}; Calsafen typ: {syncel.calsafenAktivitaType}; status změny: {SyncAktivitaHelper.GetSynscStatusTypeName(syncel.SyncStatus)} Předmět: {syncel.calsafen_title}", "SyncAppointments");
+                Log.GetLog().Info($"Aplikuji změny pro Outlook typ: {syncel.outlookAktivitaType}; Calsafen typ: {syncel.calsafenAktivitaType}; status změny: {SyncAktivitaHelper.GetSyncStatusTypeName(syncel.SyncStatus)} Předmět: {syncel.calsafen_title}", "SyncAppointments");
                 try
                 {
                     switch (syncel.SyncStatus)
@@ -1981,7 +1981,7 @@ namespace OutlookAddInCalsafen.Helpers
             Log.GetLog().Info("Aplikace zjištěných změn úkolů", "SyncTasks");
             foreach (var syncel in raitems)
             {
-                Log.GetLog().Info($"Aplikuji změny pro Outlook typ: {syncel.outlookAktivitaType}; Calsafen typ: {syncel.calsafenAktivitaType}; status změny: {SyncAktivitaHelper.GetSynscStatusTypeName(syncel.SyncStatus)} Předmět: {syncel.calsafen_title}", "SyncTasks");
+                Log.GetLog().Info($"Aplikuji změny pro Outlook typ: {syncel.outlookAktivitaType}; Calsafen typ: {syncel.calsafenAktivitaType}; status změny: {SyncAktivitaHelper.GetSyncStatusTypeName(syncel.SyncStatus)} Předmět: {syncel.calsafen_title}", "SyncTasks");
                 try
                 {
                     switch (syncel.SyncStatus)

@@ -30,7 +30,7 @@ namespace OutlookAddInCalsafen.Helpers
         private System.Threading.Timer _checkCalsafenTimer;
         private int _timerWorking = 0;
 
-        public static string GetSynscStatusTypeName(SyncStatusTypes status)
+        public static string GetSyncStatusTypeName(SyncStatusTypes status)
         {
             switch (status)
             {
