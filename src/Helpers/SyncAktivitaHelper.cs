@@ -491,9 +491,9 @@ namespace OutlookAddInCalsafen.Helpers
         /// <summary>
         /// CreateSyncAktivitaFromOutlookTask
         /// </summary>
-        /// <param name="ai"></param>
+        /// <param name="ti"></param>
         /// <returns></returns>
-        public static SyncAktivita CreateSyncAktivitaFromOutlookTask(TaskItem ai)
+        public static SyncAktivita CreateSyncAktivitaFromOutlookTask(TaskItem ti)
         {
             Log.GetLog().Info("Start");
 
@@ -501,12 +501,12 @@ namespace OutlookAddInCalsafen.Helpers
 
             SyncAktivita sa = new SyncAktivita();
             sa.outlookAktivitaType = OutlookAktivitaTypes.TASK;
-            sa.outlook_Categories = ai.Categories;
-            sa.outlook_CreationTime = ai.CreationTime.ToString("yyyy-MM-dd HH:mm");
-            sa.outlook_LastModificationTime = ai.LastModificationTime.ToString("yyyy-MM-dd HH:mm");
-            sa.calsafen_title = ai.Subject;
-            sa.calsafen_description = ai.Body;
-            UserProperty up = ai.UserProperties.Find("CalsafenScheduledFrom", Type.Missing);
+            sa.outlook_Categories = ti.Categories;
+            sa.outlook_CreationTime = ti.CreationTime.ToString("yyyy-MM-dd HH:mm");
+            sa.outlook_LastModificationTime = ti.LastModificationTime.ToString("yyyy-MM-dd HH:mm");
+            sa.calsafen_title = ti.Subject;
+            sa.calsafen_description = ti.Body;
+            UserProperty up = ti.UserProperties.Find("CalsafenScheduledFrom", Type.Missing);
             if (up != null)
             {
                 // Stored CRM dates are taken before the native task dates, so values written back
@@ -515,26 +515,26 @@ namespace OutlookAddInCalsafen.Helpers
             }
             else
             {
-                if (ai.StartDate != DateNull)
+                if (ti.StartDate != DateNull)
                 {
-                    sa.calsafen_scheduledFrom = ai.StartDate.ToString("yyyy-MM-dd HH:mm");
+                    sa.calsafen_scheduledFrom = ti.StartDate.ToString("yyyy-MM-dd HH:mm");
                 }
             }
 
-            up = ai.UserProperties.Find("CalsafenScheduledTill", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenScheduledTill", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_scheduledTill = up.Value.ToString("yyyy-MM-dd HH:mm");
             }
             else
             {
-                if (ai.DueDate != DateNull)
+                if (ti.DueDate != DateNull)
                 {
-                    sa.calsafen_scheduledTill = ai.DueDate.ToString("yyyy-MM-dd HH:mm");
+                    sa.calsafen_scheduledTill = ti.DueDate.ToString("yyyy-MM-dd HH:mm");
                 }
             }
 
-            up = ai.UserProperties.Find("CalsafenDeadline", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenDeadline", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_deadline = up.Value.ToString("yyyy-MM-dd HH:mm");
@@ -547,38 +547,38 @@ namespace OutlookAddInCalsafen.Helpers
             }
 
 
-            sa.outlook_EntryId = ai.EntryID;
+            sa.outlook_EntryId = ti.EntryID;
 
-            sa.calsafen_priority = GetPriorityFromImportance(ai.Importance);
-            sa.calsafen_personal = (ai.Sensitivity != OlSensitivity.olNormal ? true : false);
+            sa.calsafen_priority = GetPriorityFromImportance(ti.Importance);
+            sa.calsafen_personal = (ti.Sensitivity != OlSensitivity.olNormal ? true : false);
             sa.Outlook = true;
 
             // CALSAFEN info   
-            up = ai.UserProperties.Find("Calsafen", Type.Missing);
+            up = ti.UserProperties.Find("Calsafen", Type.Missing);
             if (up != null)
             {
                 sa.Calsafen = up.Value;
             }
 
-            up = ai.UserProperties.Find("CalsafenId", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenId", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_id = up.Value;
             }
 
-            up = ai.UserProperties.Find("CalsafenBusinessCase", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenBusinessCase", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_businessCase = (up.Value == -1 ? 0 : up.Value);
             }
 
-            up = ai.UserProperties.Find("CalsafenCompany", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenCompany", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_company = (up.Value == -1 ? 0 : up.Value);
             }
 
-            up = ai.UserProperties.Find("CalsafenType", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenType", Type.Missing);
             if (up != null)
             {
                 // The presence of the property is what counts. Its value is ignored, and without
@@ -586,7 +586,7 @@ namespace OutlookAddInCalsafen.Helpers
                 sa.calsafenAktivitaType = CalsafenAktivitaTypes.TASK;
             }
 
-            up = ai.UserProperties.Find("CalsafenOwnerId", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenOwnerId", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_owner = up.Value;
@@ -599,7 +599,7 @@ namespace OutlookAddInCalsafen.Helpers
                 sa.calsafen_resolver = sa.calsafen_owner;
             }
 
-            up = ai.UserProperties.Find("CalsafenPersonId", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenPersonId", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_person = (up.Value == -1 ? 0 : up.Value);
