@@ -129,46 +129,46 @@ namespace OutlookAddInCalsafen.Helpers
             CalsafenAktivitaSeznam.Clear();
             try
             {
-                List<SyncAktivita> reac = await GetCalsafenAktivitaUdalostCollection();
-                if (reac != null)
+                List<SyncAktivita> udalosti = await GetCalsafenAktivitaUdalostCollection();
+                if (udalosti != null)
                 {
-                    CalsafenAktivitaSeznam.AddRange(reac);
+                    CalsafenAktivitaSeznam.AddRange(udalosti);
                     // A failed fetch of any type makes the result false. Any exception discards the
                     // whole result and returns false, but the items already added stay in the list.
-                    Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - načteno: {reac.Count}");
+                    Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - načteno: {udalosti.Count}");
                 }
                 else
                 {
                     status = false;
                     Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - žádná data");
                 }
-                List<SyncAktivita> reat = await GetCalsafenAktivitaTelefonatCollection();
-                if (reat != null)
+                List<SyncAktivita> telefonaty = await GetCalsafenAktivitaTelefonatCollection();
+                if (telefonaty != null)
                 {
-                    CalsafenAktivitaSeznam.AddRange(reat);
-                    Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - načteno: {reat.Count}");
+                    CalsafenAktivitaSeznam.AddRange(telefonaty);
+                    Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - načteno: {telefonaty.Count}");
                 }
                 else
                 {
                     status = false;
                     Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - žádná data");
                 }
-                List<SyncAktivita> reautk = await GetCalsafenAktivitaUkolCollection();
-                if (reautk != null)
+                List<SyncAktivita> ukoly = await GetCalsafenAktivitaUkolCollection();
+                if (ukoly != null)
                 {
-                    CalsafenAktivitaSeznam.AddRange(reautk);
-                    Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - načteno: {reautk.Count}");
+                    CalsafenAktivitaSeznam.AddRange(ukoly);
+                    Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - načteno: {ukoly.Count}");
                 }
                 else
                 {
                     status = false;
                     Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - žádná data");
                 }
-                List<SyncAktivita> reamet = await GetCalsafenAktivitaMeetingCollection();
-                if (reamet != null)
+                List<SyncAktivita> schuzky = await GetCalsafenAktivitaMeetingCollection();
+                if (schuzky != null)
                 {
-                    CalsafenAktivitaSeznam.AddRange(reamet);
-                    Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - načteno: {reamet.Count}");
+                    CalsafenAktivitaSeznam.AddRange(schuzky);
+                    Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - načteno: {schuzky.Count}");
                 }
                 else
                 {
