@@ -620,7 +620,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaUdalostInsert rauins = new CalsafenAktivitaUdalostInsert()
+                CalsafenAktivitaUdalostInsert result = new CalsafenAktivitaUdalostInsert()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -633,7 +633,7 @@ namespace OutlookAddInCalsafen.Helpers
                     company = sa.calsafen_company,
                     person = sa.calsafen_person
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -653,7 +653,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaUdalostUpdate rauins = new CalsafenAktivitaUdalostUpdate()
+                CalsafenAktivitaUdalostUpdate result = new CalsafenAktivitaUdalostUpdate()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -666,7 +666,7 @@ namespace OutlookAddInCalsafen.Helpers
                     company = sa.calsafen_company,
                     meetingPlace = sa.calsafen_meetingPlace
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -686,7 +686,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaUkolInsert rauins = new CalsafenAktivitaUkolInsert()
+                CalsafenAktivitaUkolInsert result = new CalsafenAktivitaUkolInsert()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -700,7 +700,7 @@ namespace OutlookAddInCalsafen.Helpers
                     businessCase = sa.calsafen_businessCase,
                     company = sa.calsafen_company
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -724,7 +724,7 @@ namespace OutlookAddInCalsafen.Helpers
                 // the title before it is sent. For example, "{X} Call back" becomes "Call back". A
                 // null title throws and the method returns null.
                 int titleStart = sa.calsafen_title.IndexOf("} ");
-                CalsafenAktivitaTelefonatInsert rauins = new CalsafenAktivitaTelefonatInsert()
+                CalsafenAktivitaTelefonatInsert result = new CalsafenAktivitaTelefonatInsert()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -736,7 +736,7 @@ namespace OutlookAddInCalsafen.Helpers
                     businessCase = sa.calsafen_businessCase,
                     company = sa.calsafen_company
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -756,7 +756,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaMeetingInsert rauins = new CalsafenAktivitaMeetingInsert()
+                CalsafenAktivitaMeetingInsert result = new CalsafenAktivitaMeetingInsert()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -768,7 +768,7 @@ namespace OutlookAddInCalsafen.Helpers
                     businessCase = sa.calsafen_businessCase,
                     company = sa.calsafen_company
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -788,7 +788,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaMeetingUpdate rauins = new CalsafenAktivitaMeetingUpdate()
+                CalsafenAktivitaMeetingUpdate result = new CalsafenAktivitaMeetingUpdate()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -801,7 +801,7 @@ namespace OutlookAddInCalsafen.Helpers
                     company = sa.calsafen_company,
                     meetingPlace = sa.calsafen_meetingPlace
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
