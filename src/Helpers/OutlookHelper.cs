@@ -1377,14 +1377,14 @@ namespace OutlookAddInCalsafen.Helpers
                                     itemrn = newel;
                                     itemrn.Outlook = true;
 
-                                    DateTime calsafen_lastmodtime;
+                                    DateTime outlook_lastmodtime;
                                     if (itemrn.outlook_LastModificationTime != null)
                                     {
-                                        calsafen_lastmodtime = DateTime.ParseExact(itemrn.outlook_LastModificationTime, "yyyy-MM-dd HH:mm", null);
+                                        outlook_lastmodtime = DateTime.ParseExact(itemrn.outlook_LastModificationTime, "yyyy-MM-dd HH:mm", null);
                                     }
                                     else
                                     {
-                                        calsafen_lastmodtime = DateTime.ParseExact(itemrn.outlook_CreationTime, "yyyy-MM-dd HH:mm", null);
+                                        outlook_lastmodtime = DateTime.ParseExact(itemrn.outlook_CreationTime, "yyyy-MM-dd HH:mm", null);
                                     }
 
                                     // The item is tagged as CRM-linked but no CRM activity with
@@ -1392,7 +1392,7 @@ namespace OutlookAddInCalsafen.Helpers
                                     // sync, it is treated as removed on the CRM side and gets
                                     // unlinked in the apply phase. Otherwise it is treated as new
                                     // and pushed to the CRM.
-                                    if (calsafen_lastmodtime < LastSyncTime)
+                                    if (outlook_lastmodtime < LastSyncTime)
                                     {
                                         // existuje v Outlooku, v raynetu nenalezena, je starší, tak ji nepotřebují v Raynetu
                                         itemrn.SyncStatus = SyncStatusTypes.DELETED_CALSAFEN;
@@ -1841,17 +1841,17 @@ namespace OutlookAddInCalsafen.Helpers
                                     itemrn = newel;
                                     itemrn.Outlook = true;
 
-                                    DateTime calsafen_lastmodtime;
+                                    DateTime outlook_lastmodtime;
                                     if (itemrn.outlook_LastModificationTime != null)
                                     {
-                                        calsafen_lastmodtime = DateTime.ParseExact(itemrn.outlook_LastModificationTime, "yyyy-MM-dd HH:mm", null);
+                                        outlook_lastmodtime = DateTime.ParseExact(itemrn.outlook_LastModificationTime, "yyyy-MM-dd HH:mm", null);
                                     }
                                     else
                                     {
-                                        calsafen_lastmodtime = DateTime.ParseExact(itemrn.outlook_CreationTime, "yyyy-MM-dd HH:mm", null);
+                                        outlook_lastmodtime = DateTime.ParseExact(itemrn.outlook_CreationTime, "yyyy-MM-dd HH:mm", null);
                                     }
 
-                                    if (calsafen_lastmodtime < LastSyncTime)
+                                    if (outlook_lastmodtime < LastSyncTime)
                                     {
                                         // existuje v Outlooku, v raynetu nenalezena, je starší, tak ji nepotřebují v Raynetu
                                         itemrn.SyncStatus = SyncStatusTypes.DELETED_CALSAFEN;
