@@ -1210,7 +1210,7 @@ namespace OutlookAddInCalsafen.Helpers
         {
             Log.GetLog().Info($"Start - LastSyncTime: {LastSyncTime:yyyy-MM-dd HH:mm:ss}", "SyncAppointments");
 
-            var cllods = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.APPOINTMENT).ToList();
+            var calsafenItems = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.APPOINTMENT).ToList();
             var oitems = OutlookHelper.OutlookInstance.GetOutlookCalendarItems();
             if (oitems == null)
                 return false;
@@ -1236,7 +1236,7 @@ namespace OutlookAddInCalsafen.Helpers
                             {
                                 Log.GetLog().Info("Ignoruji - Událost je opakovaná", "SyncAppointments");
                                 UserProperty rup = ai.UserProperties.Find("CalsafenId", System.Type.Missing);
-                                if (rup != null) { long rid = rup.Value; cllods.RemoveAll(o => o.calsafen_id == rid); }
+                                if (rup != null) { long rid = rup.Value; calsafenItems.RemoveAll(o => o.calsafen_id == rid); }
                                 continue;
                             }
                             SyncAktivita newel = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(ai);
@@ -1245,7 +1245,7 @@ namespace OutlookAddInCalsafen.Helpers
                             if (newel.Calsafen)
                             {
                                 SyncAktivita itemrn = null;
-                                foreach (SyncAktivita old in cllods)
+                                foreach (SyncAktivita old in calsafenItems)
                                 {
                                     if (old.calsafen_id == newel.calsafen_id)
                                     {
@@ -1317,12 +1317,12 @@ namespace OutlookAddInCalsafen.Helpers
                                             // CHANGED_OUTLOOK case then sends the CRM helper both
                                             // the new values and the previous ones.
                                             ritemsOld.Add(old);
-                                            // Removing from cllods inside its own foreach is only
+                                            // Removing from calsafenItems inside its own foreach is only
                                             // valid because the break right after it ends the
                                             // enumeration before it advances again. Whatever is
-                                            // left in cllods after this loop is the set of CRM
+                                            // left in calsafenItems after this loop is the set of CRM
                                             // activities with no Outlook counterpart.
-                                            cllods.Remove(old);
+                                            calsafenItems.Remove(old);
                                             break;
                                         }
                                         else
@@ -1365,7 +1365,7 @@ namespace OutlookAddInCalsafen.Helpers
                                             // Same removal-then-break rule as the other branch.
                                             // Without the break, the next MoveNext would throw
                                             // because the list was modified.
-                                            cllods.Remove(old);
+                                            calsafenItems.Remove(old);
                                             break;
                                         }
                                     }
@@ -1437,7 +1437,7 @@ namespace OutlookAddInCalsafen.Helpers
             }
 
             //Zde jsou položky v Raynetu, které nejsou v outlooku
-            foreach (var lo in cllods)
+            foreach (var lo in calsafenItems)
             {
                 try
                 {
@@ -1692,7 +1692,7 @@ namespace OutlookAddInCalsafen.Helpers
         {
             Log.GetLog().Info($"Start - LastSyncTime: {LastSyncTime:yyyy-MM-dd HH:mm:ss}", "SyncTasks");
 
-            var cllods = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.TASK).ToList();
+            var calsafenItems = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.TASK).ToList();
             var oitems = OutlookHelper.OutlookInstance.GetOutlookTaskItems();
             if (oitems == null)
                 return false;
@@ -1717,7 +1717,7 @@ namespace OutlookAddInCalsafen.Helpers
                             {
                                 Log.GetLog().Info("Ignoruji - Úkol je opakovaný", "SyncTasks");
                                 UserProperty rup = ti.UserProperties.Find("CalsafenId", System.Type.Missing);
-                                if (rup != null) { long rid = rup.Value; cllods.RemoveAll(o => o.calsafen_id == rid); }
+                                if (rup != null) { long rid = rup.Value; calsafenItems.RemoveAll(o => o.calsafen_id == rid); }
                                 continue;
                             }
                             // Building the record from a task can throw on bad data. When it does,
@@ -1735,7 +1735,7 @@ namespace OutlookAddInCalsafen.Helpers
                             if (newel.Calsafen)
                             {
                                 SyncAktivita itemrn = null;
-                                foreach (SyncAktivita old in cllods)
+                                foreach (SyncAktivita old in calsafenItems)
                                 {
                                     if (old.calsafen_id == newel.calsafen_id)
                                     {
@@ -1794,7 +1794,7 @@ namespace OutlookAddInCalsafen.Helpers
                                                 Log.GetLog().Info("Není změna", "SyncTasks");
                                             }
                                             ritemsOld.Add(old);
-                                            cllods.Remove(old);
+                                            calsafenItems.Remove(old);
                                             break;
                                         }
                                         else
@@ -1829,7 +1829,7 @@ namespace OutlookAddInCalsafen.Helpers
                                                 Log.GetLog().Info("Není změna", "SyncTasks");
                                             }
                                             ritemsOld.Add(newel);
-                                            cllods.Remove(old);
+                                            calsafenItems.Remove(old);
                                             break;
                                         }
                                     }
@@ -1887,7 +1887,7 @@ namespace OutlookAddInCalsafen.Helpers
             }
 
             //Zde jsou položky v Raynetu, které nejsou v outlooku
-            foreach (var lo in cllods)
+            foreach (var lo in calsafenItems)
             {
                 try
                 {
