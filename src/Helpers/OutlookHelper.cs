@@ -145,34 +145,34 @@ namespace OutlookAddInCalsafen.Helpers
 
             foreach (CalsafenOsoba osoba in CalsafenOsobaHelper.CalsafenOsobaSeznam)
             {
-                ContactItem ai = null;
+                ContactItem ci = null;
                 try
                 {
                     // Contacts are matched by the CalsafenId user property. Any exception from Find
                     // is treated the same as no match, so the person is created as a new contact.
-                    ai = items.Find($"[CalsafenId] = '{osoba.id}'");
+                    ci = items.Find($"[CalsafenId] = '{osoba.id}'");
                 }
                 catch
                 {
                     // nedělej nic - ohlášena výjimka, ale nejspíše je to tím že není záznam
                 }
 
-                if (ai != null)
+                if (ci != null)
                 {
                     // Each field is written only when it differs, with an empty Outlook value
                     // compared as "". Unchanged contacts are still saved once at the end of this
                     // block.
-                    if (!(String.IsNullOrEmpty(ai.LastName) ? "" : ai.LastName).Equals(osoba.lastName))
+                    if (!(String.IsNullOrEmpty(ci.LastName) ? "" : ci.LastName).Equals(osoba.lastName))
                     {
-                        ai.LastName = osoba.lastName;
+                        ci.LastName = osoba.lastName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.FirstName) ? "" : ai.FirstName).Equals(osoba.firstName))
+                    if (!(String.IsNullOrEmpty(ci.FirstName) ? "" : ci.FirstName).Equals(osoba.firstName))
                     {
-                        ai.FirstName = osoba.firstName;
+                        ci.FirstName = osoba.firstName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.Email1Address) ? "" : ai.Email1Address).Equals(osoba.contactInfo?.email))
+                    if (!(String.IsNullOrEmpty(ci.Email1Address) ? "" : ci.Email1Address).Equals(osoba.contactInfo?.email))
                     {
-                        ai.Email1Address = osoba.contactInfo?.email;
+                        ci.Email1Address = osoba.contactInfo?.email;
                     }
                     string cName = "";
                     // The company name is "" when the person has no primary relationship or that
@@ -181,23 +181,23 @@ namespace OutlookAddInCalsafen.Helpers
                     {
                         cName = osoba.primaryRelationship.company.name;
                     }
-                    if (!(String.IsNullOrEmpty(ai.CompanyName) ? "" : ai.CompanyName).Equals(cName))
+                    if (!(String.IsNullOrEmpty(ci.CompanyName) ? "" : ci.CompanyName).Equals(cName))
                     {
-                        ai.CompanyName = cName;
+                        ci.CompanyName = cName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.Email2Address) ? "" : ai.Email2Address).Equals(osoba.contactInfo?.email2))
+                    if (!(String.IsNullOrEmpty(ci.Email2Address) ? "" : ci.Email2Address).Equals(osoba.contactInfo?.email2))
                     {
-                        ai.Email2Address = osoba.contactInfo?.email2;
+                        ci.Email2Address = osoba.contactInfo?.email2;
                     }
-                    if (!(String.IsNullOrEmpty(ai.MobileTelephoneNumber) ? "" : ai.MobileTelephoneNumber).Equals(osoba.contactInfo?.tel1))
+                    if (!(String.IsNullOrEmpty(ci.MobileTelephoneNumber) ? "" : ci.MobileTelephoneNumber).Equals(osoba.contactInfo?.tel1))
                     {
-                        ai.MobileTelephoneNumber = osoba.contactInfo?.tel1;
+                        ci.MobileTelephoneNumber = osoba.contactInfo?.tel1;
                     }
-                    if (!(String.IsNullOrEmpty(ai.OtherTelephoneNumber) ? "" : ai.OtherTelephoneNumber).Equals(osoba.contactInfo?.tel2))
+                    if (!(String.IsNullOrEmpty(ci.OtherTelephoneNumber) ? "" : ci.OtherTelephoneNumber).Equals(osoba.contactInfo?.tel2))
                     {
-                        ai.OtherTelephoneNumber = osoba.contactInfo?.tel2;
+                        ci.OtherTelephoneNumber = osoba.contactInfo?.tel2;
                     }
-                    ai.Save();
+                    ci.Save();
                 }
                 else
                 {
