@@ -853,8 +853,8 @@ namespace OutlookAddInCalsafen.Helpers
                 _checkCalsafenTimer = new Timer(
                                  new TimerCallback(CheckCalsafenTimerCallback),
                                  null,
-                                 -1,
-                                 -1
+                                 Timeout.Infinite,
+                                 Timeout.Infinite
                                  );
                 Log.GetLog().Info("Timer zastaven");
             }
@@ -876,8 +876,8 @@ namespace OutlookAddInCalsafen.Helpers
                 _checkCalsafenTimer = new Timer(
                                     new TimerCallback(CheckCalsafenTimerCallback),
                                     null,
-                                    -1,
-                                    -1
+                                    Timeout.Infinite,
+                                    Timeout.Infinite
                                     );
                 Log.GetLog().Info("Timer zastaven");
             }
