@@ -218,8 +218,8 @@ namespace OutlookAddInCalsafen.Helpers
                 "scheduledTill[GE]={1:yyyy-MM-dd HH:mm}&" +
                 "scheduledFrom[LE]={2:yyyy-MM-dd HH:mm}",
                 config.CalsaFenOwnerId,
-                config.LastSyncTime.AddDays(-1 * (double)config.SyncDaysBefore),
-                config.LastSyncTime.AddDays((double)config.SyncDaysAfter)
+                config.LastSyncTime.AddDays(-1 * config.SyncDaysBefore),
+                config.LastSyncTime.AddDays(config.SyncDaysAfter)
                 );
 
             CalsafenResponseResult r = await CalsafenHttpClient.CalsafenRequest("event", "GET", urlParams, null);
@@ -305,8 +305,8 @@ namespace OutlookAddInCalsafen.Helpers
                 "scheduledFrom[LE]={2:yyyy-MM-dd HH:mm}&" +
                 "rowInfo.lastModifiedAt[GE]={3:yyyy-MM-dd HH:mm}",
                 config.CalsaFenOwnerId,
-                config.LastSyncTime.AddDays(-1 * (double)config.SyncDaysBefore),
-                config.LastSyncTime.AddDays((double)config.SyncDaysAfter),
+                config.LastSyncTime.AddDays(-1 * config.SyncDaysBefore),
+                config.LastSyncTime.AddDays(config.SyncDaysAfter),
                 config.LastSyncTime
                 );
 
