@@ -186,11 +186,9 @@ namespace OutlookAddInCalsafen.Helpers
             Log.GetLog().Info("Start");
 
             CalsafenResponseResult r = await CalsafenHttpClient.CalsafenRequest(string.Format("event/{0}", id), "GET", null, null);
-            string res;
-            res = r.Response;
 
             if (r.HttpStatus == HttpStatusCode.OK)
-                return CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaUdalostGetOneJson>(res).data;
+                return CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaUdalostGetOneJson>(r.Response).data;
 
             Log.GetLog().Warning("Chyba při čtení události z CalsaFen");
             return null;
