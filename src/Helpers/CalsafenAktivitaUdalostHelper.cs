@@ -353,11 +353,11 @@ namespace OutlookAddInCalsafen.Helpers
                         sitem.calsafen_meetingPlace = data.meetingPlace;
                         // Replaces any entry with the same calsafen_id, so the shared list holds at
                         // most one item per event from this call.
-                        SyncAktivita a = SyncAktivitaHelper.CalsafenAktivitaSeznam.Find(x => x.calsafen_id == sitem.calsafen_id);
-                        if (a != null)
+                        SyncAktivita toremove = SyncAktivitaHelper.CalsafenAktivitaSeznam.Find(x => x.calsafen_id == sitem.calsafen_id);
+                        if (toremove != null)
                         {
-                            SyncAktivitaHelper.CalsafenAktivitaSeznam.Remove(a);
-                            a = null;
+                            SyncAktivitaHelper.CalsafenAktivitaSeznam.Remove(toremove);
+                            toremove = null;
                         }
 
                         SyncAktivitaHelper.CalsafenAktivitaSeznam.Add(sitem);

@@ -260,11 +260,11 @@ namespace OutlookAddInCalsafen.Helpers
                     {
                         // A changed task replaces the cached entry with the same calsafen_id, so
                         // the list holds each id once.
-                        var itemA = SyncAktivitaHelper.CalsafenAktivitaSeznam.Find(x => x.calsafen_id == sitem.calsafen_id);
-                        if (itemA != null)
+                        var toremove = SyncAktivitaHelper.CalsafenAktivitaSeznam.Find(x => x.calsafen_id == sitem.calsafen_id);
+                        if (toremove != null)
                         {
-                            SyncAktivitaHelper.CalsafenAktivitaSeznam.Remove(itemA);
-                            itemA = null;
+                            SyncAktivitaHelper.CalsafenAktivitaSeznam.Remove(toremove);
+                            toremove = null;
                         }
                         SyncAktivitaHelper.CalsafenAktivitaSeznam.Add(sitem);
                     }
