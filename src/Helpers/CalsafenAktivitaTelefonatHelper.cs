@@ -164,8 +164,8 @@ namespace OutlookAddInCalsafen.Helpers
 
             if (response.HttpStatus == HttpStatusCode.OK)
             {
-                var schuzkaTemp = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetOneJson>(responseString);
-                return schuzkaTemp.data;
+                var telefonatJson = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetOneJson>(responseString);
+                return telefonatJson.data;
             }
             else
             {
@@ -203,12 +203,12 @@ namespace OutlookAddInCalsafen.Helpers
                 return null;
             var responseString = response.Response;
 
-            var schuzky = new CalsafenAktivitaTelefonatGetJson();
-            schuzky = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetJson>(responseString);
-            if (schuzky.success)
+            var telefonatGetJson = new CalsafenAktivitaTelefonatGetJson();
+            telefonatGetJson = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetJson>(responseString);
+            if (telefonatGetJson.success)
             {
                 List<SyncAktivita> noweItems = new List<SyncAktivita>();
-                foreach (var calsafen_activita in schuzky.data)
+                foreach (var calsafen_activita in telefonatGetJson.data)
                 {
                     SyncAktivita sitem = new SyncAktivita();
                     sitem.calsafenAktivitaType = CalsafenAktivitaTypes.PHONECALL;
@@ -306,11 +306,11 @@ namespace OutlookAddInCalsafen.Helpers
                 return false;
             var responseString = response.Response;
 
-            var schuzky = new CalsafenAktivitaTelefonatGetJson();
-            schuzky = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetJson>(responseString);
-            if (schuzky.success)
+            var telefonatGetJson = new CalsafenAktivitaTelefonatGetJson();
+            telefonatGetJson = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetJson>(responseString);
+            if (telefonatGetJson.success)
             {
-                foreach (var calsafen_activita in schuzky.data)
+                foreach (var calsafen_activita in telefonatGetJson.data)
                 {
                     SyncAktivita sitem = new SyncAktivita();
                     sitem.calsafenAktivitaType = CalsafenAktivitaTypes.PHONECALL;
