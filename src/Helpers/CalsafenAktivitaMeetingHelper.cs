@@ -106,13 +106,13 @@ namespace OutlookAddInCalsafen.Helpers {
 				return null;
 			}
 		}
-		public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaMeetingInsert me, string status) {
+		public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaMeetingInsert schuzka, string status) {
 			Log.GetLog().Info("Start");
 			CalsafenResponseResult ret = null;
 			try {
 				// The status text is inserted into the JSON unescaped.
 				string data = "{ \"status\" : \"" + status + "\" }";
-				ret = await CalsafenHttpClient.CalsafenRequest(string.Format("meeting/{0}", me.id), "POST", null, data);
+				ret = await CalsafenHttpClient.CalsafenRequest(string.Format("meeting/{0}", schuzka.id), "POST", null, data);
 			} catch (Exception ex) {
 				Log.GetLog().Error(ex);
 				ret = new CalsafenResponseResult(HttpStatusCode.PaymentRequired, null, DateTime.Now, -1);

@@ -134,7 +134,7 @@ namespace OutlookAddInCalsafen.Helpers
         /// The status text is inserted into the JSON without escaping. A quote or backslash in
         /// status would produce invalid JSON.
         /// </summary>
-        public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaTelefonatInsert tel, string status)
+        public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaTelefonatInsert telefonat, string status)
         {
             Log.GetLog().Info("Start", nameof(ScheduleInCalsafen));
             CalsafenResponseResult result;
@@ -142,7 +142,7 @@ namespace OutlookAddInCalsafen.Helpers
             {
                 string JSONString = string.Format(@"{{ ""status"" : ""{0}"" }}", status);
 
-                result = await CalsafenHttpClient.CalsafenRequest(string.Format(@"phonecall/{0}", tel.id), "POST", null, JSONString);
+                result = await CalsafenHttpClient.CalsafenRequest(string.Format(@"phonecall/{0}", telefonat.id), "POST", null, JSONString);
             }
             catch (Exception ex)
             {

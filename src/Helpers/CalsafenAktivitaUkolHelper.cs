@@ -145,7 +145,7 @@ namespace OutlookAddInCalsafen.Helpers
         /// <summary>
         /// Nastaví status aktivity
         /// </summary>
-        public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaUkolInsert uk, string status)
+        public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaUkolInsert ukol, string status)
         {
             Log.GetLog().Info("Start");
             try
@@ -153,7 +153,7 @@ namespace OutlookAddInCalsafen.Helpers
                 // The status is inserted into the JSON unescaped; a value containing a quote would
                 // produce invalid JSON.
                 string jsonAktivita = $"{{ \"status\" : \"{status}\" }}";
-                return await CalsafenHttpClient.CalsafenRequest($"task/{uk.id}", "POST", null, jsonAktivita);                   
+                return await CalsafenHttpClient.CalsafenRequest($"task/{ukol.id}", "POST", null, jsonAktivita);                   
             }
             catch (Exception e)
             {
