@@ -337,7 +337,6 @@ namespace OutlookAddInCalsafen.Helpers
         /// </summary>
         internal static TaskItem GetTaskByEntryId(string entryId)
         {
-            string sfind = $"[EntryID]='{entryId}'";
             foreach (object item in TaskItems)
             {
                 if (item is TaskItem)
