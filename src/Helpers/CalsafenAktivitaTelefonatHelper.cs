@@ -134,7 +134,7 @@ namespace OutlookAddInCalsafen.Helpers
         /// The status text is inserted into the JSON without escaping. A quote or backslash in
         /// status would produce invalid JSON.
         /// </summary>
-        public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaTelefonatInsert tel, string status)
+        public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaTelefonatInsert telefonat, string status)
         {
             Log.GetLog().Info("Start", nameof(ScheduleInCalsafen));
             CalsafenResponseResult result;
@@ -142,7 +142,7 @@ namespace OutlookAddInCalsafen.Helpers
             {
                 string JSONString = string.Format(@"{{ ""status"" : ""{0}"" }}", status);
 
-                result = await CalsafenHttpClient.CalsafenRequest(string.Format(@"phonecall/{0}", tel.id), "POST", null, JSONString);
+                result = await CalsafenHttpClient.CalsafenRequest(string.Format(@"phonecall/{0}", telefonat.id), "POST", null, JSONString);
             }
             catch (Exception ex)
             {
@@ -164,8 +164,8 @@ namespace OutlookAddInCalsafen.Helpers
 
             if (response.HttpStatus == HttpStatusCode.OK)
             {
-                var schuzkaTemp = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetOneJson>(responseString);
-                return schuzkaTemp.data;
+                var telefonatJson = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetOneJson>(responseString);
+                return telefonatJson.data;
             }
             else
             {
@@ -203,12 +203,12 @@ namespace OutlookAddInCalsafen.Helpers
                 return null;
             var responseString = response.Response;
 
-            var schuzky = new CalsafenAktivitaTelefonatGetJson();
-            schuzky = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetJson>(responseString);
-            if (schuzky.success)
+            var telefonatGetJson = new CalsafenAktivitaTelefonatGetJson();
+            telefonatGetJson = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetJson>(responseString);
+            if (telefonatGetJson.success)
             {
                 List<SyncAktivita> noweItems = new List<SyncAktivita>();
-                foreach (var calsafen_activita in schuzky.data)
+                foreach (var calsafen_activita in telefonatGetJson.data)
                 {
                     SyncAktivita sitem = new SyncAktivita();
                     sitem.calsafenAktivitaType = CalsafenAktivitaTypes.PHONECALL;
@@ -306,11 +306,11 @@ namespace OutlookAddInCalsafen.Helpers
                 return false;
             var responseString = response.Response;
 
-            var schuzky = new CalsafenAktivitaTelefonatGetJson();
-            schuzky = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetJson>(responseString);
-            if (schuzky.success)
+            var telefonatGetJson = new CalsafenAktivitaTelefonatGetJson();
+            telefonatGetJson = CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaTelefonatGetJson>(responseString);
+            if (telefonatGetJson.success)
             {
-                foreach (var calsafen_activita in schuzky.data)
+                foreach (var calsafen_activita in telefonatGetJson.data)
                 {
                     SyncAktivita sitem = new SyncAktivita();
                     sitem.calsafenAktivitaType = CalsafenAktivitaTypes.PHONECALL;

@@ -186,11 +186,9 @@ namespace OutlookAddInCalsafen.Helpers
             Log.GetLog().Info("Start");
 
             CalsafenResponseResult r = await CalsafenHttpClient.CalsafenRequest(string.Format("event/{0}", id), "GET", null, null);
-            string res;
-            res = r.Response;
 
             if (r.HttpStatus == HttpStatusCode.OK)
-                return CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaUdalostGetOneJson>(res).data;
+                return CalsafenHttpClient.DeserializeJSON<CalsafenAktivitaUdalostGetOneJson>(r.Response).data;
 
             Log.GetLog().Warning("Chyba při čtení události z CalsaFen");
             return null;
@@ -218,8 +216,8 @@ namespace OutlookAddInCalsafen.Helpers
                 "scheduledTill[GE]={1:yyyy-MM-dd HH:mm}&" +
                 "scheduledFrom[LE]={2:yyyy-MM-dd HH:mm}",
                 config.CalsaFenOwnerId,
-                config.LastSyncTime.AddDays(-1 * (double)config.SyncDaysBefore),
-                config.LastSyncTime.AddDays((double)config.SyncDaysAfter)
+                config.LastSyncTime.AddDays(-1 * config.SyncDaysBefore),
+                config.LastSyncTime.AddDays(config.SyncDaysAfter)
                 );
 
             CalsafenResponseResult r = await CalsafenHttpClient.CalsafenRequest("event", "GET", urlParams, null);
@@ -305,8 +303,8 @@ namespace OutlookAddInCalsafen.Helpers
                 "scheduledFrom[LE]={2:yyyy-MM-dd HH:mm}&" +
                 "rowInfo.lastModifiedAt[GE]={3:yyyy-MM-dd HH:mm}",
                 config.CalsaFenOwnerId,
-                config.LastSyncTime.AddDays(-1 * (double)config.SyncDaysBefore),
-                config.LastSyncTime.AddDays((double)config.SyncDaysAfter),
+                config.LastSyncTime.AddDays(-1 * config.SyncDaysBefore),
+                config.LastSyncTime.AddDays(config.SyncDaysAfter),
                 config.LastSyncTime
                 );
 
@@ -355,11 +353,11 @@ namespace OutlookAddInCalsafen.Helpers
                         sitem.calsafen_meetingPlace = data.meetingPlace;
                         // Replaces any entry with the same calsafen_id, so the shared list holds at
                         // most one item per event from this call.
-                        SyncAktivita a = SyncAktivitaHelper.CalsafenAktivitaSeznam.Find(x => x.calsafen_id == sitem.calsafen_id);
-                        if (a != null)
+                        SyncAktivita toremove = SyncAktivitaHelper.CalsafenAktivitaSeznam.Find(x => x.calsafen_id == sitem.calsafen_id);
+                        if (toremove != null)
                         {
-                            SyncAktivitaHelper.CalsafenAktivitaSeznam.Remove(a);
-                            a = null;
+                            SyncAktivitaHelper.CalsafenAktivitaSeznam.Remove(toremove);
+                            toremove = null;
                         }
 
                         SyncAktivitaHelper.CalsafenAktivitaSeznam.Add(sitem);

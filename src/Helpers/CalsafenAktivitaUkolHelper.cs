@@ -145,7 +145,7 @@ namespace OutlookAddInCalsafen.Helpers
         /// <summary>
         /// Nastaví status aktivity
         /// </summary>
-        public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaUkolInsert uk, string status)
+        public static async Task<CalsafenResponseResult> ScheduleInCalsafen(CalsafenAktivitaUkolInsert ukol, string status)
         {
             Log.GetLog().Info("Start");
             try
@@ -153,7 +153,7 @@ namespace OutlookAddInCalsafen.Helpers
                 // The status is inserted into the JSON unescaped; a value containing a quote would
                 // produce invalid JSON.
                 string jsonAktivita = $"{{ \"status\" : \"{status}\" }}";
-                return await CalsafenHttpClient.CalsafenRequest($"task/{uk.id}", "POST", null, jsonAktivita);                   
+                return await CalsafenHttpClient.CalsafenRequest($"task/{ukol.id}", "POST", null, jsonAktivita);                   
             }
             catch (Exception e)
             {
@@ -260,11 +260,11 @@ namespace OutlookAddInCalsafen.Helpers
                     {
                         // A changed task replaces the cached entry with the same calsafen_id, so
                         // the list holds each id once.
-                        var itemA = SyncAktivitaHelper.CalsafenAktivitaSeznam.Find(x => x.calsafen_id == sitem.calsafen_id);
-                        if (itemA != null)
+                        var toremove = SyncAktivitaHelper.CalsafenAktivitaSeznam.Find(x => x.calsafen_id == sitem.calsafen_id);
+                        if (toremove != null)
                         {
-                            SyncAktivitaHelper.CalsafenAktivitaSeznam.Remove(itemA);
-                            itemA = null;
+                            SyncAktivitaHelper.CalsafenAktivitaSeznam.Remove(toremove);
+                            toremove = null;
                         }
                         SyncAktivitaHelper.CalsafenAktivitaSeznam.Add(sitem);
                     }

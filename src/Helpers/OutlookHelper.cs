@@ -145,34 +145,34 @@ namespace OutlookAddInCalsafen.Helpers
 
             foreach (CalsafenOsoba osoba in CalsafenOsobaHelper.CalsafenOsobaSeznam)
             {
-                ContactItem ai = null;
+                ContactItem ci = null;
                 try
                 {
                     // Contacts are matched by the CalsafenId user property. Any exception from Find
                     // is treated the same as no match, so the person is created as a new contact.
-                    ai = items.Find($"[CalsafenId] = '{osoba.id}'");
+                    ci = items.Find($"[CalsafenId] = '{osoba.id}'");
                 }
                 catch
                 {
                     // nedělej nic - ohlášena výjimka, ale nejspíše je to tím že není záznam
                 }
 
-                if (ai != null)
+                if (ci != null)
                 {
                     // Each field is written only when it differs, with an empty Outlook value
                     // compared as "". Unchanged contacts are still saved once at the end of this
                     // block.
-                    if (!(String.IsNullOrEmpty(ai.LastName) ? "" : ai.LastName).Equals(osoba.lastName))
+                    if (!(String.IsNullOrEmpty(ci.LastName) ? "" : ci.LastName).Equals(osoba.lastName))
                     {
-                        ai.LastName = osoba.lastName;
+                        ci.LastName = osoba.lastName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.FirstName) ? "" : ai.FirstName).Equals(osoba.firstName))
+                    if (!(String.IsNullOrEmpty(ci.FirstName) ? "" : ci.FirstName).Equals(osoba.firstName))
                     {
-                        ai.FirstName = osoba.firstName;
+                        ci.FirstName = osoba.firstName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.Email1Address) ? "" : ai.Email1Address).Equals(osoba.contactInfo?.email))
+                    if (!(String.IsNullOrEmpty(ci.Email1Address) ? "" : ci.Email1Address).Equals(osoba.contactInfo?.email))
                     {
-                        ai.Email1Address = osoba.contactInfo?.email;
+                        ci.Email1Address = osoba.contactInfo?.email;
                     }
                     string cName = "";
                     // The company name is "" when the person has no primary relationship or that
@@ -181,23 +181,23 @@ namespace OutlookAddInCalsafen.Helpers
                     {
                         cName = osoba.primaryRelationship.company.name;
                     }
-                    if (!(String.IsNullOrEmpty(ai.CompanyName) ? "" : ai.CompanyName).Equals(cName))
+                    if (!(String.IsNullOrEmpty(ci.CompanyName) ? "" : ci.CompanyName).Equals(cName))
                     {
-                        ai.CompanyName = cName;
+                        ci.CompanyName = cName;
                     }
-                    if (!(String.IsNullOrEmpty(ai.Email2Address) ? "" : ai.Email2Address).Equals(osoba.contactInfo?.email2))
+                    if (!(String.IsNullOrEmpty(ci.Email2Address) ? "" : ci.Email2Address).Equals(osoba.contactInfo?.email2))
                     {
-                        ai.Email2Address = osoba.contactInfo?.email2;
+                        ci.Email2Address = osoba.contactInfo?.email2;
                     }
-                    if (!(String.IsNullOrEmpty(ai.MobileTelephoneNumber) ? "" : ai.MobileTelephoneNumber).Equals(osoba.contactInfo?.tel1))
+                    if (!(String.IsNullOrEmpty(ci.MobileTelephoneNumber) ? "" : ci.MobileTelephoneNumber).Equals(osoba.contactInfo?.tel1))
                     {
-                        ai.MobileTelephoneNumber = osoba.contactInfo?.tel1;
+                        ci.MobileTelephoneNumber = osoba.contactInfo?.tel1;
                     }
-                    if (!(String.IsNullOrEmpty(ai.OtherTelephoneNumber) ? "" : ai.OtherTelephoneNumber).Equals(osoba.contactInfo?.tel2))
+                    if (!(String.IsNullOrEmpty(ci.OtherTelephoneNumber) ? "" : ci.OtherTelephoneNumber).Equals(osoba.contactInfo?.tel2))
                     {
-                        ai.OtherTelephoneNumber = osoba.contactInfo?.tel2;
+                        ci.OtherTelephoneNumber = osoba.contactInfo?.tel2;
                     }
-                    ai.Save();
+                    ci.Save();
                 }
                 else
                 {
@@ -337,7 +337,6 @@ namespace OutlookAddInCalsafen.Helpers
         /// </summary>
         internal static TaskItem GetTaskByEntryId(string entryId)
         {
-            string sfind = $"[EntryID]='{entryId}'";
             foreach (object item in TaskItems)
             {
                 if (item is TaskItem)
@@ -1210,7 +1209,7 @@ namespace OutlookAddInCalsafen.Helpers
         {
             Log.GetLog().Info($"Start - LastSyncTime: {LastSyncTime:yyyy-MM-dd HH:mm:ss}", "SyncAppointments");
 
-            var cllods = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.APPOINTMENT).ToList();
+            var calsafenItems = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.APPOINTMENT).ToList();
             var oitems = OutlookHelper.OutlookInstance.GetOutlookCalendarItems();
             if (oitems == null)
                 return false;
@@ -1236,7 +1235,7 @@ namespace OutlookAddInCalsafen.Helpers
                             {
                                 Log.GetLog().Info("Ignoruji - Událost je opakovaná", "SyncAppointments");
                                 UserProperty rup = ai.UserProperties.Find("CalsafenId", System.Type.Missing);
-                                if (rup != null) { long rid = rup.Value; cllods.RemoveAll(o => o.calsafen_id == rid); }
+                                if (rup != null) { long rid = rup.Value; calsafenItems.RemoveAll(o => o.calsafen_id == rid); }
                                 continue;
                             }
                             SyncAktivita newel = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(ai);
@@ -1245,7 +1244,7 @@ namespace OutlookAddInCalsafen.Helpers
                             if (newel.Calsafen)
                             {
                                 SyncAktivita itemrn = null;
-                                foreach (SyncAktivita old in cllods)
+                                foreach (SyncAktivita old in calsafenItems)
                                 {
                                     if (old.calsafen_id == newel.calsafen_id)
                                     {
@@ -1317,12 +1316,12 @@ namespace OutlookAddInCalsafen.Helpers
                                             // CHANGED_OUTLOOK case then sends the CRM helper both
                                             // the new values and the previous ones.
                                             ritemsOld.Add(old);
-                                            // Removing from cllods inside its own foreach is only
+                                            // Removing from calsafenItems inside its own foreach is only
                                             // valid because the break right after it ends the
                                             // enumeration before it advances again. Whatever is
-                                            // left in cllods after this loop is the set of CRM
+                                            // left in calsafenItems after this loop is the set of CRM
                                             // activities with no Outlook counterpart.
-                                            cllods.Remove(old);
+                                            calsafenItems.Remove(old);
                                             break;
                                         }
                                         else
@@ -1365,7 +1364,7 @@ namespace OutlookAddInCalsafen.Helpers
                                             // Same removal-then-break rule as the other branch.
                                             // Without the break, the next MoveNext would throw
                                             // because the list was modified.
-                                            cllods.Remove(old);
+                                            calsafenItems.Remove(old);
                                             break;
                                         }
                                     }
@@ -1377,14 +1376,14 @@ namespace OutlookAddInCalsafen.Helpers
                                     itemrn = newel;
                                     itemrn.Outlook = true;
 
-                                    DateTime calsafen_lastmodtime;
+                                    DateTime outlook_lastmodtime;
                                     if (itemrn.outlook_LastModificationTime != null)
                                     {
-                                        calsafen_lastmodtime = DateTime.ParseExact(itemrn.outlook_LastModificationTime, "yyyy-MM-dd HH:mm", null);
+                                        outlook_lastmodtime = DateTime.ParseExact(itemrn.outlook_LastModificationTime, "yyyy-MM-dd HH:mm", null);
                                     }
                                     else
                                     {
-                                        calsafen_lastmodtime = DateTime.ParseExact(itemrn.outlook_CreationTime, "yyyy-MM-dd HH:mm", null);
+                                        outlook_lastmodtime = DateTime.ParseExact(itemrn.outlook_CreationTime, "yyyy-MM-dd HH:mm", null);
                                     }
 
                                     // The item is tagged as CRM-linked but no CRM activity with
@@ -1392,7 +1391,7 @@ namespace OutlookAddInCalsafen.Helpers
                                     // sync, it is treated as removed on the CRM side and gets
                                     // unlinked in the apply phase. Otherwise it is treated as new
                                     // and pushed to the CRM.
-                                    if (calsafen_lastmodtime < LastSyncTime)
+                                    if (outlook_lastmodtime < LastSyncTime)
                                     {
                                         // existuje v Outlooku, v raynetu nenalezena, je starší, tak ji nepotřebují v Raynetu
                                         itemrn.SyncStatus = SyncStatusTypes.DELETED_CALSAFEN;
@@ -1437,7 +1436,7 @@ namespace OutlookAddInCalsafen.Helpers
             }
 
             //Zde jsou položky v Raynetu, které nejsou v outlooku
-            foreach (var lo in cllods)
+            foreach (var lo in calsafenItems)
             {
                 try
                 {
@@ -1549,7 +1548,7 @@ namespace OutlookAddInCalsafen.Helpers
             // logged and the loop continues.
             foreach (var syncel in raitems)
             {
-                Log.GetLog().Info($"Aplikuji změny pro Outlook typ: {syncel.outlookAktivitaType}; Calsafen typ: {syncel.calsafenAktivitaType}; status změny: {SyncAktivitaHelper.GetSynscStatusTypeName(syncel.SyncStatus)} Předmět: {syncel.calsafen_title}", "SyncAppointments");
+                Log.GetLog().Info($"Aplikuji změny pro Outlook typ: {syncel.outlookAktivitaType}; Calsafen typ: {syncel.calsafenAktivitaType}; status změny: {SyncAktivitaHelper.GetSyncStatusTypeName(syncel.SyncStatus)} Předmět: {syncel.calsafen_title}", "SyncAppointments");
                 try
                 {
                     switch (syncel.SyncStatus)
@@ -1692,7 +1691,7 @@ namespace OutlookAddInCalsafen.Helpers
         {
             Log.GetLog().Info($"Start - LastSyncTime: {LastSyncTime:yyyy-MM-dd HH:mm:ss}", "SyncTasks");
 
-            var cllods = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.TASK).ToList();
+            var calsafenItems = SyncAktivitaHelper.CalsafenAktivitaSeznam.Where(sa => sa.outlookAktivitaType == OutlookAktivitaTypes.TASK).ToList();
             var oitems = OutlookHelper.OutlookInstance.GetOutlookTaskItems();
             if (oitems == null)
                 return false;
@@ -1717,7 +1716,7 @@ namespace OutlookAddInCalsafen.Helpers
                             {
                                 Log.GetLog().Info("Ignoruji - Úkol je opakovaný", "SyncTasks");
                                 UserProperty rup = ti.UserProperties.Find("CalsafenId", System.Type.Missing);
-                                if (rup != null) { long rid = rup.Value; cllods.RemoveAll(o => o.calsafen_id == rid); }
+                                if (rup != null) { long rid = rup.Value; calsafenItems.RemoveAll(o => o.calsafen_id == rid); }
                                 continue;
                             }
                             // Building the record from a task can throw on bad data. When it does,
@@ -1735,7 +1734,7 @@ namespace OutlookAddInCalsafen.Helpers
                             if (newel.Calsafen)
                             {
                                 SyncAktivita itemrn = null;
-                                foreach (SyncAktivita old in cllods)
+                                foreach (SyncAktivita old in calsafenItems)
                                 {
                                     if (old.calsafen_id == newel.calsafen_id)
                                     {
@@ -1794,7 +1793,7 @@ namespace OutlookAddInCalsafen.Helpers
                                                 Log.GetLog().Info("Není změna", "SyncTasks");
                                             }
                                             ritemsOld.Add(old);
-                                            cllods.Remove(old);
+                                            calsafenItems.Remove(old);
                                             break;
                                         }
                                         else
@@ -1829,7 +1828,7 @@ namespace OutlookAddInCalsafen.Helpers
                                                 Log.GetLog().Info("Není změna", "SyncTasks");
                                             }
                                             ritemsOld.Add(newel);
-                                            cllods.Remove(old);
+                                            calsafenItems.Remove(old);
                                             break;
                                         }
                                     }
@@ -1841,17 +1840,17 @@ namespace OutlookAddInCalsafen.Helpers
                                     itemrn = newel;
                                     itemrn.Outlook = true;
 
-                                    DateTime calsafen_lastmodtime;
+                                    DateTime outlook_lastmodtime;
                                     if (itemrn.outlook_LastModificationTime != null)
                                     {
-                                        calsafen_lastmodtime = DateTime.ParseExact(itemrn.outlook_LastModificationTime, "yyyy-MM-dd HH:mm", null);
+                                        outlook_lastmodtime = DateTime.ParseExact(itemrn.outlook_LastModificationTime, "yyyy-MM-dd HH:mm", null);
                                     }
                                     else
                                     {
-                                        calsafen_lastmodtime = DateTime.ParseExact(itemrn.outlook_CreationTime, "yyyy-MM-dd HH:mm", null);
+                                        outlook_lastmodtime = DateTime.ParseExact(itemrn.outlook_CreationTime, "yyyy-MM-dd HH:mm", null);
                                     }
 
-                                    if (calsafen_lastmodtime < LastSyncTime)
+                                    if (outlook_lastmodtime < LastSyncTime)
                                     {
                                         // existuje v Outlooku, v raynetu nenalezena, je starší, tak ji nepotřebují v Raynetu
                                         itemrn.SyncStatus = SyncStatusTypes.DELETED_CALSAFEN;
@@ -1887,7 +1886,7 @@ namespace OutlookAddInCalsafen.Helpers
             }
 
             //Zde jsou položky v Raynetu, které nejsou v outlooku
-            foreach (var lo in cllods)
+            foreach (var lo in calsafenItems)
             {
                 try
                 {
@@ -1981,7 +1980,7 @@ namespace OutlookAddInCalsafen.Helpers
             Log.GetLog().Info("Aplikace zjištěných změn úkolů", "SyncTasks");
             foreach (var syncel in raitems)
             {
-                Log.GetLog().Info($"Aplikuji změny pro Outlook typ: {syncel.outlookAktivitaType}; Calsafen typ: {syncel.calsafenAktivitaType}; status změny: {SyncAktivitaHelper.GetSynscStatusTypeName(syncel.SyncStatus)} Předmět: {syncel.calsafen_title}", "SyncTasks");
+                Log.GetLog().Info($"Aplikuji změny pro Outlook typ: {syncel.outlookAktivitaType}; Calsafen typ: {syncel.calsafenAktivitaType}; status změny: {SyncAktivitaHelper.GetSyncStatusTypeName(syncel.SyncStatus)} Předmět: {syncel.calsafen_title}", "SyncTasks");
                 try
                 {
                     switch (syncel.SyncStatus)

@@ -30,7 +30,7 @@ namespace OutlookAddInCalsafen.Helpers
         private System.Threading.Timer _checkCalsafenTimer;
         private int _timerWorking = 0;
 
-        public static string GetSynscStatusTypeName(SyncStatusTypes status)
+        public static string GetSyncStatusTypeName(SyncStatusTypes status)
         {
             switch (status)
             {
@@ -129,46 +129,46 @@ namespace OutlookAddInCalsafen.Helpers
             CalsafenAktivitaSeznam.Clear();
             try
             {
-                List<SyncAktivita> reac = await GetCalsafenAktivitaUdalostCollection();
-                if (reac != null)
+                List<SyncAktivita> udalosti = await GetCalsafenAktivitaUdalostCollection();
+                if (udalosti != null)
                 {
-                    CalsafenAktivitaSeznam.AddRange(reac);
+                    CalsafenAktivitaSeznam.AddRange(udalosti);
                     // A failed fetch of any type makes the result false. Any exception discards the
                     // whole result and returns false, but the items already added stay in the list.
-                    Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - načteno: {reac.Count}");
+                    Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - načteno: {udalosti.Count}");
                 }
                 else
                 {
                     status = false;
                     Log.GetLog().Info($"GetCalsafenAktivitaUdalostCollection - žádná data");
                 }
-                List<SyncAktivita> reat = await GetCalsafenAktivitaTelefonatCollection();
-                if (reat != null)
+                List<SyncAktivita> telefonaty = await GetCalsafenAktivitaTelefonatCollection();
+                if (telefonaty != null)
                 {
-                    CalsafenAktivitaSeznam.AddRange(reat);
-                    Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - načteno: {reat.Count}");
+                    CalsafenAktivitaSeznam.AddRange(telefonaty);
+                    Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - načteno: {telefonaty.Count}");
                 }
                 else
                 {
                     status = false;
                     Log.GetLog().Info($"GetCalsafenAktivitaTelefonatCollection - žádná data");
                 }
-                List<SyncAktivita> reautk = await GetCalsafenAktivitaUkolCollection();
-                if (reautk != null)
+                List<SyncAktivita> ukoly = await GetCalsafenAktivitaUkolCollection();
+                if (ukoly != null)
                 {
-                    CalsafenAktivitaSeznam.AddRange(reautk);
-                    Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - načteno: {reautk.Count}");
+                    CalsafenAktivitaSeznam.AddRange(ukoly);
+                    Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - načteno: {ukoly.Count}");
                 }
                 else
                 {
                     status = false;
                     Log.GetLog().Info($"GetCalsafenAktivitaUkolCollection - žádná data");
                 }
-                List<SyncAktivita> reamet = await GetCalsafenAktivitaMeetingCollection();
-                if (reamet != null)
+                List<SyncAktivita> schuzky = await GetCalsafenAktivitaMeetingCollection();
+                if (schuzky != null)
                 {
-                    CalsafenAktivitaSeznam.AddRange(reamet);
-                    Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - načteno: {reamet.Count}");
+                    CalsafenAktivitaSeznam.AddRange(schuzky);
+                    Log.GetLog().Info($"GetCalsafenAktivitaMeetingCollection - načteno: {schuzky.Count}");
                 }
                 else
                 {
@@ -192,11 +192,11 @@ namespace OutlookAddInCalsafen.Helpers
         /// <summary>
         /// GetPriorityFromImportance
         /// </summary>
-        /// <param name="aim"></param>
+        /// <param name="importance"></param>
         /// <returns></returns>
-        public static string GetPriorityFromImportance(OlImportance aim)
+        public static string GetPriorityFromImportance(OlImportance importance)
         {
-            switch (aim)
+            switch (importance)
             {
                 // Low maps to MINOR and High to CRITICAL. Any other importance becomes DEFAULT,
                 // and GetImportanceFromPriority maps unknown strings back to Normal, so the two
@@ -232,10 +232,10 @@ namespace OutlookAddInCalsafen.Helpers
         {
             // Tabs and line breaks are stripped before comparing, and null counts the same as an
             // empty string. For example, "a\r\nb" equals "ab", and null equals "".
-            string sstr1 = string.IsNullOrEmpty(str1) ? "" : Regex.Replace(str1, @"\t|\n|\r", "");
-            string sstr2 = string.IsNullOrEmpty(str2) ? "" : Regex.Replace(str2, @"\t|\n|\r", "");
+            string cleaned1 = string.IsNullOrEmpty(str1) ? "" : Regex.Replace(str1, @"\t|\n|\r", "");
+            string cleaned2 = string.IsNullOrEmpty(str2) ? "" : Regex.Replace(str2, @"\t|\n|\r", "");
 
-            return sstr1.Equals(sstr2);
+            return cleaned1.Equals(cleaned2);
         }
 
         /// <summary>
@@ -247,10 +247,10 @@ namespace OutlookAddInCalsafen.Helpers
         public static bool SafeEquals(long? ln1, long? ln2)
         {
             // A missing value is treated as 0, so null and 0 compare equal.
-            long lnn1 = ln1.HasValue ? (long)ln1 : 0;
-            long lnn2 = ln2.HasValue ? (long)ln2 : 0;
+            long value1 = ln1.HasValue ? (long)ln1 : 0;
+            long value2 = ln2.HasValue ? (long)ln2 : 0;
 
-            return lnn1.Equals(lnn2);
+            return value1.Equals(value2);
         }
 
         /// <summary>
@@ -491,9 +491,9 @@ namespace OutlookAddInCalsafen.Helpers
         /// <summary>
         /// CreateSyncAktivitaFromOutlookTask
         /// </summary>
-        /// <param name="ai"></param>
+        /// <param name="ti"></param>
         /// <returns></returns>
-        public static SyncAktivita CreateSyncAktivitaFromOutlookTask(TaskItem ai)
+        public static SyncAktivita CreateSyncAktivitaFromOutlookTask(TaskItem ti)
         {
             Log.GetLog().Info("Start");
 
@@ -501,12 +501,12 @@ namespace OutlookAddInCalsafen.Helpers
 
             SyncAktivita sa = new SyncAktivita();
             sa.outlookAktivitaType = OutlookAktivitaTypes.TASK;
-            sa.outlook_Categories = ai.Categories;
-            sa.outlook_CreationTime = ai.CreationTime.ToString("yyyy-MM-dd HH:mm");
-            sa.outlook_LastModificationTime = ai.LastModificationTime.ToString("yyyy-MM-dd HH:mm");
-            sa.calsafen_title = ai.Subject;
-            sa.calsafen_description = ai.Body;
-            UserProperty up = ai.UserProperties.Find("CalsafenScheduledFrom", Type.Missing);
+            sa.outlook_Categories = ti.Categories;
+            sa.outlook_CreationTime = ti.CreationTime.ToString("yyyy-MM-dd HH:mm");
+            sa.outlook_LastModificationTime = ti.LastModificationTime.ToString("yyyy-MM-dd HH:mm");
+            sa.calsafen_title = ti.Subject;
+            sa.calsafen_description = ti.Body;
+            UserProperty up = ti.UserProperties.Find("CalsafenScheduledFrom", Type.Missing);
             if (up != null)
             {
                 // Stored CRM dates are taken before the native task dates, so values written back
@@ -515,26 +515,26 @@ namespace OutlookAddInCalsafen.Helpers
             }
             else
             {
-                if (ai.StartDate != DateNull)
+                if (ti.StartDate != DateNull)
                 {
-                    sa.calsafen_scheduledFrom = ai.StartDate.ToString("yyyy-MM-dd HH:mm");
+                    sa.calsafen_scheduledFrom = ti.StartDate.ToString("yyyy-MM-dd HH:mm");
                 }
             }
 
-            up = ai.UserProperties.Find("CalsafenScheduledTill", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenScheduledTill", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_scheduledTill = up.Value.ToString("yyyy-MM-dd HH:mm");
             }
             else
             {
-                if (ai.DueDate != DateNull)
+                if (ti.DueDate != DateNull)
                 {
-                    sa.calsafen_scheduledTill = ai.DueDate.ToString("yyyy-MM-dd HH:mm");
+                    sa.calsafen_scheduledTill = ti.DueDate.ToString("yyyy-MM-dd HH:mm");
                 }
             }
 
-            up = ai.UserProperties.Find("CalsafenDeadline", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenDeadline", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_deadline = up.Value.ToString("yyyy-MM-dd HH:mm");
@@ -547,38 +547,38 @@ namespace OutlookAddInCalsafen.Helpers
             }
 
 
-            sa.outlook_EntryId = ai.EntryID;
+            sa.outlook_EntryId = ti.EntryID;
 
-            sa.calsafen_priority = GetPriorityFromImportance(ai.Importance);
-            sa.calsafen_personal = (ai.Sensitivity != OlSensitivity.olNormal ? true : false);
+            sa.calsafen_priority = GetPriorityFromImportance(ti.Importance);
+            sa.calsafen_personal = (ti.Sensitivity != OlSensitivity.olNormal ? true : false);
             sa.Outlook = true;
 
             // CALSAFEN info   
-            up = ai.UserProperties.Find("Calsafen", Type.Missing);
+            up = ti.UserProperties.Find("Calsafen", Type.Missing);
             if (up != null)
             {
                 sa.Calsafen = up.Value;
             }
 
-            up = ai.UserProperties.Find("CalsafenId", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenId", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_id = up.Value;
             }
 
-            up = ai.UserProperties.Find("CalsafenBusinessCase", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenBusinessCase", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_businessCase = (up.Value == -1 ? 0 : up.Value);
             }
 
-            up = ai.UserProperties.Find("CalsafenCompany", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenCompany", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_company = (up.Value == -1 ? 0 : up.Value);
             }
 
-            up = ai.UserProperties.Find("CalsafenType", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenType", Type.Missing);
             if (up != null)
             {
                 // The presence of the property is what counts. Its value is ignored, and without
@@ -586,7 +586,7 @@ namespace OutlookAddInCalsafen.Helpers
                 sa.calsafenAktivitaType = CalsafenAktivitaTypes.TASK;
             }
 
-            up = ai.UserProperties.Find("CalsafenOwnerId", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenOwnerId", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_owner = up.Value;
@@ -599,7 +599,7 @@ namespace OutlookAddInCalsafen.Helpers
                 sa.calsafen_resolver = sa.calsafen_owner;
             }
 
-            up = ai.UserProperties.Find("CalsafenPersonId", Type.Missing);
+            up = ti.UserProperties.Find("CalsafenPersonId", Type.Missing);
             if (up != null)
             {
                 sa.calsafen_person = (up.Value == -1 ? 0 : up.Value);
@@ -620,7 +620,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaUdalostInsert rauins = new CalsafenAktivitaUdalostInsert()
+                CalsafenAktivitaUdalostInsert result = new CalsafenAktivitaUdalostInsert()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -633,7 +633,7 @@ namespace OutlookAddInCalsafen.Helpers
                     company = sa.calsafen_company,
                     person = sa.calsafen_person
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -653,7 +653,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaUdalostUpdate rauins = new CalsafenAktivitaUdalostUpdate()
+                CalsafenAktivitaUdalostUpdate result = new CalsafenAktivitaUdalostUpdate()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -666,7 +666,7 @@ namespace OutlookAddInCalsafen.Helpers
                     company = sa.calsafen_company,
                     meetingPlace = sa.calsafen_meetingPlace
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -686,7 +686,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaUkolInsert rauins = new CalsafenAktivitaUkolInsert()
+                CalsafenAktivitaUkolInsert result = new CalsafenAktivitaUkolInsert()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -700,7 +700,7 @@ namespace OutlookAddInCalsafen.Helpers
                     businessCase = sa.calsafen_businessCase,
                     company = sa.calsafen_company
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -724,7 +724,7 @@ namespace OutlookAddInCalsafen.Helpers
                 // the title before it is sent. For example, "{X} Call back" becomes "Call back". A
                 // null title throws and the method returns null.
                 int titleStart = sa.calsafen_title.IndexOf("} ");
-                CalsafenAktivitaTelefonatInsert rauins = new CalsafenAktivitaTelefonatInsert()
+                CalsafenAktivitaTelefonatInsert result = new CalsafenAktivitaTelefonatInsert()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -736,7 +736,7 @@ namespace OutlookAddInCalsafen.Helpers
                     businessCase = sa.calsafen_businessCase,
                     company = sa.calsafen_company
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -756,7 +756,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaMeetingInsert rauins = new CalsafenAktivitaMeetingInsert()
+                CalsafenAktivitaMeetingInsert result = new CalsafenAktivitaMeetingInsert()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -768,7 +768,7 @@ namespace OutlookAddInCalsafen.Helpers
                     businessCase = sa.calsafen_businessCase,
                     company = sa.calsafen_company
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -788,7 +788,7 @@ namespace OutlookAddInCalsafen.Helpers
 
             try
             {
-                CalsafenAktivitaMeetingUpdate rauins = new CalsafenAktivitaMeetingUpdate()
+                CalsafenAktivitaMeetingUpdate result = new CalsafenAktivitaMeetingUpdate()
                 {
                     id = sa.calsafen_id,
                     owner = sa.calsafen_owner,
@@ -801,7 +801,7 @@ namespace OutlookAddInCalsafen.Helpers
                     company = sa.calsafen_company,
                     meetingPlace = sa.calsafen_meetingPlace
                 };
-                return rauins;
+                return result;
             }
             catch (System.Exception e)
             {
@@ -853,8 +853,8 @@ namespace OutlookAddInCalsafen.Helpers
                 _checkCalsafenTimer = new Timer(
                                  new TimerCallback(CheckCalsafenTimerCallback),
                                  null,
-                                 -1,
-                                 -1
+                                 Timeout.Infinite,
+                                 Timeout.Infinite
                                  );
                 Log.GetLog().Info("Timer zastaven");
             }
@@ -876,8 +876,8 @@ namespace OutlookAddInCalsafen.Helpers
                 _checkCalsafenTimer = new Timer(
                                     new TimerCallback(CheckCalsafenTimerCallback),
                                     null,
-                                    -1,
-                                    -1
+                                    Timeout.Infinite,
+                                    Timeout.Infinite
                                     );
                 Log.GetLog().Info("Timer zastaven");
             }
