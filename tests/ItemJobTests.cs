@@ -505,7 +505,8 @@ namespace OutlookAddInCalsafen.Tests
             Run(() =>
             {
                 ribbon.btnCalsafenUdalostFinish_Click(On(item));
-                var form = Opened<CalsafenFinishActForm>(f => true);
+                // The form the ribbon showed, taken without pumping, so its Shown handler has not read the activity yet.
+                var form = CalsafenFinishActForm.GetInstance();
                 // Made current after the form, which installs Mono's own context.
                 ui = new ThrownKeeper();
                 Find<Button>(form, "btnOk").PerformClick();
