@@ -177,12 +177,12 @@ namespace OutlookAddInCalsafen.Forms
         /// </summary>
         private void LoadComboDulezitost()
         {
-            DulezitostItem normal = new DulezitostItem("MINOR", Strings.typeImportanceLow);
-            DulezitostItem nizka = new DulezitostItem("DEFAULT", Strings.typeImportanceNormal);
+            DulezitostItem nizka = new DulezitostItem("MINOR", Strings.typeImportanceLow);
+            DulezitostItem normal = new DulezitostItem("DEFAULT", Strings.typeImportanceNormal);
             DulezitostItem vysoka = new DulezitostItem("CRITICAL", Strings.typeImportanceHigh);
 
-            this.cbDulezitost.Items.Add(normal);
             this.cbDulezitost.Items.Add(nizka);
+            this.cbDulezitost.Items.Add(normal);
             this.cbDulezitost.Items.Add(vysoka);
         }
 
