@@ -234,7 +234,7 @@ namespace OutlookAddInCalsafen.Forms
             // The trailing true also adds the field to the folder, like the other link fields. The
             // type is always 1 for events created or updated here.
             rayType = schdl.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true);
-            rayType.Value = 1;
+            rayType.Value = (int)CalsafenAktivitaTypes.EVENT;
 
             UserProperty owner;
             owner = schdl.UserProperties.Find("CalsafenOwnerId");
@@ -358,7 +358,7 @@ namespace OutlookAddInCalsafen.Forms
                 rayntEvent = apntmt.UserProperties.Add("CalsafenCompany", OlUserPropertyType.olInteger, true);
                 rayntEvent.Value = rau.company;
                 rayntEvent = apntmt.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true);
-                rayntEvent.Value = 1;
+                rayntEvent.Value = (int)CalsafenAktivitaTypes.EVENT;
                 rayntEvent = apntmt.UserProperties.Add("CalsafenOwnerId", OlUserPropertyType.olInteger, true);
                 rayntEvent.Value = rau.owner;
                 rayntEvent = apntmt.UserProperties.Add("CalsafenPersonId", OlUserPropertyType.olInteger, true);

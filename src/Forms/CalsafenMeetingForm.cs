@@ -218,7 +218,7 @@ namespace OutlookAddInCalsafen.Forms {
             if (ucId == null) ucId = ai.UserProperties.Add("CalsafenCompany", OlUserPropertyType.olInteger);
             ucId.Value = this.companyId;
             // CalsafenType is written as 2 on every update, the same value used on create.
-            ai.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true).Value = 2;
+            ai.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true).Value = (int)CalsafenAktivitaTypes.MEETING;
             // The item is saved before the CRM call, so the Outlook link properties are stored
             // even if the update then fails.
             ai.Save();
@@ -290,7 +290,7 @@ namespace OutlookAddInCalsafen.Forms {
                 ai.UserProperties.Add("CalsafenId", OlUserPropertyType.olInteger, true).Value = rau.id;
                 ai.UserProperties.Add("CalsafenBusinessCase", OlUserPropertyType.olInteger, true).Value = rau.businessCase;
                 ai.UserProperties.Add("CalsafenCompany", OlUserPropertyType.olInteger, true).Value = rau.company;
-                ai.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true).Value = 2;
+                ai.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true).Value = (int)CalsafenAktivitaTypes.MEETING;
                 ai.UserProperties.Add("CalsafenOwnerId", OlUserPropertyType.olInteger, true).Value = rau.owner;
                 // The company name is stored in plain text only when the config asks for it.
                 if (this._config.SaveTextFieldsToOutlook) ai.UserProperties.Add("CalsafenCompanyName", OlUserPropertyType.olText, true).Value = CalsafenFirmaHelper.GetItemFullName(this.companyId);

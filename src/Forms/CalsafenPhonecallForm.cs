@@ -293,7 +293,7 @@ namespace OutlookAddInCalsafen.Forms
 
             // Added with the flag set to true, as in CreateCalsafenTelefonat.
             var typeProperty = item.UserProperties.Add("CalsafenType", Microsoft.Office.Interop.Outlook.OlUserPropertyType.olInteger, true);
-            typeProperty.Value = 4;
+            typeProperty.Value = (int)CalsafenAktivitaTypes.PHONECALL;
 
             item.Save();
 
@@ -391,7 +391,7 @@ namespace OutlookAddInCalsafen.Forms
                 Microsoft.Office.Interop.Outlook.UserProperty calsafenCompany = item.UserProperties.Add("CalsafenCompany", Microsoft.Office.Interop.Outlook.OlUserPropertyType.olInteger, true);
                 calsafenCompany.Value = calsafenAktivita.company;
                 Microsoft.Office.Interop.Outlook.UserProperty typeProperty = item.UserProperties.Add("CalsafenType", Microsoft.Office.Interop.Outlook.OlUserPropertyType.olInteger, true);
-                typeProperty.Value = 4;
+                typeProperty.Value = (int)CalsafenAktivitaTypes.PHONECALL;
 
                 // kategorie z Calsafen
                 string calsafenCategory = "CalsaFen";
