@@ -472,32 +472,28 @@ namespace OutlookAddInCalsafen.Forms
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
             // The form's one ToolTip shows for 3000 ms below the button.
-            ToolTip tp = hoverTip;
-            tp.Show(Strings.ttipSetBusinessCase, button, 0, button.Height, millisecondsOfShow);
+            hoverTip.Show(Strings.ttipSetBusinessCase, button, 0, button.Height, millisecondsOfShow);
         }
 
         private void btnFirmy_MouseHover(object sender, EventArgs e)
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            ToolTip tp = hoverTip;
-            tp.Show(Strings.ttipSetClient, button, 0, button.Height, millisecondsOfShow);
+            hoverTip.Show(Strings.ttipSetClient, button, 0, button.Height, millisecondsOfShow);
         }
 
         private void btnCleanObchPripad_MouseHover(object sender, EventArgs e)
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            ToolTip tp = hoverTip;
-            tp.Show(Strings.ttipCleansBusinessCase, button, 0, button.Height, millisecondsOfShow);
+            hoverTip.Show(Strings.ttipCleansBusinessCase, button, 0, button.Height, millisecondsOfShow);
         }
 
         private void btnCleanFirma_MouseHover(object sender, EventArgs e)
         {
             Button button = (Button)sender;
             int millisecondsOfShow = 3000;
-            ToolTip tp = hoverTip;
-            tp.Show(Strings.ttipCleansClient, button, 0, button.Height, millisecondsOfShow);
+            hoverTip.Show(Strings.ttipCleansClient, button, 0, button.Height, millisecondsOfShow);
         }
 
         private void btnCleanObchPripad_Click(object sender, EventArgs e)

@@ -521,48 +521,42 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipSetBusinessCase, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipSetBusinessCase, b, 0, b.Height, delay);
         }
 
         private void btnFirmy_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipSetClient, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipSetClient, b, 0, b.Height, delay);
         }
 
         private void btnOsoby_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipSetOsoba, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipSetOsoba, b, 0, b.Height, delay);
         }
 
         private void btnCleanObchPripad_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipCleansBusinessCase, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipCleansBusinessCase, b, 0, b.Height, delay);
         }
 
         private void btnCleanFirma_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipCleansClient, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipCleansClient, b, 0, b.Height, delay);
         }
 
         private void btnCleanOsoba_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipCleansOsoba, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipCleansOsoba, b, 0, b.Height, delay);
         }
 
         private void btnCleanObchPripad_Click(object sender, EventArgs e)

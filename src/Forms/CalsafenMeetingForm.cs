@@ -360,26 +360,22 @@ namespace OutlookAddInCalsafen.Forms {
             Button owner = (Button)sender;
             // The tooltip shows for 3000 ms, that is 3 seconds, below the button.
             int showTime = 3000;
-            ToolTip toolTip1 = hoverTip;
-            toolTip1.Show(Strings.ttipSetBusinessCase, owner, 0, owner.Height, showTime);
+            hoverTip.Show(Strings.ttipSetBusinessCase, owner, 0, owner.Height, showTime);
         }
         private void btnFirmy_MouseHover(object sender, EventArgs e) {
             Button owner = (Button)sender;
             int showTime = 3000;
-            ToolTip toolTip1 = hoverTip;
-            toolTip1.Show(Strings.ttipSetClient, owner, 0, owner.Height, showTime);
+            hoverTip.Show(Strings.ttipSetClient, owner, 0, owner.Height, showTime);
         }
         private void btnCleanObchPripad_MouseHover(object sender, EventArgs e) {
             Button owner = (Button)sender;
             int showTime = 3000;
-            ToolTip toolTip1 = hoverTip;
-            toolTip1.Show(Strings.ttipCleansBusinessCase, owner, 0, owner.Height, showTime);
+            hoverTip.Show(Strings.ttipCleansBusinessCase, owner, 0, owner.Height, showTime);
         }
         private void btnCleanFirma_MouseHover(object sender, EventArgs e) {
             Button owner = (Button)sender;
             int showTime = 3000;
-            ToolTip toolTip1 = hoverTip;
-            toolTip1.Show(Strings.ttipCleansClient, owner, 0, owner.Height, showTime);
+            hoverTip.Show(Strings.ttipCleansClient, owner, 0, owner.Height, showTime);
         }
 
         private void btnCleanObchPripad_Click(object sender, EventArgs e) {

@@ -482,32 +482,28 @@ namespace OutlookAddInCalsafen.Forms
             Button theSender = (Button)sender;
             // The tooltip stays visible for this many milliseconds.
             int delay = 3000;
-            ToolTip tt = hoverTip;
-            tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetBusinessCase, theSender, 0, theSender.Height, delay);
+            hoverTip.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetBusinessCase, theSender, 0, theSender.Height, delay);
         }
 
         private void btnFirmy_MouseHover(object sender, EventArgs e)
         {
             Button theSender = (Button)sender;
             int delay = 3000;
-            ToolTip tt = hoverTip;
-            tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetClient, theSender, 0, theSender.Height, delay);
+            hoverTip.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetClient, theSender, 0, theSender.Height, delay);
         }
 
         private void btnCleanObchPripad_MouseHover(object sender, EventArgs e)
         {
             Button theSender = (Button)sender;
             int delay = 3000;
-            ToolTip tt = hoverTip;
-            tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansBusinessCase, theSender, 0, theSender.Height, delay);
+            hoverTip.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansBusinessCase, theSender, 0, theSender.Height, delay);
         }
 
         private void btnCleanFirma_MouseHover(object sender, EventArgs e)
         {
             Button theSender = (Button)sender;
             int delay = 3000;
-            ToolTip tt = hoverTip;
-            tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansClient, theSender, 0, theSender.Height, delay);
+            hoverTip.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansClient, theSender, 0, theSender.Height, delay);
         }
 
         private void btnCleanObchPripad_Click(object sender, EventArgs e)

@@ -533,32 +533,28 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = hoverTip;
-            ToolTip1.Show(Properties.Strings.ttipSetBusinessCase, btnSender, 0, btnSender.Height, delay);
+            hoverTip.Show(Properties.Strings.ttipSetBusinessCase, btnSender, 0, btnSender.Height, delay);
         }
 
         private void btnFirmy_MouseHover(object sender, EventArgs e)
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = hoverTip;
-            ToolTip1.Show(Properties.Strings.ttipSetClient, btnSender, 0, btnSender.Height, delay);
+            hoverTip.Show(Properties.Strings.ttipSetClient, btnSender, 0, btnSender.Height, delay);
         }
 
         private void btnCleanObchPripad_MouseHover(object sender, EventArgs e)
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = hoverTip;
-            ToolTip1.Show(Properties.Strings.ttipCleansBusinessCase, btnSender, 0, btnSender.Height, delay);
+            hoverTip.Show(Properties.Strings.ttipCleansBusinessCase, btnSender, 0, btnSender.Height, delay);
         }
 
         private void btnCleanFirma_MouseHover(object sender, EventArgs e)
         {
             Button btnSender = (Button)sender;
             int delay = 3000;
-            ToolTip ToolTip1 = hoverTip;
-            ToolTip1.Show(Properties.Strings.ttipCleansClient, btnSender, 0, btnSender.Height, delay);
+            hoverTip.Show(Properties.Strings.ttipCleansClient, btnSender, 0, btnSender.Height, delay);
         }
 
         private void btnCleanObchPripad_Click(object sender, EventArgs e)
