@@ -236,8 +236,8 @@ namespace OutlookAddInCalsafen.Forms
                 // At least one link is needed, either a business case or a company.
                 if (businessCaseId > 0 || companyId > 0)
                 {
-                    Microsoft.Office.Interop.Outlook.UserProperty calsafenId = item.UserProperties.Find("Calsafen");
-                    if (calsafenId != null)
+                    Microsoft.Office.Interop.Outlook.UserProperty calsafenProperty = item.UserProperties.Find("Calsafen");
+                    if (calsafenProperty != null)
                     {
                         UpdateCalsafenTelefonat();
                         Close();
@@ -350,9 +350,9 @@ namespace OutlookAddInCalsafen.Forms
             // activity to update.
             updateCalsafenTelefonat.id = syncTelefonat.calsafen_id;
 
-            CalsafenResponseResult diff = await CalsafenAktivitaTelefonatHelper.UpdateInCalsafen(updateCalsafenTelefonat);
+            CalsafenResponseResult result = await CalsafenAktivitaTelefonatHelper.UpdateInCalsafen(updateCalsafenTelefonat);
             // Only 200 OK counts as success for an update; any other status is shown.
-            if (diff.HttpStatus != HttpStatusCode.OK)
+            if (result.HttpStatus != HttpStatusCode.OK)
             {
                 MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhilePhoneCallTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
