@@ -376,10 +376,10 @@ namespace OutlookAddInCalsafen.Forms
             }
             else if (sa.calsafenAktivitaType == CalsafenAktivitaTypes.PHONECALL)
             {
-                CalsafenAktivitaTelefonatInsert udalost = SyncAktivitaHelper.CreateCalsafenPhonecallFromSyncAktivita(sa);
-                udalost.businessCase = businessCaseId;
-                udalost.company = companyId;
-                calsafenResult = await CalsafenAktivitaTelefonatHelper.AddToCalsafen(udalost);
+                CalsafenAktivitaTelefonatInsert telefonat = SyncAktivitaHelper.CreateCalsafenPhonecallFromSyncAktivita(sa);
+                telefonat.businessCase = businessCaseId;
+                telefonat.company = companyId;
+                calsafenResult = await CalsafenAktivitaTelefonatHelper.AddToCalsafen(telefonat);
             }
             else if (sa.calsafenAktivitaType == CalsafenAktivitaTypes.MEETING)
             {
