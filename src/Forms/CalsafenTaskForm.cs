@@ -508,11 +508,11 @@ namespace OutlookAddInCalsafen.Forms
         /// </summary>
         private void btnFirmy_Click(object sender, EventArgs e)
         {
-            using (CalsafenFirmyForm opForm = new CalsafenFirmyForm(companyId))
+            using (CalsafenFirmyForm firmyForm = new CalsafenFirmyForm(companyId))
             {
-                if (opForm.ShowDialog(this) == DialogResult.OK)
+                if (firmyForm.ShowDialog(this) == DialogResult.OK)
                 {
-                    companyId = opForm.GetSelectedId();
+                    companyId = firmyForm.GetSelectedId();
                     tbFirma.Text = CalsafenFirmaHelper.GetItemFullName(companyId);
 
                     if (businessCaseId > 0)
