@@ -225,38 +225,38 @@ namespace OutlookAddInCalsafen.Forms {
             //end
 
             //aktualizace schuzky
-            SyncAktivita z = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(ai);
-            CalsafenAktivitaMeetingUpdate x = new CalsafenAktivitaMeetingUpdate();
+            SyncAktivita sa = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(ai);
+            CalsafenAktivitaMeetingUpdate update = new CalsafenAktivitaMeetingUpdate();
             // Only fields that differ from the loaded CRM meeting are set. The rest stay at their
             // defaults in the update object.
-            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.title, z.calsafen_title)) x.title = z.calsafen_title;
-            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.meetingPlace, z.calsafen_meetingPlace)) x.meetingPlace = z.calsafen_meetingPlace;
-            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.description, z.calsafen_description)) x.description = z.calsafen_description;
-            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.priority, z.calsafen_priority)) x.priority = z.calsafen_priority;
-            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.scheduledFrom, z.calsafen_scheduledFrom)) x.scheduledFrom = z.calsafen_scheduledFrom;
-            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.scheduledTill, z.calsafen_scheduledTill)) x.scheduledTill = z.calsafen_scheduledTill;
+            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.title, sa.calsafen_title)) update.title = sa.calsafen_title;
+            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.meetingPlace, sa.calsafen_meetingPlace)) update.meetingPlace = sa.calsafen_meetingPlace;
+            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.description, sa.calsafen_description)) update.description = sa.calsafen_description;
+            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.priority, sa.calsafen_priority)) update.priority = sa.calsafen_priority;
+            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.scheduledFrom, sa.calsafen_scheduledFrom)) update.scheduledFrom = sa.calsafen_scheduledFrom;
+            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.scheduledTill, sa.calsafen_scheduledTill)) update.scheduledTill = sa.calsafen_scheduledTill;
             //businessCase
-            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.businessCase == null ? 0 : CalsafenItem.businessCase.id, z.calsafen_businessCase)) {
+            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.businessCase == null ? 0 : CalsafenItem.businessCase.id, sa.calsafen_businessCase)) {
                 // The form value 0 means "no business case" and is sent as null. Any other id is
                 // sent as the new link.
-                x.businessCase = (z.calsafen_businessCase == 0 ? new long?() : z.calsafen_businessCase);
+                update.businessCase = (sa.calsafen_businessCase == 0 ? new long?() : sa.calsafen_businessCase);
             } else {
                 // 0L tells the update call to leave the link unchanged, while null clears it.
                 // Example: the CRM has business case 15 and the form has 15, so 0L is sent. With
                 // the form at 0, null is sent and the link is removed.
-                x.businessCase = 0L; //don't change
+                update.businessCase = 0L; //don't change
             }
             //company
-            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.company == null ? 0 : CalsafenItem.company.id, z.calsafen_company)) {
+            if (!SyncAktivitaHelper.SafeEquals(CalsafenItem.company == null ? 0 : CalsafenItem.company.id, sa.calsafen_company)) {
                 // The same rule as for business case: 0 means no company and becomes null.
-                x.company = (z.calsafen_company == 0 ? new long?() : z.calsafen_company);
+                update.company = (sa.calsafen_company == 0 ? new long?() : sa.calsafen_company);
             } else {
                 // As with business case, 0L means the CRM link stays as it is.
-                x.company = 0L; //don't change
+                update.company = 0L; //don't change
             }
-            x.id = z.calsafen_id;
+            update.id = sa.calsafen_id;
 
-            CalsafenResponseResult rrr = await CalsafenAktivitaMeetingHelper.UpdateInCalsafen(x);
+            CalsafenResponseResult rrr = await CalsafenAktivitaMeetingHelper.UpdateInCalsafen(update);
             // Only 200 OK counts as success for an update; any other status is shown.
             if (rrr.HttpStatus != HttpStatusCode.OK) {
                 MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhileMeetingTranfer,
@@ -268,8 +268,8 @@ namespace OutlookAddInCalsafen.Forms {
         private async void CreateCalsafenSchuzku() {
             //add into Calsafen Web
             AppointmentItem ai = _outlookItem as AppointmentItem;
-            SyncAktivita z = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(ai);
-            CalsafenAktivitaMeetingInsert rau = SyncAktivitaHelper.CreateCalsafenMeetingInsertFromSyncAktivita(z);
+            SyncAktivita sa = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(ai);
+            CalsafenAktivitaMeetingInsert rau = SyncAktivitaHelper.CreateCalsafenMeetingInsertFromSyncAktivita(sa);
 
             // The ids are sent as they stand, so an unset link goes out as 0.
             rau.businessCase = this.businessCaseId;
@@ -344,11 +344,11 @@ namespace OutlookAddInCalsafen.Forms {
                     this.companyId = dlg.GetSelectedId();
                     this.tbFirma.Text = CalsafenFirmaHelper.GetItemFullName(this.companyId);
                     if (this.businessCaseId > 0) {
-                        CalsafenObchodniPripad x = CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(y => y.id == this.businessCaseId);
+                        CalsafenObchodniPripad opripad = CalsafenObchodniPripadHelper.CalsafenObchodniPripadSeznam.Find(x => x.id == this.businessCaseId);
                         // A company that does not own the chosen business case clears the business
                         // case (as does a case missing from the list), so the two links never point
                         // at different companies.
-                        if (x?.company?.id != this.companyId) {
+                        if (opripad?.company?.id != this.companyId) {
                             this.businessCaseId = 0;
                             this.tbObchPripad.Text = "";
                         }
