@@ -260,40 +260,40 @@ namespace OutlookAddInCalsafen.Forms
             // The appointment is saved before the snapshot below is built from it, so the ids
             // written above are already on the item.
             schdl.Save();
-            SyncAktivita add = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(schdl);
+            SyncAktivita sync = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(schdl);
             Classes.CalsafenAktivitaUdalostUpdate up = new Classes.CalsafenAktivitaUdalostUpdate();
             // Only fields that differ from the loaded CRM event are set on the update object.
             // Fields left unset are not sent as changes.
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.title, add.calsafen_title))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.title, sync.calsafen_title))
             {
-                up.title = add.calsafen_title;
+                up.title = sync.calsafen_title;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.meetingPlace, add.calsafen_meetingPlace))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.meetingPlace, sync.calsafen_meetingPlace))
             {
-                up.meetingPlace = add.calsafen_meetingPlace;
+                up.meetingPlace = sync.calsafen_meetingPlace;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.description, add.calsafen_description))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.description, sync.calsafen_description))
             {
-                up.description = add.calsafen_description;
+                up.description = sync.calsafen_description;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.priority, add.calsafen_priority))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.priority, sync.calsafen_priority))
             {
-                up.priority = add.calsafen_priority;
+                up.priority = sync.calsafen_priority;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.scheduledFrom, add.calsafen_scheduledFrom))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.scheduledFrom, sync.calsafen_scheduledFrom))
             {
-                up.scheduledFrom = add.calsafen_scheduledFrom;
+                up.scheduledFrom = sync.calsafen_scheduledFrom;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.scheduledTill, add.calsafen_scheduledTill))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.scheduledTill, sync.calsafen_scheduledTill))
             {
-                up.scheduledTill = add.calsafen_scheduledTill;
+                up.scheduledTill = sync.calsafen_scheduledTill;
             }
             // When the case is unchanged, 0L is sent; when it is cleared, null is sent; otherwise
             // the new id is sent. For example, stored 12 and form 12 gives 0L, form 0 gives null,
             // and form 15 gives 15. A stored event with no case counts as 0.
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.businessCase == null ? 0 : this._calsafenItem.businessCase.id, add.calsafen_businessCase))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.businessCase == null ? 0 : this._calsafenItem.businessCase.id, sync.calsafen_businessCase))
             {
-                up.businessCase = (add.calsafen_businessCase == 0) ? null : add.calsafen_businessCase;
+                up.businessCase = (sync.calsafen_businessCase == 0) ? null : sync.calsafen_businessCase;
             }
             else
             {
@@ -301,9 +301,9 @@ namespace OutlookAddInCalsafen.Forms
             }
             // Same rule as the business case. An unchanged company sends 0L, a cleared company
             // sends null, and a changed company sends the new id.
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.company == null ? 0 : this._calsafenItem.company.id, add.calsafen_company))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.company == null ? 0 : this._calsafenItem.company.id, sync.calsafen_company))
             {
-                up.company = (add.calsafen_company == 0) ? null : add.calsafen_company;
+                up.company = (sync.calsafen_company == 0) ? null : sync.calsafen_company;
             }
             else
             {
@@ -313,7 +313,7 @@ namespace OutlookAddInCalsafen.Forms
             // person.
             up.person = this.osobaId > 0 ? this.osobaId : (long?)null;
             // The CRM id is taken from the snapshot built from the saved appointment.
-            up.id = add.calsafen_id;
+            up.id = sync.calsafen_id;
 
             Classes.CalsafenResponseResult result = await CalsafenAktivitaUdalostHelper.UpdateInCalsafen(up);
             // Only 200 OK counts as success for an update; any other status is shown.
