@@ -209,30 +209,30 @@ namespace OutlookAddInCalsafen
                 {
                     case CalsafenAktivitaTypes.EVENT: 
                         {
-                            CalsafenEventForm waf = CalsafenEventForm.GetInstance();
+                            CalsafenEventForm form = CalsafenEventForm.GetInstance();
                             OutlookHelper.OutlookInstance.SelectedItem = appItem;
-                            waf.Show();
+                            form.Show();
                             break;
                         }
                     case CalsafenAktivitaTypes.MEETING:
                         {
-                            CalsafenMeetingForm waf = CalsafenMeetingForm.GetInstance();
+                            CalsafenMeetingForm form = CalsafenMeetingForm.GetInstance();
                             OutlookHelper.OutlookInstance.SelectedItem = appItem;
-                            waf.Show();
+                            form.Show();
                             break;
                         }
                     case CalsafenAktivitaTypes.PHONECALL:
                         {
-                            CalsafenPhonecallForm waf = CalsafenPhonecallForm.GetInstance();
+                            CalsafenPhonecallForm form = CalsafenPhonecallForm.GetInstance();
                             OutlookHelper.OutlookInstance.SelectedItem = appItem;
-                            waf.Show();
+                            form.Show();
                             break;
                         }
                     default:
                         {
-                            CalsafenActivityForm waf = CalsafenActivityForm.GetInstance();
+                            CalsafenActivityForm form = CalsafenActivityForm.GetInstance();
                             OutlookHelper.OutlookInstance.SelectedItem = appItem;
-                            waf.Show();
+                            form.Show();
                             break;
                         }
                 }
@@ -290,9 +290,9 @@ namespace OutlookAddInCalsafen
 
 
             {
-                CalsafenTaskForm waf = CalsafenTaskForm.GetInstance();
+                CalsafenTaskForm form = CalsafenTaskForm.GetInstance();
                 OutlookHelper.OutlookInstance.SelectedItem = taskItem;
-                waf.Show();
+                form.Show();
             }
         }
 
@@ -318,23 +318,23 @@ namespace OutlookAddInCalsafen
                     {
                         case CalsafenAktivitaTypes.EVENT:
                             {
-                                CalsafenFinishActForm waf = CalsafenFinishActForm.GetInstance();
+                                CalsafenFinishActForm form = CalsafenFinishActForm.GetInstance();
                                 OutlookHelper.OutlookInstance.SelectedItem = appItem;
-                                waf.Show();
+                                form.Show();
                                 break;
                             }
                         case CalsafenAktivitaTypes.MEETING:
                             {
-                                CalsafenFinishActForm waf = CalsafenFinishActForm.GetInstance();
+                                CalsafenFinishActForm form = CalsafenFinishActForm.GetInstance();
                                 OutlookHelper.OutlookInstance.SelectedItem = appItem;
-                                waf.Show();
+                                form.Show();
                                 break;
                             }
                         case CalsafenAktivitaTypes.PHONECALL:
                             {
-                                CalsafenFinishActForm waf = CalsafenFinishActForm.GetInstance();
+                                CalsafenFinishActForm form = CalsafenFinishActForm.GetInstance();
                                 OutlookHelper.OutlookInstance.SelectedItem = appItem;
-                                waf.Show();
+                                form.Show();
                                 break;
                             }
                         default:
@@ -469,9 +469,9 @@ namespace OutlookAddInCalsafen
 
             if ((taskItem.UserProperties.Find("CalsafenId") != null) && allowedOwner)
             {
-                CalsafenFinishActForm waf = CalsafenFinishActForm.GetInstance();
+                CalsafenFinishActForm form = CalsafenFinishActForm.GetInstance();
                 OutlookHelper.OutlookInstance.SelectedItem = taskItem;
-                waf.Show();
+                form.Show();
             }
             else
             {
