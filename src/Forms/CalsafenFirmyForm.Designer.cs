@@ -73,7 +73,7 @@ namespace OutlookAddInCalsafen.Forms
             // 
             resources.ApplyResources(this.tbSearch, "tbSearch");
             this.tbSearch.Name = "tbSearch";
-            this.tbSearch.TextChanged += new System.EventHandler(this.tbName_TextChanged);
+            this.tbSearch.TextChanged += new System.EventHandler(this.tbSearch_TextChanged);
             // 
             // label1
             // 

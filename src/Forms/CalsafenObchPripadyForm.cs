@@ -22,7 +22,7 @@ namespace OutlookAddInCalsafen.Forms
             _obchPripId = pripId;
             InitializeComponent();
             SetCollection();
-            // The timer starts disarmed and fires only after tbName_TextChanged arms it. Its
+            // The timer starts disarmed and fires only after tbSearch_TextChanged arms it. Its
             // callback runs on a pool thread, so SetCollection marshals itself onto the UI thread.
             // Dispose releases it.
             timer = new System.Threading.Timer((c) =>
@@ -169,7 +169,7 @@ namespace OutlookAddInCalsafen.Forms
         }
 
         System.Threading.Timer timer;
-        private void tbName_TextChanged(object sender, EventArgs e)
+        private void tbSearch_TextChanged(object sender, EventArgs e)
         {
             // Each keystroke pushes the single refresh 300 ms further out, so a burst of typing
             // rebuilds the list once.

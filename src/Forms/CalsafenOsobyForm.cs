@@ -117,7 +117,7 @@ namespace OutlookAddInCalsafen.Forms
         }
 
         System.Threading.Timer timer;
-        private void tbName_TextChanged(object sender, EventArgs e)
+        private void tbSearch_TextChanged(object sender, EventArgs e)
         {
             // Restarting the one-shot timer means only the last keystroke within 300 ms triggers a
             // refresh.
