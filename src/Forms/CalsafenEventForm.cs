@@ -177,12 +177,12 @@ namespace OutlookAddInCalsafen.Forms
         /// </summary>
         private void LoadComboDulezitost()
         {
-            DulezitostItem normal = new DulezitostItem("MINOR", Strings.typeImportanceLow);
-            DulezitostItem nizka = new DulezitostItem("DEFAULT", Strings.typeImportanceNormal);
+            DulezitostItem nizka = new DulezitostItem("MINOR", Strings.typeImportanceLow);
+            DulezitostItem normal = new DulezitostItem("DEFAULT", Strings.typeImportanceNormal);
             DulezitostItem vysoka = new DulezitostItem("CRITICAL", Strings.typeImportanceHigh);
 
-            this.cbDulezitost.Items.Add(normal);
             this.cbDulezitost.Items.Add(nizka);
+            this.cbDulezitost.Items.Add(normal);
             this.cbDulezitost.Items.Add(vysoka);
         }
 
@@ -234,7 +234,7 @@ namespace OutlookAddInCalsafen.Forms
             // The trailing true also adds the field to the folder, like the other link fields. The
             // type is always 1 for events created or updated here.
             rayType = schdl.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true);
-            rayType.Value = 1;
+            rayType.Value = (int)CalsafenAktivitaTypes.EVENT;
 
             UserProperty owner;
             owner = schdl.UserProperties.Find("CalsafenOwnerId");
@@ -260,40 +260,40 @@ namespace OutlookAddInCalsafen.Forms
             // The appointment is saved before the snapshot below is built from it, so the ids
             // written above are already on the item.
             schdl.Save();
-            SyncAktivita add = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(schdl);
+            SyncAktivita sync = SyncAktivitaHelper.CreateSyncAktivitaFromOutlookAppointment(schdl);
             Classes.CalsafenAktivitaUdalostUpdate up = new Classes.CalsafenAktivitaUdalostUpdate();
             // Only fields that differ from the loaded CRM event are set on the update object.
             // Fields left unset are not sent as changes.
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.title, add.calsafen_title))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.title, sync.calsafen_title))
             {
-                up.title = add.calsafen_title;
+                up.title = sync.calsafen_title;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.meetingPlace, add.calsafen_meetingPlace))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.meetingPlace, sync.calsafen_meetingPlace))
             {
-                up.meetingPlace = add.calsafen_meetingPlace;
+                up.meetingPlace = sync.calsafen_meetingPlace;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.description, add.calsafen_description))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.description, sync.calsafen_description))
             {
-                up.description = add.calsafen_description;
+                up.description = sync.calsafen_description;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.priority, add.calsafen_priority))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.priority, sync.calsafen_priority))
             {
-                up.priority = add.calsafen_priority;
+                up.priority = sync.calsafen_priority;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.scheduledFrom, add.calsafen_scheduledFrom))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.scheduledFrom, sync.calsafen_scheduledFrom))
             {
-                up.scheduledFrom = add.calsafen_scheduledFrom;
+                up.scheduledFrom = sync.calsafen_scheduledFrom;
             }
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.scheduledTill, add.calsafen_scheduledTill))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.scheduledTill, sync.calsafen_scheduledTill))
             {
-                up.scheduledTill = add.calsafen_scheduledTill;
+                up.scheduledTill = sync.calsafen_scheduledTill;
             }
             // When the case is unchanged, 0L is sent; when it is cleared, null is sent; otherwise
             // the new id is sent. For example, stored 12 and form 12 gives 0L, form 0 gives null,
             // and form 15 gives 15. A stored event with no case counts as 0.
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.businessCase == null ? 0 : this._calsafenItem.businessCase.id, add.calsafen_businessCase))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.businessCase == null ? 0 : this._calsafenItem.businessCase.id, sync.calsafen_businessCase))
             {
-                up.businessCase = (add.calsafen_businessCase == 0) ? null : add.calsafen_businessCase;
+                up.businessCase = (sync.calsafen_businessCase == 0) ? null : sync.calsafen_businessCase;
             }
             else
             {
@@ -301,9 +301,9 @@ namespace OutlookAddInCalsafen.Forms
             }
             // Same rule as the business case. An unchanged company sends 0L, a cleared company
             // sends null, and a changed company sends the new id.
-            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.company == null ? 0 : this._calsafenItem.company.id, add.calsafen_company))
+            if (!SyncAktivitaHelper.SafeEquals(this._calsafenItem.company == null ? 0 : this._calsafenItem.company.id, sync.calsafen_company))
             {
-                up.company = (add.calsafen_company == 0) ? null : add.calsafen_company;
+                up.company = (sync.calsafen_company == 0) ? null : sync.calsafen_company;
             }
             else
             {
@@ -313,7 +313,7 @@ namespace OutlookAddInCalsafen.Forms
             // person.
             up.person = this.osobaId > 0 ? this.osobaId : (long?)null;
             // The CRM id is taken from the snapshot built from the saved appointment.
-            up.id = add.calsafen_id;
+            up.id = sync.calsafen_id;
 
             Classes.CalsafenResponseResult result = await CalsafenAktivitaUdalostHelper.UpdateInCalsafen(up);
             // Only 200 OK counts as success for an update; any other status is shown.
@@ -358,7 +358,7 @@ namespace OutlookAddInCalsafen.Forms
                 rayntEvent = apntmt.UserProperties.Add("CalsafenCompany", OlUserPropertyType.olInteger, true);
                 rayntEvent.Value = rau.company;
                 rayntEvent = apntmt.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true);
-                rayntEvent.Value = 1;
+                rayntEvent.Value = (int)CalsafenAktivitaTypes.EVENT;
                 rayntEvent = apntmt.UserProperties.Add("CalsafenOwnerId", OlUserPropertyType.olInteger, true);
                 rayntEvent.Value = rau.owner;
                 rayntEvent = apntmt.UserProperties.Add("CalsafenPersonId", OlUserPropertyType.olInteger, true);
@@ -521,48 +521,42 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipSetBusinessCase, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipSetBusinessCase, b, 0, b.Height, delay);
         }
 
         private void btnFirmy_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipSetClient, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipSetClient, b, 0, b.Height, delay);
         }
 
         private void btnOsoby_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipSetOsoba, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipSetOsoba, b, 0, b.Height, delay);
         }
 
         private void btnCleanObchPripad_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipCleansBusinessCase, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipCleansBusinessCase, b, 0, b.Height, delay);
         }
 
         private void btnCleanFirma_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipCleansClient, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipCleansClient, b, 0, b.Height, delay);
         }
 
         private void btnCleanOsoba_MouseHover(object sender, EventArgs e)
         {
             Button b = (Button)sender;
             int delay = 3000;
-            ToolTip tooltip1 = this.hoverTip;
-            tooltip1.Show(Strings.ttipCleansOsoba, b, 0, b.Height, delay);
+            this.hoverTip.Show(Strings.ttipCleansOsoba, b, 0, b.Height, delay);
         }
 
         private void btnCleanObchPripad_Click(object sender, EventArgs e)

@@ -236,8 +236,8 @@ namespace OutlookAddInCalsafen.Forms
                 // At least one link is needed, either a business case or a company.
                 if (businessCaseId > 0 || companyId > 0)
                 {
-                    Microsoft.Office.Interop.Outlook.UserProperty calsafenId = item.UserProperties.Find("Calsafen");
-                    if (calsafenId != null)
+                    Microsoft.Office.Interop.Outlook.UserProperty calsafenProperty = item.UserProperties.Find("Calsafen");
+                    if (calsafenProperty != null)
                     {
                         UpdateCalsafenTelefonat();
                         Close();
@@ -293,7 +293,7 @@ namespace OutlookAddInCalsafen.Forms
 
             // Added with the flag set to true, as in CreateCalsafenTelefonat.
             var typeProperty = item.UserProperties.Add("CalsafenType", Microsoft.Office.Interop.Outlook.OlUserPropertyType.olInteger, true);
-            typeProperty.Value = 4;
+            typeProperty.Value = (int)CalsafenAktivitaTypes.PHONECALL;
 
             item.Save();
 
@@ -350,9 +350,9 @@ namespace OutlookAddInCalsafen.Forms
             // activity to update.
             updateCalsafenTelefonat.id = syncTelefonat.calsafen_id;
 
-            CalsafenResponseResult diff = await CalsafenAktivitaTelefonatHelper.UpdateInCalsafen(updateCalsafenTelefonat);
+            CalsafenResponseResult result = await CalsafenAktivitaTelefonatHelper.UpdateInCalsafen(updateCalsafenTelefonat);
             // Only 200 OK counts as success for an update; any other status is shown.
-            if (diff.HttpStatus != HttpStatusCode.OK)
+            if (result.HttpStatus != HttpStatusCode.OK)
             {
                 MessageBox.Show("Calsafen CRM AddIn:\r\n" + Strings.msgErrorWhilePhoneCallTranfer, "OutlookAddInCalsafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -391,7 +391,7 @@ namespace OutlookAddInCalsafen.Forms
                 Microsoft.Office.Interop.Outlook.UserProperty calsafenCompany = item.UserProperties.Add("CalsafenCompany", Microsoft.Office.Interop.Outlook.OlUserPropertyType.olInteger, true);
                 calsafenCompany.Value = calsafenAktivita.company;
                 Microsoft.Office.Interop.Outlook.UserProperty typeProperty = item.UserProperties.Add("CalsafenType", Microsoft.Office.Interop.Outlook.OlUserPropertyType.olInteger, true);
-                typeProperty.Value = 4;
+                typeProperty.Value = (int)CalsafenAktivitaTypes.PHONECALL;
 
                 // kategorie z Calsafen
                 string calsafenCategory = "CalsaFen";
@@ -481,33 +481,29 @@ namespace OutlookAddInCalsafen.Forms
         {
             Button theSender = (Button)sender;
             // The tooltip stays visible for this many milliseconds.
-            int px = 3000;
-            ToolTip tt = hoverTip;
-            tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetBusinessCase, theSender, 0, theSender.Height, px);
+            int delay = 3000;
+            hoverTip.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetBusinessCase, theSender, 0, theSender.Height, delay);
         }
 
         private void btnFirmy_MouseHover(object sender, EventArgs e)
         {
             Button theSender = (Button)sender;
-            int px = 3000;
-            ToolTip tt = hoverTip;
-            tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetClient, theSender, 0, theSender.Height, px);
+            int delay = 3000;
+            hoverTip.Show(OutlookAddInCalsafen.Properties.Strings.ttipSetClient, theSender, 0, theSender.Height, delay);
         }
 
         private void btnCleanObchPripad_MouseHover(object sender, EventArgs e)
         {
             Button theSender = (Button)sender;
-            int px = 3000;
-            ToolTip tt = hoverTip;
-            tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansBusinessCase, theSender, 0, theSender.Height, px);
+            int delay = 3000;
+            hoverTip.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansBusinessCase, theSender, 0, theSender.Height, delay);
         }
 
         private void btnCleanFirma_MouseHover(object sender, EventArgs e)
         {
             Button theSender = (Button)sender;
-            int px = 3000;
-            ToolTip tt = hoverTip;
-            tt.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansClient, theSender, 0, theSender.Height, px);
+            int delay = 3000;
+            hoverTip.Show(OutlookAddInCalsafen.Properties.Strings.ttipCleansClient, theSender, 0, theSender.Height, delay);
         }
 
         private void btnCleanObchPripad_Click(object sender, EventArgs e)
