@@ -49,7 +49,7 @@ namespace OutlookAddInCalsafen.Classes
         /// 10 and page 2, rows 11..20 are added (list indexes 10..19). The fetchCount argument is
         /// used here, not the FetchCount property.
         /// </summary>
-        public void fillListViewItemsRange<T>(ListBox lb, List<T> items,
+        public void fillListBoxItemsRange<T>(ListBox lb, List<T> items,
           int fetchCount, createListBoxItemDelegate createListBoxItem)
         {
             // nove znovu naplnit 

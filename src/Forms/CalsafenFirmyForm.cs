@@ -86,7 +86,7 @@ namespace OutlookAddInCalsafen.Forms
 
             lbFirmy.BeginUpdate();
             lbFirmy.Items.Clear();
-            lbpt.fillListViewItemsRange(lbFirmy, list, lbpt.FetchCount, createListBoxFirmaItem);
+            lbpt.fillListBoxItemsRange(lbFirmy, list, lbpt.FetchCount, createListBoxFirmaItem);
             lbFirmy.EndUpdate();
 
             lPocet.Text = Convert.ToString(list.Count);
@@ -206,7 +206,7 @@ namespace OutlookAddInCalsafen.Forms
                 if (item is ListBoxNextPageItem)
                 {
                     ((ListBox)sender).Items.RemoveAt(((ListBox)sender).SelectedIndex);
-                    lbpt.fillListViewItemsRange(lbFirmy, list, lbpt.FetchCount, createListBoxFirmaItem);
+                    lbpt.fillListBoxItemsRange(lbFirmy, list, lbpt.FetchCount, createListBoxFirmaItem);
                 }
             }
         }

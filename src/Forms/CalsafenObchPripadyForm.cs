@@ -87,7 +87,7 @@ namespace OutlookAddInCalsafen.Forms
 
             lbObchPrip.BeginUpdate();
             lbObchPrip.Items.Clear();
-            lbpt.fillListViewItemsRange(lbObchPrip, list, lbpt.FetchCount, createListBoxOPItem);
+            lbpt.fillListBoxItemsRange(lbObchPrip, list, lbpt.FetchCount, createListBoxOPItem);
             lbObchPrip.EndUpdate();
 
             lPocet.Text = Convert.ToString(list.Count);
@@ -217,7 +217,7 @@ namespace OutlookAddInCalsafen.Forms
                 if (item is ListBoxNextPageItem)
                 {
                     ((ListBox)sender).Items.RemoveAt(((ListBox)sender).SelectedIndex);
-                    lbpt.fillListViewItemsRange(lbObchPrip, list, lbpt.FetchCount, createListBoxOPItem);
+                    lbpt.fillListBoxItemsRange(lbObchPrip, list, lbpt.FetchCount, createListBoxOPItem);
                 }
             }
         }

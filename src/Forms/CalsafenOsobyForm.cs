@@ -79,7 +79,7 @@ namespace OutlookAddInCalsafen.Forms
 
             lbOsoby.BeginUpdate();
             lbOsoby.Items.Clear();
-            lbpt.fillListViewItemsRange(lbOsoby, list, lbpt.FetchCount, createListBoxOsobaItem);
+            lbpt.fillListBoxItemsRange(lbOsoby, list, lbpt.FetchCount, createListBoxOsobaItem);
             lbOsoby.EndUpdate();
 
             lPocet.Text = Convert.ToString(list.Count);
@@ -160,7 +160,7 @@ namespace OutlookAddInCalsafen.Forms
                 if (item is ListBoxNextPageItem)
                 {
                     ((ListBox)sender).Items.RemoveAt(((ListBox)sender).SelectedIndex);
-                    lbpt.fillListViewItemsRange(lbOsoby, list, lbpt.FetchCount, createListBoxOsobaItem);
+                    lbpt.fillListBoxItemsRange(lbOsoby, list, lbpt.FetchCount, createListBoxOsobaItem);
                 }
             }
         }
