@@ -230,11 +230,11 @@ namespace OutlookAddInCalsafen.Forms
             }
             firma.Value = this.companyId;
 
-            UserProperty rayType;
+            UserProperty typ;
             // The trailing true also adds the field to the folder, like the other link fields. The
             // type is always 1 for events created or updated here.
-            rayType = schdl.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true);
-            rayType.Value = (int)CalsafenAktivitaTypes.EVENT;
+            typ = schdl.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true);
+            typ.Value = (int)CalsafenAktivitaTypes.EVENT;
 
             UserProperty owner;
             owner = schdl.UserProperties.Find("CalsafenOwnerId");
@@ -345,29 +345,29 @@ namespace OutlookAddInCalsafen.Forms
                 // find and load the CRM event.
                 rau.id = result.data.id;
 
-                UserProperty rayntEvent;
+                UserProperty userProperty;
                 // Each Add passes true so the field is also added to the folder. Properties are
                 // added without a Find first, because this path runs only when "Calsafen" was
                 // absent.
-                rayntEvent = apntmt.UserProperties.Add("Calsafen", OlUserPropertyType.olYesNo, true);
-                rayntEvent.Value = true;
-                rayntEvent = apntmt.UserProperties.Add("CalsafenId", OlUserPropertyType.olInteger, true);
-                rayntEvent.Value = rau.id;
-                rayntEvent = apntmt.UserProperties.Add("CalsafenBusinessCase", OlUserPropertyType.olInteger, true);
-                rayntEvent.Value = rau.businessCase;
-                rayntEvent = apntmt.UserProperties.Add("CalsafenCompany", OlUserPropertyType.olInteger, true);
-                rayntEvent.Value = rau.company;
-                rayntEvent = apntmt.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true);
-                rayntEvent.Value = (int)CalsafenAktivitaTypes.EVENT;
-                rayntEvent = apntmt.UserProperties.Add("CalsafenOwnerId", OlUserPropertyType.olInteger, true);
-                rayntEvent.Value = rau.owner;
-                rayntEvent = apntmt.UserProperties.Add("CalsafenPersonId", OlUserPropertyType.olInteger, true);
-                rayntEvent.Value = rau.person;
+                userProperty = apntmt.UserProperties.Add("Calsafen", OlUserPropertyType.olYesNo, true);
+                userProperty.Value = true;
+                userProperty = apntmt.UserProperties.Add("CalsafenId", OlUserPropertyType.olInteger, true);
+                userProperty.Value = rau.id;
+                userProperty = apntmt.UserProperties.Add("CalsafenBusinessCase", OlUserPropertyType.olInteger, true);
+                userProperty.Value = rau.businessCase;
+                userProperty = apntmt.UserProperties.Add("CalsafenCompany", OlUserPropertyType.olInteger, true);
+                userProperty.Value = rau.company;
+                userProperty = apntmt.UserProperties.Add("CalsafenType", OlUserPropertyType.olInteger, true);
+                userProperty.Value = (int)CalsafenAktivitaTypes.EVENT;
+                userProperty = apntmt.UserProperties.Add("CalsafenOwnerId", OlUserPropertyType.olInteger, true);
+                userProperty.Value = rau.owner;
+                userProperty = apntmt.UserProperties.Add("CalsafenPersonId", OlUserPropertyType.olInteger, true);
+                userProperty.Value = rau.person;
 
                 if (this._config.SaveTextFieldsToOutlook)
                 {
-                    rayntEvent = apntmt.UserProperties.Add("CalsafenCompanyName", OlUserPropertyType.olText, true);
-                    rayntEvent.Value = CalsafenFirmaHelper.GetItemFullName(this.companyId);
+                    userProperty = apntmt.UserProperties.Add("CalsafenCompanyName", OlUserPropertyType.olText, true);
+                    userProperty.Value = CalsafenFirmaHelper.GetItemFullName(this.companyId);
                 }
 
                 // The CRM category goes first, ahead of existing ones. For example, "Work" becomes
@@ -444,13 +444,13 @@ namespace OutlookAddInCalsafen.Forms
 
         private void btnObchPripady_Click(object sender, EventArgs e)
         {
-            using (CalsafenObchPripadyForm rayform = new CalsafenObchPripadyForm(this.businessCaseId))
+            using (CalsafenObchPripadyForm obchPripadyForm = new CalsafenObchPripadyForm(this.businessCaseId))
             {
-                if (rayform.ShowDialog(this) == DialogResult.OK)
+                if (obchPripadyForm.ShowDialog(this) == DialogResult.OK)
                 {
-                    this.businessCaseId = rayform.GetSelectedId();
+                    this.businessCaseId = obchPripadyForm.GetSelectedId();
                     this.tbObchPripad.Text = CalsafenObchodniPripadHelper.GetItemFullName(this.businessCaseId);
-                    CalsafenObchodniPripad prip = rayform.GetSelectedItem();
+                    CalsafenObchodniPripad prip = obchPripadyForm.GetSelectedItem();
                     if (prip != null)
                     {
                         // Choosing a case also takes its company. If that company is not in the
@@ -474,11 +474,11 @@ namespace OutlookAddInCalsafen.Forms
 
         private void btnFirmy_Click(object sender, EventArgs e)
         {
-            using (CalsafenFirmyForm rayform = new CalsafenFirmyForm(this.companyId))
+            using (CalsafenFirmyForm firmyForm = new CalsafenFirmyForm(this.companyId))
             {
-                if (rayform.ShowDialog(this) == DialogResult.OK)
+                if (firmyForm.ShowDialog(this) == DialogResult.OK)
                 {
-                    this.companyId = rayform.GetSelectedId();
+                    this.companyId = firmyForm.GetSelectedId();
                     this.tbFirma.Text = CalsafenFirmaHelper.GetItemFullName(this.companyId);
                     // A business case belongs to one company. Picking a different company drops a
                     // case that belongs to another company or is missing from the cached list.
@@ -504,11 +504,11 @@ namespace OutlookAddInCalsafen.Forms
                 }
             }
 
-            using (CalsafenOsobyForm rayform = new CalsafenOsobyForm(this.osobaId))
+            using (CalsafenOsobyForm osobyForm = new CalsafenOsobyForm(this.osobaId))
             {
-                if (rayform.ShowDialog(this) == DialogResult.OK)
+                if (osobyForm.ShowDialog(this) == DialogResult.OK)
                 {
-                    this.osobaId = rayform.GetSelectedId();
+                    this.osobaId = osobyForm.GetSelectedId();
                     this.tbOsoba.Text = CalsafenOsobaHelper.GetItemFullName(this.osobaId);
                 }
             }

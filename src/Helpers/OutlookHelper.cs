@@ -1163,8 +1163,8 @@ namespace OutlookAddInCalsafen.Helpers
                 // valid. If that attempt fails, the user is told and nothing is synced.
                 if (!_config.ValidCalsafenConnect)
                 {
-                    bool raynetconnect = await _config.CalsafenConnect(false);
-                    if (!raynetconnect)
+                    bool connect = await _config.CalsafenConnect(false);
+                    if (!connect)
                     {
                         string msg = Strings.msgSyncErrorConnection;
                         Log.GetLog().Warning(msg, "SyncAll");

@@ -348,7 +348,7 @@ namespace OutlookAddInCalsafen.Helpers
             sa.calsafen_personal = ritem.personal;
             // Owner
             sa.calsafen_owner = 0;
-            long raynetownerid = ConfigInstance.CalsaFenOwnerId;
+            long ownerId = ConfigInstance.CalsaFenOwnerId;
             // The first participant flagged as owner wins. If there is none, the owner stays 0. A
             // null participants list throws here.
             foreach (CalsafenAktivitaUkolGet_Participant rp in ritem.participants)
